@@ -1,0 +1,33 @@
+using BrisaRix.Portal.Client.ViewModels.Courses;
+using BrisaRix.Portal.Shared.Responses.CoursesController;
+using BrisaRix.Portal.Shared.Routing;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+
+namespace BrisaRix.Portal.Client.Components.Courses
+{
+    public class CoursesList : ComponentBase
+    {
+        [Inject] private HttpClient HttpClient { get; init; }
+        private ResponseOfGetAllCourses _responseOfGetAllCourses = new();
+        private IEnumerable<CoursesViewModel> _coursesViewModel;
+
+        protected override async Task OnInitializedAsync()
+        {
+            // A null JSON body is replaced by an empty response so the Select below has an object
+            // to read; HTTP failures still throw from GetFromJsonAsync.
+            _responseOfGetAllCourses = await HttpClient.GetFromJsonAsync<ResponseOfGetAllCourses>(
+                ApiRouting.CourseControllerRoutes.GetAllCourses()) ?? new ResponseOfGetAllCourses();
+            // The projection is lazy, so the view models are built again each time the sequence is
+            // enumerated.
+            _coursesViewModel = _responseOfGetAllCourses.Courses.Select(course => new CoursesViewModel(course));
+        }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "px-3 pt-3 pb-2 rounded primary__grey");
+            builder.CloseElement();
+        }
+    }
+}

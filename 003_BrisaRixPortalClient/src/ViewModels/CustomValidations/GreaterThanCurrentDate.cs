@@ -1,0 +1,17 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace BrisaRix.Portal.Client.ViewModels.CustomValidations
+{
+    public class GreaterThanCurrentDate : ValidationAttribute
+    {
+        public override bool IsValid(object value)
+        {
+            if (value == null)
+            {
+                return true;
+            }
+            return ((DateTime)value) > DateTime.UtcNow;
+        }
+    }
+}
