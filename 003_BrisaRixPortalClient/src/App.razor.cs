@@ -1,7 +1,6 @@
 using BrisaRix.Portal.Client.Components.Layout;
 using BrisaRix.Portal.Client.Interfaces;
 using BrisaRix.Portal.Client.Shared.Layouts;
-using BrisaRix.Portal.Shared.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -60,8 +60,7 @@ public class Program
         services.AddHttpClient("UnauthorizedPortalHttpClient",
             client => { client.BaseAddress = new Uri(configurationSettingsProvider.PortalApiUrl); });
 
-        services.AddScoped<IUserAuthHelper, UserAuthHelper>()
-            .AddScoped<TooltipService>()
+        services.AddScoped<TooltipService>()
             .AddScoped<IClientStorageManager, ClientStorageManager>()
             .AddScoped<IBreadcrumbService, BreadcrumbService>()
             .AddScoped<IPortalStripeClientService, StripeClientService>()

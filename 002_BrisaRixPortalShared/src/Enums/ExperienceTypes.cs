@@ -7,5 +7,7 @@ public enum ExperienceTypes
     /// </summary>
     Technical = 1,
 
-    Other = 2
+    Other = 2,
+
+    Volunteer = 3
 }

@@ -33,7 +33,7 @@ public class CancelSubscriptionDialogBox : ComponentBase
         // The subscription response is fetched and then discarded. _isSubscriptionStatusTrialing
         // is never set from it, so it stays false.
         var subscriptionInformation = await HttpClient.GetFromJsonAsync<ResponseOfManageSubscriptionOnPortal>(
-            Shared.Routing.ApiRouting.PaymentControllerRoutes.GetSubscription)
+            BrisaRix.Portal.Shared.Routing.ApiRouting.PaymentControllerRoutes.GetSubscription)
             ?? ResponseOfManageSubscriptionOnPortal.Empty;
         // The handler is stored in a field because the Body fragment binds the button to this
         // delegate.
@@ -50,12 +50,12 @@ public class CancelSubscriptionDialogBox : ComponentBase
         // other case marks the subscription to end at the current period's end.
         if (UserProperties.HasActiveSubscription && _isSubscriptionStatusTrialing)
         {
-            await HttpClient.DeleteAsync(Shared.Routing.ApiRouting.PaymentControllerRoutes.CancelSubscription);
+            await HttpClient.DeleteAsync(BrisaRix.Portal.Shared.Routing.ApiRouting.PaymentControllerRoutes.CancelSubscription);
         }
         else
         {
-            Shared.Request.PaymentController.RequestOfManageSubscription request = new() { CancelAtPeriodEnd = true };
-            await HttpClient.PutAsJsonAsync(Shared.Routing.ApiRouting.PaymentControllerRoutes.CancelSubscriptionAtPeriodEnd,
+            BrisaRix.Portal.Shared.Request.PaymentController.RequestOfManageSubscription request = new() { CancelAtPeriodEnd = true };
+            await HttpClient.PutAsJsonAsync(BrisaRix.Portal.Shared.Routing.ApiRouting.PaymentControllerRoutes.CancelSubscriptionAtPeriodEnd,
             request);
         }
 

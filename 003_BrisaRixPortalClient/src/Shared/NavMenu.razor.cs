@@ -3,7 +3,6 @@ using BrisaRix.Portal.Client.Interfaces;
 using BrisaRix.Portal.Client.Routing;
 using BrisaRix.Portal.Client.Services;
 using BrisaRix.Portal.Client.Shared.NavMenuResources;
-using BrisaRix.Portal.Components.ApiService.Interfaces;
 using BrisaRix.Portal.Shared.Responses.UserController;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;

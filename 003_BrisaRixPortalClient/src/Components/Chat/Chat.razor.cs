@@ -146,7 +146,7 @@ namespace BrisaRix.Portal.Client.Components.Chat
                 var request =
                     new BrisaRix.Portal.Shared.Request.ChatController.RequestOfSendMessage()
                     {
-                        SenderId = UserProperties!.Id!.Value,
+                        SenderId = UserProperties!.Id,
                         ReceiverId = Receiver!.Id,
                         Message = _messageInput,
                         ChatId = ChatId

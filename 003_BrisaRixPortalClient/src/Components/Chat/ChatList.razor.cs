@@ -4,7 +4,7 @@ using BrisaRix.Portal.Shared.Responses.ChatController;
 using BrisaRix.Portal.Shared.Responses.UserController;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
-using BrisaRix.Portal.Client.Shared.CommonLayoutSection;
+using static BrisaRix.Portal.Client.Shared.CommonLayoutSection;
 using BrisaRix.Portal.Shared.Routing;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;

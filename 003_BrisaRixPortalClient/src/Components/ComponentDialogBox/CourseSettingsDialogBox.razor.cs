@@ -63,7 +63,7 @@ namespace BrisaRix.Portal.Client.Components.ComponentDialogBox
         {
             // The course is fetched by EdxCourseId, not Id. If the response is null, the previous
             // view model is kept and the lists are rebuilt from it.
-            var response = await HttpClient.GetFromJsonAsync<Shared.Responses.ExternalCourseController.ResponseOfGetPortalExternalCourses.Course>(ApiRouting.PortalCoursesControllerRoutes.GetPortalCourseById(actualportalCoursesViewModel.EdxCourseId), new CancellationToken());
+            var response = await HttpClient.GetFromJsonAsync<BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetPortalExternalCourses.Course>(ApiRouting.PortalCoursesControllerRoutes.GetPortalCourseById(actualportalCoursesViewModel.EdxCourseId), new CancellationToken());
             if (response != null)
             {
                 _portalCourseViewModel = new PortalCoursesViewModel(response);

@@ -3,7 +3,6 @@ using BrisaRix.Portal.Shared.Routing.ApiRouting;
 using BrisaRix.Portal.Client.ViewModels.Courses;
 using BrisaRix.Portal.Client.Routing;
 using BrisaRix.Portal.Client.Interfaces;
-using BrisaRix.Portal.Shared.Responses.Pagination;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;

@@ -32,7 +32,7 @@ namespace BrisaRix.Portal.Client.Components.Courses
             if (string.IsNullOrWhiteSpace(RemoteDataUrl))
             {
                 _externalCourseRoutes.FilterByCurrentLanguage();
-                RemoteDataUrl = _externalCourseRoutes.GetCourseListingRoute();
+                RemoteDataUrl = _externalCourseRoutes.GetCourseListingRoute(0);
             }
 
             _result = await HttpClient.GetFromJsonAsync<ResponseOfGetExternalCourses>(RemoteDataUrl);

@@ -1,4 +1,4 @@
-using BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetExternalCourses;
+using static BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetExternalCourses;
 using BrisaRix.Portal.Shared.Constants;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;

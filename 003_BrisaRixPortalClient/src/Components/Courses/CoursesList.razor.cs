@@ -1,3 +1,4 @@
+using System.Net.Http.Json;
 using BrisaRix.Portal.Client.ViewModels.Courses;
 using BrisaRix.Portal.Shared.Responses.CoursesController;
 using BrisaRix.Portal.Shared.Routing;

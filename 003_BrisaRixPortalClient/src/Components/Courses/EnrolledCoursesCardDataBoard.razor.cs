@@ -1,5 +1,5 @@
+using System.Net.Http.Json;
 using BrisaRix.Common.Components;
-using BrisaRix.Portal.Components;
 using BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using BrisaRix.Portal.Shared.Routing;
 using Microsoft.AspNetCore.Components;
@@ -22,7 +22,7 @@ namespace BrisaRix.Portal.Client.Components.Courses
 
         protected override async Task OnInitializedAsync()
         {
-            var url = ApiRouting.ExternalCourseControllerRoutes.GetEnrolledCourses(top: 5);
+            var url = ApiRouting.ExternalCourseControllerRoutes.GetEnrolledCourses(maxElementCount: 5);
             var result = await HttpClient.GetFromJsonAsync<ResponseOfGetExternalCourses>(url);
             // A null JSON body is stored as is, so the next render would dereference null when
             // reading ExternalCourses.

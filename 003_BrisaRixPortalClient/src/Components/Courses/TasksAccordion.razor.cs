@@ -1,6 +1,5 @@
 using BrisaRix.Common.Components;
 using BrisaRix.Portal.Client.ViewModels.Courses;
-using BrisaRix.Portal.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 

@@ -1,8 +1,7 @@
 using BrisaRix.Portal.Client.Interfaces;
 using BrisaRix.Portal.Client.Routing;
 using BrisaRix.Portal.Shared.Enums;
-using BrisaRix.Portal.Shared.Models;
-using BrisaRix.Portal.Shared.Responses;
+using ExternalCourseController = BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using BrisaRix.Portal.Shared.Routing;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;

@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using System.Net.Http.Json;
 using BrisaRix.Portal.Shared.Routing;
-using BrisaRix.Portal.Shared.Responses;
+using BannersController = BrisaRix.Portal.Shared.Responses.BannersController;
 using BrisaRix.Portal.Client.ViewModels.Admin;
 using BrisaRix.Portal.Client.Components.Layout;
 

@@ -4,7 +4,7 @@ using BrisaRix.Portal.Client.Components.Container;
 using BrisaRix.Portal.Client.Components.Layout;
 using BrisaRix.Portal.Client.Components.Programs;
 using BrisaRix.Portal.Client.Routing;
-using BrisaRix.Portal.Shared.Responses;
+using ExternalCourseController = BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;

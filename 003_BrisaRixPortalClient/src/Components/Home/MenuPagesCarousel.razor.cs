@@ -1,5 +1,4 @@
 using BrisaRix.Portal.Client.Interfaces;
-using BrisaRix.Portal.Shared.Protos;
 
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

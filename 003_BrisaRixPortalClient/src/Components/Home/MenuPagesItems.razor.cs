@@ -1,5 +1,4 @@
 using BrisaRix.Portal.Client.Interfaces;
-using BrisaRix.Portal.Shared.Protos;
 
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;

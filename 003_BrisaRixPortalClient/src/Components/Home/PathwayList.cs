@@ -63,13 +63,13 @@ public class PathwayList : ComponentBase
         __builder.AddComponentParameter(5, "IsPathways", true);
         // Each card links to the pathway page built from the program's Uuid, and it shows the
         // yearly salary and the subtitle.
-        __builder.AddComponentParameter(6, "ProgramCardRenderFragment", (RenderFragment<Program>)((program) => __builder2 =>
+        __builder.AddComponentParameter(6, "ProgramCardRenderFragment", (RenderFragment<ResponseOfGetPrograms.Program>)((program) => __builder2 =>
         {
             __builder2.OpenComponent<ProgramCard>(7);
             __builder2.AddComponentParameter(8, "Program", program);
             __builder2.AddComponentParameter(9, "ShowEstimatedYearlySalary", true);
             __builder2.AddComponentParameter(10, "ShowSubtitle", true);
-            __builder2.AddComponentParameter(11, "ProgramUrlProvider", (Func<Program, string>)(programModel => ClientRouting.PathwaysUuid(programModel.Uuid)));
+            __builder2.AddComponentParameter(11, "ProgramUrlProvider", (Func<ResponseOfGetPrograms.Program, string>)(programModel => ClientRouting.PathwaysUuid(programModel.Uuid)));
             __builder2.CloseComponent();
         }));
         // The skeleton has one tall figure for the image area and then text bars at 85%, 70%,

@@ -70,7 +70,6 @@ using BrisaRix.Portal.Client;
 #nullable disable
 #nullable restore
 #line 10 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Portal.Client.Layout;
 
 #line default
 #line hidden
@@ -98,7 +97,6 @@ using BrisaRix.Portal.Client.Interfaces;
 #nullable disable
 #nullable restore
 #line 14 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Portal.Client.Helpers;
 
 #line default
 #line hidden
@@ -154,42 +152,36 @@ using Newtonsoft.Json;
 #nullable disable
 #nullable restore
 #line 22 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Portal.Shared.DataModels;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 23 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Portal.Shared.Models;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 24 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Portal.Shared.Constants.RouteTable;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 25 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using Microsoft.AspNetCore.Components.Server;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 26 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Portal.Client.Areas.ProfileArea.Profile;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 27 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Portal.Client.Areas.ProfileArea.Profile.PageComponents;
 
 #line default
 #line hidden
@@ -203,14 +195,12 @@ using Radzen.Blazor;
 #nullable disable
 #nullable restore
 #line 29 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Common.Components.InfoModal;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 30 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Common.Components.DialogProgressLoader;
 
 #line default
 #line hidden
@@ -224,7 +214,6 @@ using System.Timers;
 #nullable disable
 #nullable restore
 #line 32 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using IdleTimeoutApp.Shared.IdleTimeout;
 
 #line default
 #line hidden
@@ -266,21 +255,18 @@ using BrisaRix.Portal.Client.Components.Chat;
 #nullable disable
 #nullable restore
 #line 38 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Common.Components.ProfilePanel;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 39 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Portal.Client.Components.ConfirmationDialog;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line 40 "BrisaRix.Portal.Client.MultiLang\_Imports.razor"
-using BrisaRix.Portal.Client.Components.PortalInfoModal;
 
 #line default
 #line hidden

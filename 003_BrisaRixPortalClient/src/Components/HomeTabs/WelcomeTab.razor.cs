@@ -1,12 +1,10 @@
 using System.Net.Http.Json;
 using BrisaRix.Portal.Client.Components.Layout;
 using BrisaRix.Portal.Client.Components.SubscriptionPlansDialogBox;
-using BrisaRix.Portal.Client.Components.SubscriptionPlansDialogBox.Stripe;
 using BrisaRix.Portal.Client.Interfaces;
 using BrisaRix.Portal.Client.Pages.Student.Courses;
 using BrisaRix.Portal.Client.Routing;
 using BrisaRix.Portal.Shared.Enums;
-using BrisaRix.Portal.Shared.Requests.WebPortalUsers;
 using BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using BrisaRix.Portal.Shared.Responses.SurveyLogController;
 using BrisaRix.Portal.Shared.Routing;
@@ -18,7 +16,6 @@ using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
 using Radzen;
 using BrisaRix.Portal.Client.Components.Home;
-using BrisaRix.Portal.Shared.Responses.ZohoController;
 using Microsoft.AspNetCore.SignalR.Client;
 
 namespace BrisaRix.Portal.Client.Components.HomeTabs;
@@ -179,7 +176,7 @@ public class WelcomeTab : ComponentBase
         {
             // First try to get pathways in process
             var existingPathways = await HttpClient
-                .GetFromJsonAsync<ResponseOfGetPrograms>(ExternalCourseControllerRoutes.GetPathwaysInProcess());
+                .GetFromJsonAsync<ResponseOfGetPrograms>(ApiRouting.ExternalCourseControllerRoutes.GetPathwaysInProcess());
 
             if (existingPathways?.Programs?.Any() == true)
             {
@@ -192,7 +189,7 @@ public class WelcomeTab : ComponentBase
             {
                 var suggestedPathway = await HttpClient
                     .GetFromJsonAsync<ResponseOfGetPrograms.Program>(
-                        ExternalCourseControllerRoutes.GetSingleProgram(suggestedPathwayUuid));
+                        ApiRouting.ExternalCourseControllerRoutes.GetSingleProgram(suggestedPathwayUuid));
                 return suggestedPathway;
             }
 

@@ -146,9 +146,9 @@ public class JobFilters : ComponentBase
         builder.AddAttribute(9, "class", "col col-sm-6 col-md-6 col-lg-6");
         builder.OpenComponent<SelectFromEnum<FilteringCriteria>>(10);
         builder.AddComponentParameter(11, "BadgeText", (string)Localizer["Matches"]);
-        builder.AddComponentParameter(12, "IsSelectedFunc", new Func<FilteringCriteria, bool>(filter => filter == FilteringCriteria.Interested));
+        builder.AddComponentParameter(12, "IsSelectedFunc", new Func<FilteringCriteria, bool>(filter => filter == FilteringCriteria.Interesting));
         builder.AddComponentParameter(13, "GetDisplayValueFunc", new Func<FilteringCriteria, string>(filter =>
-            filter == FilteringCriteria.Interested ? Localizer["Interesting"] : Localizer[filter.ToString()]));
+            filter == FilteringCriteria.Interesting ? Localizer["Interesting"] : Localizer[filter.ToString()]));
         builder.AddComponentParameter(14, "OnChange", EventCallback.Factory.Create<ChangeEventArgs>(this, ApplyMatchingFilter));
         builder.CloseComponent();
         builder.CloseElement();

@@ -2,7 +2,6 @@ using System.Net.Http.Json;
 using BrisaRix.Portal.Client.Components.Layout;
 using BrisaRix.Portal.Client.Interfaces;
 using BrisaRix.Portal.Shared.Enums;
-using BrisaRix.Portal.Shared.Exceptions.StripeExceptions;
 using BrisaRix.Portal.Shared.Request.PaymentController;
 using BrisaRix.Portal.Shared.Responses.PaymentController;
 using BrisaRix.Portal.Shared.Responses.UserController;
@@ -71,7 +70,7 @@ public class PricingCards : ComponentBase
         // comes back.
         ResponseOfManageSubscriptionOnPortal cancellationDateTime =
             await HttpClient.GetFromJsonAsync<ResponseOfManageSubscriptionOnPortal>(
-                $"{Shared.Routing.ApiRouting.PaymentControllerRoutes.GetSubscription}") ??
+                $"{BrisaRix.Portal.Shared.Routing.ApiRouting.PaymentControllerRoutes.GetSubscription}") ??
             ResponseOfManageSubscriptionOnPortal.Empty;
         // A null CancelAt leaves the date null, which means no cancellation is scheduled. The date
         // is formatted with the current culture's short date pattern.

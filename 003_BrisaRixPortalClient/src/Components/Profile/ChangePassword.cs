@@ -71,7 +71,7 @@ public class ChangePassword : ComponentBase
         var responseMessage = await result.Content.ReadFromJsonAsync<ResponseOfChangePassword>();
         // An HTTP success only means the request was handled; the body's Status decides whether
         // the password actually changed.
-        var resultStatus = responseMessage.Status == Shared.Enums.ChangePasswordRequestStatus.Ok;
+        var resultStatus = responseMessage.Status == BrisaRix.Portal.Shared.Enums.ChangePasswordRequestStatus.Success;
 
         UpdateResultMessage(resultStatus ? OkResultClass : FailedResultClass, responseMessage.Message);
 

@@ -1,6 +1,4 @@
-using Components.Profile.InputComponents;
 using BrisaRix.Common.Components.DialogBoxComponent;
-using BrisaRix.Portal.Client.Components.Profile.InputComponents;
 using BrisaRix.Portal.Client.ViewModels.Profile;
 using BrisaRix.Portal.Shared.Enums;
 using BrisaRix.Portal.Shared.Request.ExperienceController;

@@ -1,6 +1,5 @@
 using System.Net.Http.Json;
 using BrisaRix.Portal.Client.ViewModels.Profile;
-using BrisaRix.Portal.Components.Components;
 using BrisaRix.Portal.Shared.Request.UserController;
 using BrisaRix.Portal.Shared.Responses.UserController;
 using BrisaRix.Portal.Shared.Routing;

@@ -1,5 +1,5 @@
 using BrisaRix.Portal.Client.Interfaces;
-using BrisaRix.Portal.Client.Shared.CommonLayoutSection;
+using static BrisaRix.Portal.Client.Shared.CommonLayoutSection;
 using BrisaRix.Portal.Client.ViewModels;
 using BrisaRix.Portal.Client.ViewModels.Profile;
 using BrisaRix.Portal.Shared.Interfaces;

@@ -1,6 +1,5 @@
 using System.Net.Http.Json;
 using BrisaRix.Portal.Client.Services;
-using BrisaRix.Portal.Components;
 using BrisaRix.Portal.Shared.Responses.PaymentController;
 using BrisaRix.Portal.Shared.Responses.UserController;
 using BrisaRix.Portal.Shared.Routing;

@@ -1,7 +1,6 @@
 using BrisaRix.Portal.Client.Interfaces;
 using BrisaRix.Portal.Client.Services;
 using BrisaRix.Portal.Client.ViewModels.Courses;
-using BrisaRix.Portal.Shared.Forms;
 using BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
@@ -10,7 +9,6 @@ using Microsoft.Extensions.Localization;
 using System.Net.Http.Json;
 using BrisaRix.Portal.Shared.Enums;
 using BrisaRix.Portal.Shared.Routing.ApiRouting;
-using BrisaRix.Portal.Shared.Responses.UserLearnerCourseController;
 
 namespace BrisaRix.Portal.Client.Components.Programs
 {

@@ -15,7 +15,7 @@ namespace BrisaRix.Portal.Client.Components.Programs
         private const string CssScope = "b-tj3v9pdyng";
 
         [Parameter] public ResponseOfGetPrograms ProgramResponse { get; set; }
-        [Parameter] public RenderFragment<Program> ProgramCardRenderFragment { get; set; }
+        [Parameter] public RenderFragment<ResponseOfGetPrograms.Program> ProgramCardRenderFragment { get; set; }
         [Parameter] public RenderFragment SkeletonTemplateCardFragment { get; set; }
         [Parameter] public RenderFragment EmptyProgramListRenderFragment { get; set; }
         [Parameter] public bool IsPathways { get; set; }

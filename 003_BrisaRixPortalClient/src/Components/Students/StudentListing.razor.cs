@@ -310,9 +310,9 @@ namespace BrisaRix.Portal.Client.Components.Students
 			builder.AddAttribute(84, "BadgeText", Localizer["Matches"].Value);
 			// Only the initial highlight is fixed here; the later choice is tracked through
 			// OnChange and _filter.MatchingFilterValue.
-			builder.AddAttribute(85, "IsSelectedFunc", new Func<FilteringCriteria, bool>(filter => filter == FilteringCriteria.Interested));
+			builder.AddAttribute(85, "IsSelectedFunc", new Func<FilteringCriteria, bool>(filter => filter == FilteringCriteria.Interesting));
 			builder.AddAttribute(86, "GetDisplayValueFunc", new Func<FilteringCriteria, string>(filter =>
-				filter == FilteringCriteria.Interested
+				filter == FilteringCriteria.Interesting
 					? Localizer["Interesting"].Value
 					: Localizer[filter.ToString()].Value));
 			builder.AddAttribute(87, "OnChange", EventCallback.Factory.Create<ChangeEventArgs>(this, ChangeMatchingFilterAsync));

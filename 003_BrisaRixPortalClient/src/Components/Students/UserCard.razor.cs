@@ -10,13 +10,11 @@ using BrisaRix.Portal.Shared.Responses.SkillsController;
 using System.Linq;
 using BrisaRix.Portal.Shared.Routing;
 using BrisaRix.Portal.Shared.Constants;
-using BrisaRix.Portal.Shared.Responses.StudentController;
 using System.Net.Http.Json;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.AspNetCore.Components.Web;
 using System;
 using System.Text.Json.Serialization;
-using BrisaRix.Portal.Client.Interfaces.API;
 using System.Text.Json;
 using System.Runtime.CompilerServices;
 using Microsoft.AspNetCore.Http;
@@ -78,7 +76,7 @@ namespace BrisaRix.Portal.Client.Components.Students
             {
                 // User must be set before this runs; a null User throws here and the exception is
                 // swallowed by the catch below.
-                var RouteToGetSkills = ApiRouting.SkillControllerRoutes.GetStudentSkillsBySkillType(Shared.Constants.SkillTypes.HardSkillId, User.Id);
+                var RouteToGetSkills = ApiRouting.SkillControllerRoutes.GetStudentSkillsBySkillType(BrisaRix.Portal.Shared.Constants.SkillTypes.HardSkillId, User.Id);
                 var newHardSkills = await HttpClient.GetFromJsonAsync<ResponseOfGetSkills>(RouteToGetSkills);
                 // A null body from the API falls back to the empty response rather than leaving
                 // HardSkills null.

@@ -13,7 +13,7 @@ using BrisaRix.Portal.Shared.Request.PaymentController;
 using BrisaRix.Portal.Shared.Responses.PaymentController;
 
 [Route("/premium-plans")]
-public partial class PremiumPlansDialogBox
+public partial class PremiumPlansDialogBox : ComponentBase
 {
     /// <summary>
     /// Toggled onto the error block to hide it; an empty string makes the block visible again.
@@ -68,7 +68,7 @@ public partial class PremiumPlansDialogBox
         {
             RequestOfManageSubscription request = new() { Role = subscription.Item2 };
 
-            ResponseOfManageSubscription response = await PortalStripeService.UpdateSubscriptionAsync(request);
+            ResponseOfManageSubscriptionOnPortal response = await PortalStripeService.UpdateSubscriptionAsync(request);
 
             // Without a payment method the plan is not switched and the user stays on the dialog
             // with the error shown.

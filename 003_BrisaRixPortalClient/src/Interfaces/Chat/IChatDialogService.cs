@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using BrisaRix.Portal.Client.Shared;
+using ChatObject = BrisaRix.Portal.Shared.Responses.ChatController.ResponseOfGetChatList.ChatInfo;
 
 namespace BrisaRix.Portal.Client.Interfaces.Chat;
 

@@ -9,12 +9,6 @@ using BrisaRix.Portal.Client.Shared.Layouts;
 using BrisaRix.Portal.Shared.Requests;
 using BrisaRix.Portal.Shared.Responses;
 using BrisaRix.Portal.Shared.Responses.CompanyController;
-using BrisaRix.Portal.Shared.Responses.CourseController;
-using BrisaRix.Portal.Shared.Responses.DashboardController;
-using BrisaRix.Portal.Shared.Responses.FeatureFlagController;
-using BrisaRix.Portal.Shared.Responses.StudentJourneyController;
-using BrisaRix.Portal.Shared.Responses.SurveyController;
-using BrisaRix.Portal.Shared.Responses.UserProfileController;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -27,7 +21,6 @@ using BrisaRix.Portal.Client.Components.Home;
 using BrisaRix.Portal.Shared.Responses.UserController;
 using Blazored.LocalStorage;
 using Radzen;
-using UpgradeAccountRequestValidation = BrisaRix.Portal.Client.Validations.Profile.UpgradeAccountRequestValidation;
 
 namespace BrisaRix.Portal.Client.Pages.Student;
 

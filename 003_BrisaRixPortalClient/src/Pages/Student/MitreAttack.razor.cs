@@ -33,7 +33,7 @@ public class MitreAttack : ComponentBase
         _nodes = [];
         // Creates the collection on demand if the matrix load did not leave one behind.
         _mitreAttackCollection ??= new MitreAttackCollection();
-        foreach (KeyValuePair<string, Models.MitreAttack.Tactic> tacticDictionaryValue in _mitreAttackCollection.Tactics)
+        foreach (KeyValuePair<string, Tactic> tacticDictionaryValue in _mitreAttackCollection.Tactics)
         {
             // Model strings are used as localizer keys, so a text with no translation falls back
             // to the key itself.
@@ -44,7 +44,7 @@ public class MitreAttack : ComponentBase
                 ReferenceLink = Localizer[tacticDictionaryValue.Value.TacticReferenceLink],
                 Nodes = []
             };
-            foreach (Models.MitreAttack.Technique technique in tacticDictionaryValue.Value.Techniques)
+            foreach (Technique technique in tacticDictionaryValue.Value.Techniques)
             {
                 MitreAttackNodesViewModel techniqueViewModel = new()
                 {
@@ -55,7 +55,7 @@ public class MitreAttack : ComponentBase
                 };
                 // Sub-techniques are leaves; their empty Nodes list ends the recursion in the
                 // renderer.
-                foreach (Models.MitreAttack.SubTechnique subtechnique in technique.SubTechniques)
+                foreach (SubTechnique subtechnique in technique.SubTechniques)
                 {
                     techniqueViewModel.Nodes.Add(new MitreAttackNodesViewModel()
                     {

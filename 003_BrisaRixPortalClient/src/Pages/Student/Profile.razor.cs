@@ -4,7 +4,6 @@ using BrisaRix.Portal.Client.Components.Profile;
 using BrisaRix.Portal.Client.Interfaces;
 using BrisaRix.Portal.Client.Shared.Layouts;
 using BrisaRix.Portal.Shared.Constants;
-using BrisaRix.Portal.Shared.Responses.EducationalInstituteController;
 using BrisaRix.Portal.Shared.Responses.UserController;
 
 using Microsoft.AspNetCore.Authorization;

@@ -7,7 +7,7 @@ using BrisaRix.Portal.Client.Interfaces;
 using BrisaRix.Portal.Client.Shared.Layouts;
 using BrisaRix.Portal.Client.ViewModels;
 using BrisaRix.Portal.Client.ViewModels.LiveCourses;
-using BrisaRix.Portal.Shared.Responses;
+using ExternalCourseController = BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using BrisaRix.Portal.Shared.Routing;
 

@@ -1,4 +1,4 @@
-using BrisaRix.Portal.Shared.Responses.BannersController.ResponseOfGetBanners;
+using static BrisaRix.Portal.Shared.Responses.BannersController.ResponseOfGetBanners;
 
 namespace BrisaRix.Portal.Client.ViewModels.Admin;
 

@@ -1,10 +1,10 @@
 using BrisaRix.Portal.Client.Routing;
 using BrisaRix.Portal.Shared.Enums;
-using BrisaRix.Portal.Shared.Responses.CoursesController.ResponseOfGetAllCourses;
+using static BrisaRix.Portal.Shared.Responses.CoursesController.ResponseOfGetAllCourses;
 
 namespace BrisaRix.Portal.Client.ViewModels.Courses;
 
-using BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetExternalCourses;
+using static BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetExternalCourses;
 
 public class CoursesViewModel
 {

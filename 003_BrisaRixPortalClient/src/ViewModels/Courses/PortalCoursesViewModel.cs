@@ -1,7 +1,7 @@
 namespace BrisaRix.Portal.Client.ViewModels.Courses;
 
 using BrisaRix.Portal.Shared.Enums;
-using BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetPortalExternalCourses;
+using static BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetPortalExternalCourses;
 
 public class PortalCoursesViewModel
 {

@@ -1,4 +1,4 @@
-using BrisaRix.Portal.Shared.Responses.JobsController.ResponseOfGetJobListing;
+using static BrisaRix.Portal.Shared.Responses.JobsController.ResponseOfGetJobListing;
 using Microsoft.AspNetCore.Components;
 
 namespace BrisaRix.Portal.Client.ViewModels.Jobs

@@ -1,4 +1,4 @@
-using BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetLiveCourseRecordings;
+using static BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetLiveCourseRecordings;
 
 namespace BrisaRix.Portal.Client.ViewModels.LiveCourses
 {

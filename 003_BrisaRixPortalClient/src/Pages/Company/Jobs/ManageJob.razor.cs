@@ -13,7 +13,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 
-using static BrisaRix.Portal.Shared.Enums;
+using BrisaRix.Portal.Shared.Enums;
 using static BrisaRix.Portal.Shared.Routing.ApiRouting.CompanyControllerRoutes;
 using static BrisaRix.Portal.Shared.Routing.ApiRouting.JobsControllerRoutes;
 

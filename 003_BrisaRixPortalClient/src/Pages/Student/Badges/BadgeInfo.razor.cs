@@ -11,7 +11,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
-using static BrisaRix.Portal.Shared.Routing.ApiRouting;
+using BrisaRix.Portal.Shared.Routing.ApiRouting;
 namespace BrisaRix.Portal.Client.Pages.Student.Badges;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using BrisaRix.Portal.Client.Components.Home;
 using BrisaRix.Portal.Client.Shared.Layouts;
 using BrisaRix.Portal.Client.ViewModels;
-using BrisaRix.Portal.Shared.Responses;
+using ExternalCourseController = BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using BrisaRix.Portal.Shared.Routing;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

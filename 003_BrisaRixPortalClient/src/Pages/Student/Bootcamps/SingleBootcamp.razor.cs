@@ -75,7 +75,7 @@ public class SingleBootcamp : ProgramPageBase
         {
             builder.OpenElement(21, "img");
             // A failed image load calls UsePlaceholder from the base page to swap the banner.
-            builder.AddAttribute(22, "onerror", EventCallback.Factory.Create<ErrorEventArgs>(this, UsePlaceholder));
+            builder.AddAttribute(22, "onerror", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.ErrorEventArgs>(this, UsePlaceholder));
             builder.AddAttribute(23, "src", SingleProgramResponse.BannerImageUrl);
             builder.CloseElement();
         }

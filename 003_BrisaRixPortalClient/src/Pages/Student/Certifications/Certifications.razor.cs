@@ -5,7 +5,7 @@ using BrisaRix.Portal.Client.Components.Home;
 using BrisaRix.Portal.Client.Components.Programs;
 using BrisaRix.Portal.Client.Shared.Layouts;
 using BrisaRix.Portal.Client.ViewModels;
-using BrisaRix.Portal.Shared.Responses;
+using ExternalCourseController = BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using BrisaRix.Portal.Shared.Routing;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

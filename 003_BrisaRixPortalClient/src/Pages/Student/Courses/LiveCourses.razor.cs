@@ -12,7 +12,6 @@ using BrisaRix.Portal.Client.ViewModels.LiveCourses;
 using BrisaRix.Portal.Shared.Constants;
 using BrisaRix.Portal.Shared.Enums;
 using BrisaRix.Portal.Shared.Responses.ExternalCourseController;
-using BrisaRix.Portal.Shared.Routing.ClientPath;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -75,7 +74,7 @@ public class LiveCourses : ComponentBase
     protected override async Task OnInitializedAsync()
     {
         BreadcrumbService.PageName = Localizer["Live Events"].Value;
-        BreadcrumbService.PageUrl = ClientRoutingPaths.LiveCourses;
+        BreadcrumbService.PageUrl = ClientRouting.LiveEventsCoursesRoute;
         _userSubscriptionName = UserAuthHelper.GetUserSubscriptionName();
         await GetEventListingAsync();
     }
@@ -202,7 +201,7 @@ public class LiveCourses : ComponentBase
         {
             string courseId = Uri.EscapeDataString(recording.CourseId);
             string title = Uri.EscapeDataString(recording.Title ?? string.Empty);
-            NavManager.NavigateTo($"{ClientRoutingPaths.LiveRecording}?recordingId={recording.RecordingId}&courseId={courseId}&title={title}");
+            NavManager.NavigateTo($"{ClientRouting.Recordings}?recordingId={recording.RecordingId}&courseId={courseId}&title={title}");
         }
 
         StateHasChanged();

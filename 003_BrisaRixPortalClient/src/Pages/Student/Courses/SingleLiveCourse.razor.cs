@@ -22,7 +22,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Courses;
 [Layout(typeof(StudentLayout))]
 public partial class SingleLiveCourse : ComponentBase
 {
-    private SubscriptionPlansDialogBox.PremiumPlansDialogBox _becomePremiumDialogBoxRef = null!;
+    private PremiumPlansDialogBox _becomePremiumDialogBoxRef = null!;
     private DialogBox _registerDialogBoxRef = null!;
     private DialogBox _registerConfirmationDialogBoxRef = null!;
     private bool _isUserAllowedToEnroll;

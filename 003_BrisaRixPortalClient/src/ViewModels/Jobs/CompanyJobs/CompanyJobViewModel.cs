@@ -1,4 +1,4 @@
-using BrisaRix.Portal.Shared.Responses.JobsController.ResponseOfGetJobs;
+using static BrisaRix.Portal.Shared.Responses.JobsController.ResponseOfGetJobs;
 using System.ComponentModel.DataAnnotations;
 
 namespace BrisaRix.Portal.Client.ViewModels.Jobs.CompanyJobs

@@ -1,0 +1,26 @@
+using Microsoft.JSInterop;
+
+namespace BrisaRix.Common.Components.JavascriptInterop;
+
+/// <summary>
+/// Calls the page's Stripe.js wrapper (wwwroot/js/stripe-interop.js of the portal).
+/// </summary>
+public class StripeInterop
+{
+    private readonly IJSRuntime _jsRuntime;
+    private readonly string _publishableKey;
+
+    public StripeInterop(IJSRuntime jsRuntime, string publishableKey)
+    {
+        _jsRuntime = jsRuntime;
+        _publishableKey = publishableKey;
+    }
+
+    /// <summary>
+    /// Sends the browser to Stripe Checkout for the session.
+    /// </summary>
+    public async Task RedirectToCheckoutAsync(string sessionId)
+    {
+        await _jsRuntime.InvokeVoidAsync("stripeInterop.redirectToCheckout", _publishableKey, sessionId);
+    }
+}

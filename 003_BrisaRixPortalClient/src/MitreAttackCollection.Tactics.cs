@@ -1,0 +1,9 @@
+namespace BrisaRix.Portal.Client
+{
+    public partial class MitreAttackCollection
+    {
+        private void InitializeTactics()
+        {
+        }
+    }
+}
