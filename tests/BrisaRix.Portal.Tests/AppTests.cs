@@ -1,27 +1,21 @@
 using Bunit;
-using Bunit.TestDoubles;
 using BrisaRix.Portal.Client;
-using BrisaRix.Portal.Client.Interfaces;
-using BrisaRix.Portal.Client.Services;
-using Microsoft.Extensions.Configuration;
-using Microsoft.Extensions.DependencyInjection;
+using BrisaRix.Portal.Tests.Support;
+using Microsoft.AspNetCore.Components;
 
 namespace BrisaRix.Portal.Tests;
 
-public class AppTests
+public class AppTests : IClassFixture<StubFixture>
 {
+    private readonly StubFixture _stub;
+
+    public AppTests(StubFixture stub) => _stub = stub;
+
     [Fact]
     public void StrangerOnProtectedPageIsSentToLogin()
     {
-        using var context = new BunitContext();
-        var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
-        {
-            ["HttpClientAuthorizedUrls:PortalApi"] = "http://localhost:5100/"
-        }).Build();
-        context.Services.AddSingleton<IConfigurationSettingsProvider>(new ConfigurationSettingsProvider(configuration));
-        context.AddAuthorization();
-        context.JSInterop.Mode = JSRuntimeMode.Loose;
-        context.Services.GetRequiredService<Microsoft.AspNetCore.Components.NavigationManager>().NavigateTo("/");
+        using var context = PortalContext.Create(_stub, null);
+        context.Services.GetRequiredService<NavigationManager>().NavigateTo("/");
 
         context.Render<App>();
 
