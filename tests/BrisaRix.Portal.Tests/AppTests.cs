@@ -23,4 +23,20 @@ public class AppTests : IClassFixture<StubFixture>
         Assert.Equal("/authentication/login", open.Arguments[0]);
         Assert.Equal("_self", open.Arguments[1]);
     }
+
+    [Theory]
+    [InlineData("/")]
+    [InlineData("/configuration/banner-settings")]
+    public void SignedInUserIsSentHomeFromTheIndexOrAPageOfAnotherRole(string path)
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        var navigation = context.Services.GetRequiredService<NavigationManager>();
+        navigation.NavigateTo(path);
+        var visited = new List<string>();
+        navigation.LocationChanged += (_, args) => visited.Add(new Uri(args.Location).AbsolutePath);
+
+        context.Render<App>();
+
+        Assert.Equal("/home", visited.First());
+    }
 }
