@@ -234,11 +234,6 @@ public partial class DataTableTemplate<TItem> : ComponentBase where TItem : clas
     /// </summary>
     /// <param name="item">The clicked item.</param>
     /// <returns></returns>
-    private int _lastIndex;
-    /// <summary>
-    /// Starts at 0, so a first click on row 0 is ignored as already clicked, even when another row
-    /// is selected.
-    /// </summary>
     private async Task OnRowClickAsync(TItem item)
     {
         //Requirement for click events
@@ -246,19 +241,13 @@ public partial class DataTableTemplate<TItem> : ComponentBase where TItem : clas
         {
             return;
         }
-        // Index is taken in the current sort order, so after re-sorting the same item can get a
-        // different index and be treated as a new click.
         int index = _itemsOrdered.IndexOf(item);
 
 
-        //Ignore when this is already the clicked item
-        if (_lastIndex == index)
+        //Ignore when this is already the selected item
+        if (item == _currentSelectedItem)
         {
             return;
-        }
-        else
-        {
-            _lastIndex = index;
         }
 
         SelectItemAt(index);

@@ -75,8 +75,7 @@ public class CoursesFiltersClient : ComponentBase
     /// <summary>
     /// Language filtering happens after rendering because the default depends on the current
     /// culture. Only the first render seeds the form with the default. Every later render reapplies
-    /// just the language filter to the raw Courses, which discards any order or search result
-    /// computed in between.
+    /// the order, search and language filters to the current Courses.
     /// </summary>
     protected override void OnAfterRender(bool firstRender)
     {
@@ -88,7 +87,8 @@ public class CoursesFiltersClient : ComponentBase
             FilterFormModel.LanguageFilterValue = _defaultLanguage;
         }
         
-        FilteredCourses = FilterByLanguage(Courses, FilterFormModel.LanguageFilterValue);
+        FilteredCourses = FilterByLanguage(FilterBySearchTerm(FilterByOrder(Courses, FilterFormModel.OrderFilterValue),
+            FilterFormModel.SearchValue), FilterFormModel.LanguageFilterValue);
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)

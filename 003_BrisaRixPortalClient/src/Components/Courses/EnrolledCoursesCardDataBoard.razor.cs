@@ -33,11 +33,11 @@ namespace BrisaRix.Portal.Client.Components.Courses
         {
             builder.AddMarkupContent(0, "<p class=\"column__titles px-2 main__text__color\" b-2yfkx265wv>Enrolled Courses</p>\n");
             builder.OpenComponent<CardDataBoard<ResponseOfGetExternalCourses.Course>>(1);
-            builder.AddComponentParameter(2, "Items", _result.ExternalCourses);
-            builder.AddComponentParameter(3, "GetTitleFunc", new Func<ResponseOfGetExternalCourses.Course, string>(course => course.CourseName));
-            builder.AddComponentParameter(4, "GetLinkFunc", new Func<ResponseOfGetExternalCourses.Course, string>(course => course.CoursePath));
-            builder.AddComponentParameter(5, "ViewAllLink", "/courses");
-            builder.AddComponentParameter(6, "ItemTemplate", (RenderFragment<ResponseOfGetExternalCourses.Course>)(course => itemBuilder =>
+            builder.AddComponentParameter(2, "Data", _result.ExternalCourses);
+            builder.AddComponentParameter(3, "TitleProvider", new Func<ResponseOfGetExternalCourses.Course, string>(course => course.CourseName));
+            builder.AddComponentParameter(4, "HrefProvider", new Func<ResponseOfGetExternalCourses.Course, string>(course => course.CoursePath));
+            builder.AddComponentParameter(5, "ViewMoreLink", "/courses");
+            builder.AddComponentParameter(6, "SmallTextTemplate", (RenderFragment<ResponseOfGetExternalCourses.Course>)(course => itemBuilder =>
             {
                 itemBuilder.AddMarkupContent(7, "<span class=\"text-danger\" b-2yfkx265wv>Created</span> by ");
                 itemBuilder.AddContent(8, course.Organization);

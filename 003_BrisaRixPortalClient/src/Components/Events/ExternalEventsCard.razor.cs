@@ -18,9 +18,9 @@ public partial class ExternalEventsCard : ComponentBase
     [Parameter] public bool OpenNewPage { get; set; }
 
     /// <summary>
-    /// Opens the event URL in a new browser tab through window.open, whatever OpenNewPage is set
-    /// to.
+    /// Opens the event URL through window.open, in a new tab when OpenNewPage is set and in this
+    /// one otherwise.
     /// </summary>
     public async Task RedirectToEvent() =>
-        await JsRuntime.InvokeVoidAsync("open", Event.EventUrl, "_blank");
+        await JsRuntime.InvokeVoidAsync("open", Event.EventUrl, OpenNewPage ? "_blank" : "_self");
 }

@@ -20,7 +20,8 @@ public class ChangePasswordViewModel : IChangePasswordViewModel
     public bool IsValid => NewPassword.Trim() == ConfirmNewPassword.Trim();
 
     /// <summary>
-    /// Shared instance with all three fields empty.
+    /// A new instance with all three fields empty on every read, so typing into one form never
+    /// fills the next "empty" one.
     /// </summary>
-    public static readonly ChangePasswordViewModel Empty = new ChangePasswordViewModel();
+    public static ChangePasswordViewModel Empty => new ChangePasswordViewModel();
 }
