@@ -3,7 +3,7 @@ using Microsoft.JSInterop;
 namespace BrisaRix.Common.Components.JavascriptInterop;
 
 /// <summary>
-/// Calls the page's Stripe.js wrapper (wwwroot/js/stripe-interop.js of the portal).
+/// Calls the page's Stripe.js wrapper (window.stripeInterop in the portal's wwwroot/js/app.js).
 /// </summary>
 public class StripeInterop
 {

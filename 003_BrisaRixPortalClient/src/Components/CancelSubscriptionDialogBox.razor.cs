@@ -30,11 +30,10 @@ public class CancelSubscriptionDialogBox : ComponentBase
     private DialogBox? _dialogBoxRef;
     protected override async Task OnInitializedAsync()
     {
-        // The subscription response is fetched and then discarded. _isSubscriptionStatusTrialing
-        // is never set from it, so it stays false.
         var subscriptionInformation = await HttpClient.GetFromJsonAsync<ResponseOfManageSubscriptionOnPortal>(
             BrisaRix.Portal.Shared.Routing.ApiRouting.PaymentControllerRoutes.GetSubscription)
             ?? ResponseOfManageSubscriptionOnPortal.Empty;
+        _isSubscriptionStatusTrialing = subscriptionInformation.IsSubscriptionStatusTrialing;
         // The handler is stored in a field because the Body fragment binds the button to this
         // delegate.
         _confirmSubscriptionCancellation += CancelSubscriptionAsync;

@@ -75,6 +75,7 @@ public class PricingCards : ComponentBase
         // A null CancelAt leaves the date null, which means no cancellation is scheduled. The date
         // is formatted with the current culture's short date pattern.
         _cancellationDateTime = cancellationDateTime.CancelAt?.ToShortDateString();
+        _isCancelingAtPeriodEnd = cancellationDateTime.IsCancelingAtPeriodEnd;
         // This runs after the subscription request, so isLoading only turns false when both
         // results are in place.
         SubscriptionPricesAndFreeTrialInDays = await PortalStripeService.GetSubscriptionDetailsAsync();
@@ -169,6 +170,7 @@ public class PricingCards : ComponentBase
         builder.OpenComponent<CancelSubscriptionDialogBox>(9);
         builder.AddComponentReferenceCapture(10, value => _cancelSubscriptionBoxRef = (CancelSubscriptionDialogBox)value);
         builder.CloseComponent();
+        AddParagraph(builder, 11, "text-danger text-center " + ErrorMessageClass, ErrorMessage);
     }
 
     private void RenderFreeCard(RenderTreeBuilder builder)

@@ -30,7 +30,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.GiftCard
         public UserRoles Role { get; set; }
         public string? ReceiverMail { get; set; }
         public decimal? NewPrice;
-        private string? ReceiverLabelClass;
+        private string? ReceiverLabelClass = "d-none";
         protected override async Task OnInitializedAsync()
         {
             ShowError = false;
@@ -58,6 +58,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.GiftCard
                 // Premium is the starting tier because its radio button is rendered checked, so
                 // the shown price matches the selected option before any change event.
                 ActualPlanPrice = _responseOfGetPrices.Premium;
+                Role = UserRoles.Premium;
                 NewPrice = ActualPlanPrice?.Amount;
 
                 ShowError = false;
@@ -82,7 +83,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.GiftCard
                 NewPrice = ActualPlanPrice.Amount * Duration;
 
                 // Role follows the matched tier; if no tier matches, Role keeps its previous
-                // value, which starts as the enum default.
+                // value, which starts as Premium.
                 if (price.Equals(_responseOfGetPrices!.Premium))
                 {
                     Role = UserRoles.Premium;
