@@ -1,5 +1,6 @@
 using BrisaRix.Portal.Client.Components;
 using BrisaRix.Portal.Client.Interfaces;
+using BrisaRix.Portal.Client.Routing;
 using BrisaRix.Portal.Client.Shared.Layouts;
 using BrisaRix.Portal.Client.ViewModels;
 using Microsoft.AspNetCore.Authorization;
@@ -11,6 +12,7 @@ namespace BrisaRix.Portal.Client.Pages.Student
 {
     [Authorize]
     [Layout(typeof(StudentLayout))]
+    [Route(ClientRouting.JuiceShop)]
     public class JuiceShop() : ComponentBase
     {
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Globalization;
 using BrisaRix.Portal.Client.Interfaces;
+using BrisaRix.Portal.Client.Routing;
 using BrisaRix.Portal.Client.Shared.Layouts;
 using BrisaRix.Portal.Shared.Responses.UserController;
 using Microsoft.AspNetCore.Authorization;
@@ -10,6 +11,7 @@ namespace BrisaRix.Portal.Client.Pages.Student
 {
     [Authorize]
     [Layout(typeof(StudentLayout))]
+    [Route(ClientRouting.MessagesRoute)]
     public class Messages() : ComponentBase
     {
         private string _discordGuestName = string.Empty;

@@ -1,5 +1,6 @@
 using BrisaRix.Portal.Client.Components;
 using BrisaRix.Portal.Client.Components.MitreAttack;
+using BrisaRix.Portal.Client.Routing;
 using BrisaRix.Portal.Client.Shared.Layouts;
 using BrisaRix.Portal.Client.ViewModels;
 using BrisaRix.Portal.Client.ViewModels.MitreAttack;
@@ -12,6 +13,7 @@ namespace BrisaRix.Portal.Client.Pages.Student;
 
 [Authorize]
 [Layout(typeof(StudentLayout))]
+[Route(ClientRouting.MitreAttackMatrixRoute)]
 public class MitreAttack : ComponentBase
 {
     private readonly List<MenuBreadcrumbViewModel> _menuItems = [];

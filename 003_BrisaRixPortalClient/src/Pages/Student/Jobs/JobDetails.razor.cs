@@ -12,11 +12,13 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using BrisaRix.Portal.Client.Enums;
+using BrisaRix.Portal.Client.Routing;
 
 namespace BrisaRix.Portal.Client.Pages.Student.Jobs
 {
     [Authorize]
     [Layout(typeof(StudentLayout))]
+    [Route(ClientRouting.JobDetailsRoute + "/{Id:int}")]
     public class JobDetails : ComponentBase
     {
         [Inject]

@@ -2,6 +2,7 @@ using BrisaRix.Portal.Client.Components;
 using BrisaRix.Portal.Client.Components.Container;
 using BrisaRix.Portal.Client.Components.Job;
 using BrisaRix.Portal.Client.Enums;
+using BrisaRix.Portal.Client.Routing;
 using BrisaRix.Portal.Client.Shared.Layouts;
 using BrisaRix.Portal.Client.ViewModels;
 using BrisaRix.Portal.Client.ViewModels.Jobs;
@@ -19,6 +20,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Jobs;
 
 [Authorize]
 [Layout(typeof(StudentLayout))]
+[Route(ClientRouting.JobsRoute)]
 public class JobListing : ComponentBase
 {
     [Inject]
@@ -68,9 +70,8 @@ public class JobListing : ComponentBase
         // Select is lazy, so every enumeration, for both Any and the foreach in the render, builds
         // new JobViewModel instances.
         JobsViewModel = result.JobListing.Select(job => new JobViewModel(job));
-        // Count is the number of jobs in the returned page, at most pageSize, so with 4 jobs the
-        // pager sees a total of 4, which is one page.
-        Count = result.JobListing.Count();
+        // Count is the total of jobs that pass the filters, so the pager shows every page.
+        Count = result.TotalJobsCount;
     }
 
     private async Task PageChangedAsync(PagerEventArgs args)

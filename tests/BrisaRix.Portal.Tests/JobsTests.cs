@@ -1,0 +1,187 @@
+using System.Globalization;
+using System.Net;
+using System.Text;
+using Bunit;
+using BrisaRix.Portal.Client.Components.Courses;
+using BrisaRix.Portal.Client.Components.Job;
+using BrisaRix.Portal.Client.Pages.Student.Jobs;
+using BrisaRix.Portal.Shared.Routing.ApiRouting;
+using BrisaRix.Portal.Tests.Support;
+using Microsoft.AspNetCore.Components;
+
+namespace BrisaRix.Portal.Tests;
+
+public class JobsTests : IClassFixture<StubFixture>
+{
+    private readonly StubFixture _stub;
+
+    public JobsTests(StubFixture stub) => _stub = stub;
+
+    [Fact]
+    public void JobListingFiltersAndShowsTheSkillsHintWhenNothingMatches()
+    {
+        using var context = PortalContext.Create(_stub, "sam.newcomer");
+        var cut = context.Render<JobListing>();
+        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindComponents<JobsCard>().Count));
+        Canned.Settle(cut);
+
+        cut.Find("input[placeholder='Search title']").Input("intern");
+        cut.Find("input[placeholder='Search title']").Change("intern");
+        cut.WaitForAssertion(() => Assert.Equal(
+            ["Threat Intelligence Intern", "Penetration Testing Intern"],
+            cut.FindComponents<JobsCard>().Select(card => card.Instance.Job.Title.Value)));
+
+        // sam lists no skills, so no job matches him.
+        cut.FindAll("select")[0].Change("Matching");
+        cut.WaitForAssertion(() => Assert.Equal("/profile", cut.Find("a[href='/profile']").GetAttribute("href")));
+        Assert.Empty(cut.FindComponents<JobsCard>());
+    }
+
+    [Theory]
+    [InlineData("Search title", "Title", "soc")]
+    [InlineData("Search company name", "Company", "Northwind")]
+    [InlineData("Search job location", "Location", "Remote")]
+    public void JobFiltersPutEachTextFilterInTheQueryAndDropItWhenCleared(string placeholder, string key, string value)
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        var routes = new LegacyJobsControllerRoutes();
+        var applied = 0;
+        var cut = context.Render<JobFilters>(p => p
+            .Add(x => x.QueryFilters, routes)
+            .Add(x => x.OnFilterApplied, () => applied++));
+        cut.WaitForAssertion(() => Assert.Equal(1, applied));
+        Canned.Settle(cut);
+
+        cut.Find($"input[placeholder='{placeholder}']").Input($" {value} ");
+        cut.Find($"input[placeholder='{placeholder}']").Change(value);
+
+        Assert.Equal(2, applied);
+        Assert.Equal($"api/legacy/jobs/listing?Match=Interesting&{key}={value}&PageNumber=1&PageSize=4",
+            routes.GetJobListingRoute(1, 4));
+
+        cut.Find($"input[placeholder='{placeholder}']").Input("");
+        cut.Find($"input[placeholder='{placeholder}']").Change("");
+
+        Assert.Null(routes.QueryParameters[key]);
+    }
+
+    [Fact]
+    public void JobFiltersSendTheTypeIdTheDateCutoffAndTheMatchCriterion()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        var routes = new LegacyJobsControllerRoutes();
+        var cut = context.Render<JobFilters>(p => p.Add(x => x.QueryFilters, routes));
+        cut.WaitForAssertion(() => Assert.Equal(6, cut.FindAll("select")[1].QuerySelectorAll("option").Length));
+        Canned.Settle(cut);
+        Assert.Equal("Interesting", routes.QueryParameters["Match"]);
+
+        var typeSelect = cut.FindAll("select")[1];
+        Assert.Equal("Internship", typeSelect.QuerySelectorAll("option")[3].TextContent);
+        typeSelect.Input("43");
+        cut.FindAll("select")[1].Change("43");
+        var dateOption = cut.FindAll("select")[2].QuerySelectorAll("option")[2];
+        Assert.Equal("Last 7 days", dateOption.TextContent);
+        cut.FindAll("select")[2].Input(dateOption.GetAttribute("value"));
+        cut.FindAll("select")[2].Change(dateOption.GetAttribute("value"));
+        cut.FindAll("select")[0].Change("Matching");
+
+        Assert.Equal("43", routes.QueryParameters["Type"]);
+        Assert.Equal("Matching", routes.QueryParameters["Match"]);
+        var since = DateTime.ParseExact(routes.QueryParameters["Date"]!, "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+        Assert.InRange(DateTime.UtcNow.AddDays(-7) - since, TimeSpan.Zero, TimeSpan.FromMinutes(1));
+
+        // Back to "Choose...": the empty value removes the type filter.
+        cut.FindAll("select")[1].Input("");
+        cut.FindAll("select")[1].Change("");
+        Assert.Null(routes.QueryParameters["Type"]);
+    }
+
+    [Fact]
+    public void JobListingPagesThroughAllJobsAndOpensOne()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        var cut = context.Render<JobListing>();
+        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindComponents<JobsCard>().Count));
+        Canned.Settle(cut);
+        Assert.Equal("Junior SOC Analyst", cut.FindComponents<JobsCard>()[0].Instance.Job.Title.Value);
+        // 10 seeded jobs at 4 a page: the pager offers 3 pages.
+        Assert.Equal(3, cut.FindAll(".rz-paginator-page").Count);
+        Assert.Contains("3 days ago", cut.FindComponents<JobsCard>()[2].Find("span:last-of-type").TextContent);
+
+        cut.FindAll(".rz-paginator-page")[2].Click();
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindComponents<JobsCard>().Count));
+        // Older than 30 days: the card says "+30" instead of the count.
+        Assert.Contains("+30", cut.FindComponents<JobsCard>()[1].Find("span:last-of-type").TextContent);
+
+        cut.FindComponents<JobsCard>()[1].Find("button").Click();
+
+        Assert.EndsWith("/jobs/details/110", context.Services.GetRequiredService<NavigationManager>().Uri);
+    }
+
+    [Fact]
+    public void JobDetailsShowsTheJobTheRecruiterOnApplyAndTheCoursesInProgress()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        context.Services.AddSingleton(Canned.Client(_stub, "alex.student"));
+        var cut = context.Render<JobDetails>(p => p.Add(x => x.Id, 101));
+
+        cut.WaitForAssertion(() => Assert.Contains("Junior SOC Analyst", cut.Find("h5").TextContent));
+        Assert.Equal("Rotating shifts", cut.Find("li").TextContent);
+        Assert.Equal("recruiter_info_hidden", cut.Find("[class^=recruiter_info]").ClassName);
+        cut.Find("button").Click();
+        Assert.Equal("mailto:talent@northwind-security.example", cut.Find(".recruiter_info_anchor").GetAttribute("href"));
+        Assert.Equal("recruiter_info slideDown", cut.Find("[class^=recruiter_info]").ClassName);
+
+        var board = cut.FindComponent<CoursesCardDataBoard>();
+        board.WaitForAssertion(() => Assert.Contains("Network Defense", board.Markup));
+        Assert.Equal("https://learn.example/network-defense", board.Find("a[target=_blank]").GetAttribute("href"));
+        Assert.Contains("40%", board.Markup);
+    }
+
+    [Fact]
+    public void JobDetailsOfAnUnknownJobGoesBackToTheListing()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        context.Services.AddSingleton(Canned.Client(_stub, "alex.student"));
+        var navigation = context.Services.GetRequiredService<NavigationManager>();
+
+        var cut = context.Render<JobDetails>(p => p.Add(x => x.Id, 999));
+
+        cut.WaitForAssertion(() => Assert.EndsWith("/jobs", navigation.Uri));
+    }
+}
+
+/// <summary>
+/// The API client the pages inject, with answers for the few routes of other areas that these
+/// pages reach but this area's stand-in does not serve; everything else goes to the stand-in.
+/// </summary>
+internal static class Canned
+{
+    private static readonly Dictionary<string, string> Answers = new()
+    {
+        ["/api/externalCourses/enrolled/"] =
+            """{"externalCourses":[{"id":"c1","courseName":"Network Defense","coursePath":"https://learn.example/network-defense","completionPercent":40}]}""",
+        ["/api/payment/prices-and-free-trial-in-days"] = "[]",
+    };
+
+    /// <summary>
+    /// Lets the renderer finish the work already queued (a component's own render after its
+    /// OnInitializedAsync), so the next event goes to handlers that are current.
+    /// </summary>
+    public static void Settle<T>(IRenderedComponent<T> cut) where T : IComponent => cut.InvokeAsync(() => { }).GetAwaiter().GetResult();
+
+    public static HttpClient Client(StubFixture stub, string? username)
+    {
+        var client = new HttpClient(new Handler { InnerHandler = new HttpClientHandler() }) { BaseAddress = new Uri(stub.BaseUrl) };
+        client.DefaultRequestHeaders.Authorization = stub.ClientFor(username).DefaultRequestHeaders.Authorization;
+        return client;
+    }
+
+    private sealed class Handler : DelegatingHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
+            Answers.TryGetValue(request.RequestUri!.AbsolutePath, out var json)
+                ? Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(json, Encoding.UTF8, "application/json") })
+                : base.SendAsync(request, cancellationToken);
+    }
+}
