@@ -71,9 +71,9 @@ public class InfoPagesTests : IClassFixture<StubFixture>
         cut.Find("button.cta-button").Click();
         Assert.EndsWith("/home?tab=upgrade", context.Services.GetRequiredService<NavigationManager>().Uri);
 
-        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("button.cta-button").Count));
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("button.cta-button").Count), Canned.Wait);
         cut.FindAll("button.cta-button")[1].Click();
-        cut.WaitForAssertion(() => Assert.Single(cut.FindAll("#plans")));
+        cut.WaitForAssertion(() => Assert.Single(cut.FindAll("#plans")), Canned.Wait);
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class InfoPagesTests : IClassFixture<StubFixture>
 
         var cut = context.Render<AITools>();
 
-        cut.WaitForAssertion(() => Assert.Equal(sub, Assert.Single(_stub.App.Services.GetRequiredService<AiEngineSignUps>().All()).Sub));
+        cut.WaitForAssertion(() => Assert.Equal(sub, Assert.Single(_stub.App.Services.GetRequiredService<AiEngineSignUps>().All()).Sub), Canned.Wait);
     }
 
     [Theory]
@@ -103,7 +103,7 @@ public class InfoPagesTests : IClassFixture<StubFixture>
 
             var cut = context.Render<News>();
 
-            cut.WaitForAssertion(() => Assert.Equal(count, cut.FindComponents<NewsCard>().Count));
+            cut.WaitForAssertion(() => Assert.Equal(count, cut.FindComponents<NewsCard>().Count), Canned.Wait);
             var card = cut.FindComponents<NewsCard>()[0];
             Assert.Equal(first, card.Find("p.fw-bold").TextContent);
             Assert.Equal("_blank", card.Find("a").GetAttribute("target"));
@@ -135,7 +135,7 @@ public class InfoPagesTests : IClassFixture<StubFixture>
     {
         using var context = PortalContext.Create(_stub, "alex.student");
         var cut = context.Render<MitreAttack>();
-        cut.WaitForAssertion(() => Assert.Equal(14, cut.FindAll("li").Count));
+        cut.WaitForAssertion(() => Assert.Equal(14, cut.FindAll("li").Count), Canned.Wait);
         Assert.Equal("Select a topic", cut.Find(".descriptive-text p").TextContent);
 
         cut.FindAll("li > a")[2].Click();

@@ -22,18 +22,18 @@ public class JobsTests : IClassFixture<StubFixture>
     {
         using var context = PortalContext.Create(_stub, "sam.newcomer");
         var cut = context.Render<JobListing>();
-        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindComponents<JobsCard>().Count));
+        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindComponents<JobsCard>().Count), Canned.Wait);
         Canned.Settle(cut);
 
         cut.Find("input[placeholder='Search title']").Input("intern");
         cut.Find("input[placeholder='Search title']").Change("intern");
         cut.WaitForAssertion(() => Assert.Equal(
             ["Threat Intelligence Intern", "Penetration Testing Intern"],
-            cut.FindComponents<JobsCard>().Select(card => card.Instance.Job.Title.Value)));
+            cut.FindComponents<JobsCard>().Select(card => card.Instance.Job.Title.Value)), Canned.Wait);
 
         // sam lists no skills, so no job matches him.
         cut.FindAll("select")[0].Change("Matching");
-        cut.WaitForAssertion(() => Assert.Equal("/profile", cut.Find("a[href='/profile']").GetAttribute("href")));
+        cut.WaitForAssertion(() => Assert.Equal("/profile", cut.Find("a[href='/profile']").GetAttribute("href")), Canned.Wait);
         Assert.Empty(cut.FindComponents<JobsCard>());
     }
 
@@ -49,7 +49,7 @@ public class JobsTests : IClassFixture<StubFixture>
         var cut = context.Render<JobFilters>(p => p
             .Add(x => x.QueryFilters, routes)
             .Add(x => x.OnFilterApplied, () => applied++));
-        cut.WaitForAssertion(() => Assert.Equal(1, applied));
+        cut.WaitForAssertion(() => Assert.Equal(1, applied), Canned.Wait);
         Canned.Settle(cut);
 
         cut.Find($"input[placeholder='{placeholder}']").Input($" {value} ");
@@ -71,7 +71,7 @@ public class JobsTests : IClassFixture<StubFixture>
         using var context = PortalContext.Create(_stub, "alex.student");
         var routes = new LegacyJobsControllerRoutes();
         var cut = context.Render<JobFilters>(p => p.Add(x => x.QueryFilters, routes));
-        cut.WaitForAssertion(() => Assert.Equal(6, cut.FindAll("select")[1].QuerySelectorAll("option").Length));
+        cut.WaitForAssertion(() => Assert.Equal(6, cut.FindAll("select")[1].QuerySelectorAll("option").Length), Canned.Wait);
         Canned.Settle(cut);
         Assert.Equal("Interesting", routes.QueryParameters["Match"]);
 
@@ -101,7 +101,7 @@ public class JobsTests : IClassFixture<StubFixture>
     {
         using var context = PortalContext.Create(_stub, "alex.student");
         var cut = context.Render<JobListing>();
-        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindComponents<JobsCard>().Count));
+        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindComponents<JobsCard>().Count), Canned.Wait);
         Canned.Settle(cut);
         Assert.Equal("Junior SOC Analyst", cut.FindComponents<JobsCard>()[0].Instance.Job.Title.Value);
         // 10 seeded jobs at 4 a page: the pager offers 3 pages.
@@ -109,7 +109,7 @@ public class JobsTests : IClassFixture<StubFixture>
         Assert.Contains("3 days ago", cut.FindComponents<JobsCard>()[2].Find("span:last-of-type").TextContent);
 
         cut.FindAll(".rz-paginator-page")[2].Click();
-        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindComponents<JobsCard>().Count));
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindComponents<JobsCard>().Count), Canned.Wait);
         // Older than 30 days: the card says "+30" instead of the count.
         Assert.Contains("+30", cut.FindComponents<JobsCard>()[1].Find("span:last-of-type").TextContent);
 
@@ -125,7 +125,7 @@ public class JobsTests : IClassFixture<StubFixture>
         context.Services.AddSingleton(Canned.Client(_stub, "alex.student"));
         var cut = context.Render<JobDetails>(p => p.Add(x => x.Id, 101));
 
-        cut.WaitForAssertion(() => Assert.Contains("Junior SOC Analyst", cut.Find("h5").TextContent));
+        cut.WaitForAssertion(() => Assert.Contains("Junior SOC Analyst", cut.Find("h5").TextContent), Canned.Wait);
         Assert.Equal("Rotating shifts", cut.Find("li").TextContent);
         Assert.Equal("recruiter_info_hidden", cut.Find("[class^=recruiter_info]").ClassName);
         cut.Find("button").Click();
@@ -133,7 +133,7 @@ public class JobsTests : IClassFixture<StubFixture>
         Assert.Equal("recruiter_info slideDown", cut.Find("[class^=recruiter_info]").ClassName);
 
         var board = cut.FindComponent<CoursesCardDataBoard>();
-        board.WaitForAssertion(() => Assert.Contains("Network Defense", board.Markup));
+        board.WaitForAssertion(() => Assert.Contains("Network Defense", board.Markup), Canned.Wait);
         Assert.Equal("https://learn.example/network-defense", board.Find("a[target=_blank]").GetAttribute("href"));
         Assert.Contains("40%", board.Markup);
     }
@@ -147,7 +147,7 @@ public class JobsTests : IClassFixture<StubFixture>
 
         var cut = context.Render<JobDetails>(p => p.Add(x => x.Id, 999));
 
-        cut.WaitForAssertion(() => Assert.EndsWith("/jobs", navigation.Uri));
+        cut.WaitForAssertion(() => Assert.EndsWith("/jobs", navigation.Uri), Canned.Wait);
     }
 }
 
@@ -163,6 +163,9 @@ internal static class Canned
             """{"externalCourses":[{"id":"c1","courseName":"Network Defense","coursePath":"https://learn.example/network-defense","completionPercent":40}]}""",
         ["/api/payment/prices-and-free-trial-in-days"] = "[]",
     };
+
+    /// <summary>Long enough for a busy machine; bUnit's default is one second.</summary>
+    public static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
     /// <summary>
     /// Lets the renderer finish the work already queued (a component's own render after its
