@@ -29,6 +29,21 @@ public class PortalCoursesViewModel
     }
     
     /// <summary>
+    /// A program's course (program-courses), whose Id is the edX course id.
+    /// </summary>
+    public PortalCoursesViewModel(BrisaRix.Portal.Shared.Responses.ExternalCourseController.ResponseOfGetExternalCourses.Course course) : this()
+    {
+        this.EdxCourseId = course.Id;
+        this.Name = course.CourseName;
+        this.Link = course.CoursePath;
+        this.Image = course.ImagePath;
+        this.Description = course.Description;
+        this.CourseState = course.CourseState;
+        this.CompletionPercent = course.CompletionPercent;
+        this.InvitationOnly = course.InvitationOnly;
+    }
+
+    /// <summary>
     /// Default constructor used to set default values
     /// </summary>
     private PortalCoursesViewModel()

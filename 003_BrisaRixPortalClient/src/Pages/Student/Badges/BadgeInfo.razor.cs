@@ -20,6 +20,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Badges;
 /// </summary>
 [Authorize]
 [Layout(typeof(StudentLayout))]
+[Route("/badges/{badgeId}/{badgeName}")]
 public class BadgeInfo : ComponentBase
 {
     [Inject]

@@ -21,6 +21,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Badges;
 
 [Authorize]
 [Layout(typeof(StudentLayout))]
+[Route("/badges")]
 public class Badges : ComponentBase
 {
     [Inject]

@@ -13,6 +13,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Bootcamps;
 
 [Authorize]
 [Layout(typeof(StudentLayout))]
+[Route("/bootcamp")]
 public partial class Bootcamps : ComponentBase
 {
     internal ApiRouting.PortalCoursesControllerRoutes PortalCoursesControllerRoutes { get; set; } = new();
@@ -45,7 +46,7 @@ public partial class Bootcamps : ComponentBase
     {
         try
         {
-            return ExternalCourseController.ResponseOfGetPrograms.Empty;
+            return await HttpClient.GetFromJsonAsync<ExternalCourseController.ResponseOfGetPrograms>(new ApiRouting.ExternalCourseControllerRoutes { QueryParameters = PortalCoursesControllerRoutes.QueryParameters }.GetBootcamps()) ?? ExternalCourseController.ResponseOfGetPrograms.Empty;
         }
         catch (Exception)
         {

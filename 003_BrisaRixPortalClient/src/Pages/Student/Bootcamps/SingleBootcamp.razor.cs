@@ -22,6 +22,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Bootcamps;
 /// </summary>
 [Authorize]
 [Layout(typeof(StudentLayout))]
+[Route("/bootcamp/{programUuid}")]
 public class SingleBootcamp : ProgramPageBase
 {
     [Inject]

@@ -13,6 +13,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Certifications;
 
 [Authorize]
 [Layout(typeof(StudentLayout))]
+[Route("/certifications/{programUuid}")]
 public partial class Certification : ProgramPageBase
 {
     protected override List<MenuBreadcrumbViewModel> MenuItems { get; init; } =

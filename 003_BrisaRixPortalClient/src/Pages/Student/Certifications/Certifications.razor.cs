@@ -17,6 +17,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Certifications;
 
 [Authorize]
 [Layout(typeof(StudentLayout))]
+[Route("/certifications")]
 public partial class Certifications : ComponentBase
 {
     /// <summary>
@@ -50,7 +51,7 @@ public partial class Certifications : ComponentBase
     {
         try
         {
-            return ExternalCourseController.ResponseOfGetPrograms.Empty;
+            return await HttpClient.GetFromJsonAsync<ExternalCourseController.ResponseOfGetPrograms>(new ApiRouting.ExternalCourseControllerRoutes { QueryParameters = PortalCoursesControllerRoutes.QueryParameters }.GetCertifications()) ?? ExternalCourseController.ResponseOfGetPrograms.Empty;
         }
         catch (Exception)
         {

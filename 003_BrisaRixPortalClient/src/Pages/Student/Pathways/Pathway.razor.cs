@@ -21,7 +21,7 @@ public partial class Pathway : ProgramPageBase
     [Inject] IStringLocalizer<Pathway> Localizer { get; init; } = null!;
     [Inject] IBreadcrumbService BreadcrumbService { get; set; } = null!;
 
-    private IEnumerable<PortalCoursesViewModel> PaginatedCourses = Enumerable.Empty<PortalCoursesViewModel>();
+    private IEnumerable<PortalCoursesViewModel> PaginatedCourses => ProgramCourses.Courses.Select(course => new PortalCoursesViewModel(course));
 
     /// <summary>
     /// Six courses per pager page, handed to the pager as its page size.

@@ -1,0 +1,127 @@
+using AngleSharp.Dom;
+using Bunit;
+using BrisaRix.Portal.Client.Pages.Student.Bootcamps;
+using BrisaRix.Portal.Client.Pages.Student.Certifications;
+using BrisaRix.Portal.Client.Pages.Student.Pathways;
+using BrisaRix.Portal.Tests.Support;
+using Microsoft.AspNetCore.Components;
+
+namespace BrisaRix.Portal.Tests;
+
+/// <summary>Pathways, certifications and bootcamps: the listings and the program pages.</summary>
+public class ProgramsTests : IClassFixture<StubFixture>
+{
+    private const string AnalystPathway = "c31f9db6-5099-43ac-a718-fc7814a9f65f";
+    private const string FundamentalsCertification = "c0653a5c-1094-48e4-ab91-bf40069de093";
+    private const string SocBootcamp = "e62812ea-a14e-4d01-8cec-4e1b14fdc638";
+    private readonly StubFixture _stub;
+
+    public ProgramsTests(StubFixture stub) => _stub = stub;
+
+    private static string[] Texts(IRenderedComponent<IComponent> page, string selector) =>
+        page.FindAll(selector).Select(e => e.TextContent.Trim()).ToArray();
+
+    private static string[] Cards(IRenderedComponent<IComponent> page) => Texts(page, ".programs p.fw-bold");
+
+    [Fact]
+    public void PathwaysListsEveryPathwayAndOpensTheChosenOne()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        IRenderedComponent<IComponent> page = context.Render<Pathways>();
+
+        page.WaitForAssertion(() => Assert.Equal(
+            ["Cybersecurity Analyst", "Penetration Testing", "Ingeniero de Seguridad en la Nube"], Cards(page)));
+        Assert.Contains("$85,000", page.Find(".programs").TextContent);
+
+        page.FindAll(".programs button")[1].Click();
+
+        Assert.EndsWith("/pathways/4e821f11-df4e-40ab-a760-77c77ec28c23",
+            context.Services.GetRequiredService<NavigationManager>().Uri);
+    }
+
+    [Fact]
+    public void PathwayShowsStatsBadgesAndPagesThroughItsCourses()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        IRenderedComponent<IComponent> page = context.Render<Pathway>(p => p.Add(x => x.ProgramUuid, AnalystPathway));
+
+        page.WaitForAssertion(() => Assert.Equal(6, page.FindAll("h2.fw-bold").Count));
+        Assert.Contains("Dive into the 8 courses", page.Markup);
+        Assert.Equal(["85,000", "35,000", "68%"], Texts(page, ".card-title"));
+        var badges = page.FindAll(".card.secondary__grey img");
+        Assert.Equal(["", "", "not-awarded", "not-awarded"],
+            badges.Select(b => b.ClassList.Contains("not-awarded") ? "not-awarded" : ""));
+        Assert.Equal(2, page.FindAll(".rz-paginator-page").Count);
+    }
+
+    /// <summary>
+    /// The pager counts pages from 0 and the API from 1 (6 a page): the pager's second page must
+    /// load courses 7 and 8, and its first page courses 1 to 6 again.
+    /// </summary>
+    [Fact]
+    public void ProgramPagePagerLoadsThePageItNames()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        IRenderedComponent<IComponent> page = context.Render<Pathway>(p => p.Add(x => x.ProgramUuid, AnalystPathway));
+        page.WaitForAssertion(() => Assert.Equal(6, page.FindAll("h2.fw-bold").Count));
+
+        page.Find("a[title='Page 2']").Click();
+        page.WaitForAssertion(() => Assert.Equal(["Incident Response", "Threat Intelligence"], Texts(page, "h2.fw-bold")));
+
+        page.Find("a.rz-paginator-first").Click();
+        page.WaitForAssertion(() => Assert.Equal("Networking Fundamentals", Texts(page, "h2.fw-bold")[0]));
+        Assert.Equal(6, page.FindAll("h2.fw-bold").Count);
+    }
+
+    [Fact]
+    public void CertificationsListsThoseOfTheLanguageAndAppliesTheToggles()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        IRenderedComponent<IComponent> page = context.Render<Certifications>();
+        page.WaitForAssertion(() => Assert.Equal(
+            ["Security Fundamentals Certificate", "Certified Incident Handler"], Cards(page)));
+
+        page.Find("#btn-checkpremium").Change(true);
+        page.WaitForAssertion(() => Assert.Equal(["Certified Incident Handler"], Cards(page)));
+
+        page.Find("#btn-checkpremium").Change(false);
+        page.Find("#btn-checkenrolled").Change(true);
+        page.WaitForAssertion(() => Assert.Equal(["Security Fundamentals Certificate"], Cards(page)));
+    }
+
+    [Fact]
+    public void CertificationShowsTheProgramAndItsRequiredBadges()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        IRenderedComponent<IComponent> page = context.Render<Certification>(p => p.Add(x => x.ProgramUuid, FundamentalsCertification));
+
+        page.WaitForAssertion(() => Assert.Contains("For anyone starting in IT", page.Markup));
+        Assert.Equal(["Certifications", "Security Fundamentals Certificate"], Texts(page, "#dashboard-header a"));
+        Assert.Equal(["Network Basics", "Applied Cryptography"], Texts(page, ".card.secondary__grey p"));
+        Assert.Equal("https://lms.brisarix.test/programs/security-fundamentals", page.Find("a.portal-btn").GetAttribute("href"));
+    }
+
+    [Fact]
+    public void BootcampsListsBootcampsAndOpensTheChosenOne()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        IRenderedComponent<IComponent> page = context.Render<Bootcamps>();
+
+        page.WaitForAssertion(() => Assert.Equal(["SOC Analyst Bootcamp", "Ethical Hacking Bootcamp"], Cards(page)));
+        page.FindAll(".programs button")[0].Click();
+
+        Assert.EndsWith("/bootcamp/" + SocBootcamp, context.Services.GetRequiredService<NavigationManager>().Uri);
+    }
+
+    [Fact]
+    public void SingleBootcampShowsTheProgram()
+    {
+        using var context = PortalContext.Create(_stub, "alex.student");
+        IRenderedComponent<IComponent> page = context.Render<SingleBootcamp>(p => p.Add(x => x.ProgramUuid, SocBootcamp));
+
+        page.WaitForAssertion(() => Assert.Contains("intensive, instructor-led route", page.Markup));
+        Assert.Equal(["Learn", "Bootcamps", "SOC Analyst Bootcamp"], Texts(page, "#dashboard-header a"));
+        Assert.Equal(["30,000", "66%"], Texts(page, ".card-title"));
+        Assert.Equal("https://lms.brisarix.test/programs/soc-bootcamp", page.Find("a.portal-btn").GetAttribute("href"));
+    }
+}
