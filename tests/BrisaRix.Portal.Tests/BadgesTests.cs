@@ -1,6 +1,7 @@
 using Bunit;
 using BrisaRix.Portal.Client.Pages.Student.Badges;
 using BrisaRix.Portal.Tests.Support;
+using Microsoft.AspNetCore.Components;
 
 namespace BrisaRix.Portal.Tests;
 
@@ -20,7 +21,7 @@ public class BadgesTests : IClassFixture<StubFixture>
         using var context = PortalContext.Create(_stub, "alex.student");
         var page = context.Render<Badges>();
 
-        page.WaitForAssertion(() => Assert.Equal(10, Names(page).Length));
+        page.WaitForAssertion(() => Assert.Equal(10, Names(page).Length), TimeSpan.FromSeconds(10));
         Assert.Equal(["Network Basics", "Linux Command Line", "Reconnaissance"],
             page.FindAll(".card-body p.main__text__color").Select(e => e.TextContent));
     }
@@ -31,13 +32,13 @@ public class BadgesTests : IClassFixture<StubFixture>
         "Web Application Hacking", "Reconnaissance", "Exploit Development", "Cloud Security", "Applied Cryptography" })]
     [InlineData("SECUR", new[] { "Python for Security", "Cloud Security" })]
     [InlineData("quantum", new string[0])]
-    public void BadgeSearchNarrowsByName(string term, string[] expected)
+    public async Task BadgeSearchNarrowsByName(string term, string[] expected)
     {
         using var context = PortalContext.Create(_stub, "alex.student");
         var page = context.Render<Badges>();
-        page.WaitForAssertion(() => Assert.Equal(10, Names(page).Length));
+        page.WaitForAssertion(() => Assert.Equal(10, Names(page).Length), TimeSpan.FromSeconds(10));
 
-        page.Find("input").Input(term);
+        await page.Find("input").InputAsync(new ChangeEventArgs { Value = term });
 
         Assert.Equal(expected, Names(page));
         Assert.Equal(expected.Length == 0, page.Markup.Contains("No badges available"));

@@ -5,6 +5,7 @@ using BrisaRix.Portal.Client.Pages.Student.Certifications;
 using BrisaRix.Portal.Client.Pages.Student.Pathways;
 using BrisaRix.Portal.Tests.Support;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
 
 namespace BrisaRix.Portal.Tests;
 
@@ -18,22 +19,56 @@ public class ProgramsTests : IClassFixture<StubFixture>
 
     public ProgramsTests(StubFixture stub) => _stub = stub;
 
+    /// <summary>
+    /// Signed in as alex.student, with the pages' HttpClient sending one request at a time in the
+    /// order made: the lists reload on every parameter change, so their answers could otherwise
+    /// land out of order, or a test could click a list about to be replaced.
+    /// </summary>
+    private BunitContext Context(out InOrderHandler http)
+    {
+        var context = PortalContext.Create(_stub, "alex.student");
+        http = new InOrderHandler();
+        var client = new HttpClient(http) { BaseAddress = new Uri(_stub.BaseUrl) };
+        client.DefaultRequestHeaders.Authorization = _stub.ClientFor("alex.student").DefaultRequestHeaders.Authorization;
+        context.Services.AddSingleton(client);
+        return context;
+    }
+
+    internal sealed class InOrderHandler() : DelegatingHandler(new HttpClientHandler())
+    {
+        private readonly SemaphoreSlim _gate = new(1);
+        private int _inFlight;
+
+        public bool Idle => Volatile.Read(ref _inFlight) == 0;
+
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            Interlocked.Increment(ref _inFlight);
+            await _gate.WaitAsync(cancellationToken);
+            try { return await base.SendAsync(request, cancellationToken); }
+            finally { _gate.Release(); Interlocked.Decrement(ref _inFlight); }
+        }
+    }
+
     private static string[] Texts(IRenderedComponent<IComponent> page, string selector) =>
         page.FindAll(selector).Select(e => e.TextContent.Trim()).ToArray();
+
+    private static void WaitSettled(IRenderedComponent<IComponent> page, InOrderHandler http, Action assertion) =>
+        page.WaitForAssertion(() => { Assert.True(http.Idle); assertion(); }, TimeSpan.FromSeconds(10));
 
     private static string[] Cards(IRenderedComponent<IComponent> page) => Texts(page, ".programs p.fw-bold");
 
     [Fact]
-    public void PathwaysListsEveryPathwayAndOpensTheChosenOne()
+    public async Task PathwaysListsEveryPathwayAndOpensTheChosenOne()
     {
-        using var context = PortalContext.Create(_stub, "alex.student");
+        using var context = Context(out var http);
         IRenderedComponent<IComponent> page = context.Render<Pathways>();
 
-        page.WaitForAssertion(() => Assert.Equal(
+        WaitSettled(page, http, () => Assert.Equal(
             ["Cybersecurity Analyst", "Penetration Testing", "Ingeniero de Seguridad en la Nube"], Cards(page)));
         Assert.Contains("$85,000", page.Find(".programs").TextContent);
 
-        page.FindAll(".programs button")[1].Click();
+        await page.FindAll(".programs button")[1].ClickAsync(new MouseEventArgs());
 
         Assert.EndsWith("/pathways/4e821f11-df4e-40ab-a760-77c77ec28c23",
             context.Services.GetRequiredService<NavigationManager>().Uri);
@@ -42,10 +77,10 @@ public class ProgramsTests : IClassFixture<StubFixture>
     [Fact]
     public void PathwayShowsStatsBadgesAndPagesThroughItsCourses()
     {
-        using var context = PortalContext.Create(_stub, "alex.student");
+        using var context = Context(out var http);
         IRenderedComponent<IComponent> page = context.Render<Pathway>(p => p.Add(x => x.ProgramUuid, AnalystPathway));
 
-        page.WaitForAssertion(() => Assert.Equal(6, page.FindAll("h2.fw-bold").Count));
+        WaitSettled(page, http, () => Assert.Equal(6, page.FindAll("h2.fw-bold").Count));
         Assert.Contains("Dive into the 8 courses", page.Markup);
         Assert.Equal(["85,000", "35,000", "68%"], Texts(page, ".card-title"));
         var badges = page.FindAll(".card.secondary__grey img");
@@ -61,54 +96,54 @@ public class ProgramsTests : IClassFixture<StubFixture>
     [Fact]
     public void ProgramPagePagerLoadsThePageItNames()
     {
-        using var context = PortalContext.Create(_stub, "alex.student");
+        using var context = Context(out var http);
         IRenderedComponent<IComponent> page = context.Render<Pathway>(p => p.Add(x => x.ProgramUuid, AnalystPathway));
-        page.WaitForAssertion(() => Assert.Equal(6, page.FindAll("h2.fw-bold").Count));
+        WaitSettled(page, http, () => Assert.Equal(6, page.FindAll("h2.fw-bold").Count));
 
         page.Find("a[title='Page 2']").Click();
-        page.WaitForAssertion(() => Assert.Equal(["Incident Response", "Threat Intelligence"], Texts(page, "h2.fw-bold")));
+        WaitSettled(page, http, () => Assert.Equal(["Incident Response", "Threat Intelligence"], Texts(page, "h2.fw-bold")));
 
         page.Find("a.rz-paginator-first").Click();
-        page.WaitForAssertion(() => Assert.Equal("Networking Fundamentals", Texts(page, "h2.fw-bold")[0]));
+        WaitSettled(page, http, () => Assert.Equal("Networking Fundamentals", Texts(page, "h2.fw-bold")[0]));
         Assert.Equal(6, page.FindAll("h2.fw-bold").Count);
     }
 
     [Fact]
     public void CertificationsListsThoseOfTheLanguageAndAppliesTheToggles()
     {
-        using var context = PortalContext.Create(_stub, "alex.student");
+        using var context = Context(out var http);
         IRenderedComponent<IComponent> page = context.Render<Certifications>();
-        page.WaitForAssertion(() => Assert.Equal(
+        WaitSettled(page, http, () => Assert.Equal(
             ["Security Fundamentals Certificate", "Certified Incident Handler"], Cards(page)));
 
         page.Find("#btn-checkpremium").Change(true);
-        page.WaitForAssertion(() => Assert.Equal(["Certified Incident Handler"], Cards(page)));
+        WaitSettled(page, http, () => Assert.Equal(["Certified Incident Handler"], Cards(page)));
 
         page.Find("#btn-checkpremium").Change(false);
         page.Find("#btn-checkenrolled").Change(true);
-        page.WaitForAssertion(() => Assert.Equal(["Security Fundamentals Certificate"], Cards(page)));
+        WaitSettled(page, http, () => Assert.Equal(["Security Fundamentals Certificate"], Cards(page)));
     }
 
     [Fact]
     public void CertificationShowsTheProgramAndItsRequiredBadges()
     {
-        using var context = PortalContext.Create(_stub, "alex.student");
+        using var context = Context(out var http);
         IRenderedComponent<IComponent> page = context.Render<Certification>(p => p.Add(x => x.ProgramUuid, FundamentalsCertification));
 
-        page.WaitForAssertion(() => Assert.Contains("For anyone starting in IT", page.Markup));
+        WaitSettled(page, http, () => Assert.Contains("For anyone starting in IT", page.Markup));
         Assert.Equal(["Certifications", "Security Fundamentals Certificate"], Texts(page, "#dashboard-header a"));
         Assert.Equal(["Network Basics", "Applied Cryptography"], Texts(page, ".card.secondary__grey p"));
         Assert.Equal("https://lms.brisarix.test/programs/security-fundamentals", page.Find("a.portal-btn").GetAttribute("href"));
     }
 
     [Fact]
-    public void BootcampsListsBootcampsAndOpensTheChosenOne()
+    public async Task BootcampsListsBootcampsAndOpensTheChosenOne()
     {
-        using var context = PortalContext.Create(_stub, "alex.student");
+        using var context = Context(out var http);
         IRenderedComponent<IComponent> page = context.Render<Bootcamps>();
 
-        page.WaitForAssertion(() => Assert.Equal(["SOC Analyst Bootcamp", "Ethical Hacking Bootcamp"], Cards(page)));
-        page.FindAll(".programs button")[0].Click();
+        WaitSettled(page, http, () => Assert.Equal(["SOC Analyst Bootcamp", "Ethical Hacking Bootcamp"], Cards(page)));
+        await page.FindAll(".programs button")[0].ClickAsync(new MouseEventArgs());
 
         Assert.EndsWith("/bootcamp/" + SocBootcamp, context.Services.GetRequiredService<NavigationManager>().Uri);
     }
@@ -116,10 +151,10 @@ public class ProgramsTests : IClassFixture<StubFixture>
     [Fact]
     public void SingleBootcampShowsTheProgram()
     {
-        using var context = PortalContext.Create(_stub, "alex.student");
+        using var context = Context(out var http);
         IRenderedComponent<IComponent> page = context.Render<SingleBootcamp>(p => p.Add(x => x.ProgramUuid, SocBootcamp));
 
-        page.WaitForAssertion(() => Assert.Contains("intensive, instructor-led route", page.Markup));
+        WaitSettled(page, http, () => Assert.Contains("intensive, instructor-led route", page.Markup));
         Assert.Equal(["Learn", "Bootcamps", "SOC Analyst Bootcamp"], Texts(page, "#dashboard-header a"));
         Assert.Equal(["30,000", "66%"], Texts(page, ".card-title"));
         Assert.Equal("https://lms.brisarix.test/programs/soc-bootcamp", page.Find("a.portal-btn").GetAttribute("href"));
