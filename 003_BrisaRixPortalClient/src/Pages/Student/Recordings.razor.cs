@@ -107,6 +107,7 @@ public class Recordings : ComponentBase
                         if (!string.IsNullOrEmpty(RecordingId))
                         {
                                 await GetVideoAccessAsync(RecordingId);
+                                StateHasChanged();
                                 return;
                         }
                         await LoadRecordingsAsync(_currentPage);

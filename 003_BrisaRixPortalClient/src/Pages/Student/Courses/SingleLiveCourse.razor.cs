@@ -190,7 +190,7 @@ public partial class SingleLiveCourse : ComponentBase
         
         if(Course?.StartDate?.ToLocalTime() > DateTime.UtcNow.ToLocalTime())
         {
-            dayString = Localizer["Starts On", courseStartDate ?? string.Empty];
+            dayString = Localizer["Starts On {0}", courseStartDate ?? string.Empty];
         }
         else
         {
