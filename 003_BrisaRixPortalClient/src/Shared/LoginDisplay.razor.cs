@@ -164,15 +164,15 @@ public class LoginDisplay : ComponentBase
     }
 
     /// <summary>
-    /// Shared link list for both dropdowns. The profile link appears whether or not the user is in
-    /// the Company role, because both branches render the same fragment.
+    /// Shared link list for both dropdowns. The profile link leads Company users to the company
+    /// profile and everyone else to the student profile.
     /// </summary>
     private void RenderMenuLinks(RenderTreeBuilder builder)
     {
         builder.OpenComponent<AuthorizeView>(0);
         builder.AddComponentParameter(1, "Roles", "Company");
-        builder.AddComponentParameter(2, "NotAuthorized", (RenderFragment<AuthenticationState>)(innerContext => RenderProfileLink));
-        builder.AddComponentParameter(3, "Authorized", (RenderFragment<AuthenticationState>)(innerContext => RenderProfileLink));
+        builder.AddComponentParameter(2, "NotAuthorized", (RenderFragment<AuthenticationState>)(innerContext => linkBuilder => RenderProfileLink(linkBuilder, ProfileRoute)));
+        builder.AddComponentParameter(3, "Authorized", (RenderFragment<AuthenticationState>)(innerContext => linkBuilder => RenderProfileLink(linkBuilder, Routing.ClientRouting.CompanyProfileRoute)));
         builder.CloseComponent();
 
         builder.OpenElement(4, "a");
@@ -204,12 +204,12 @@ public class LoginDisplay : ComponentBase
         builder.CloseElement();
     }
 
-    private void RenderProfileLink(RenderTreeBuilder builder)
+    private void RenderProfileLink(RenderTreeBuilder builder, string route)
     {
         builder.OpenElement(0, "a");
         builder.AddAttribute(1, "class", "dropdown-item");
         builder.AddAttribute(2, "role", "button");
-        builder.AddAttribute(3, "href", ProfileRoute);
+        builder.AddAttribute(3, "href", route);
         builder.AddAttribute(4, CssScope);
         builder.AddContent(5, (string)Localizer["My Profile"]);
         builder.CloseElement();

@@ -47,6 +47,13 @@ public sealed class UserStore
         }
     }
 
+    /// <summary>Adds a user of another seed file (e.g. the candidate students) unless the sub is already stored.</summary>
+    public void Add(StubUser user)
+    {
+        lock (_gate)
+            if (!_users.Any(u => u.Sub == user.Sub)) _users.Add(user.Copy());
+    }
+
     public StubUser? RecordLogin(string sub, DateTimeOffset when) => Update(sub, u => u.LoginRecords.Add(when));
 
     /// <summary>

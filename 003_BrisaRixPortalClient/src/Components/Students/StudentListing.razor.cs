@@ -60,7 +60,7 @@ namespace BrisaRix.Portal.Client.Components.Students
 			public string SearchCourseOrPathwayValue { get; set; } = string.Empty;
 			/// <summary>
 			/// The default must match the option that the matching selector marks as selected,
-			/// which is Interested shown with the text Interesting.
+			/// which is Interesting.
 			/// </summary>
 			public string MatchingFilterValue { get; set; } = "Interesting";
 			public List<int> SoftSkillValues { get; set; } = new();
