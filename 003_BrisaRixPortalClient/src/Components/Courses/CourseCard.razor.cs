@@ -27,11 +27,11 @@ public partial class CourseCard : ComponentBase
     [Parameter] public PortalCoursesViewModel? Course { get; set; }
     [Parameter] public string? UserSubject { get; set; } = string.Empty;
 
-    [CascadingParameter(Name = "UserProperties")]
+    [CascadingParameter]
     ResponseOfGetUser UserProperties { get; set; }
 
-    [CascadingParameter(Name = "PathwayIds")]
-    public ResponseOfGetPathways _responseOfGetPathways { get; set; }
+    [CascadingParameter]
+    public ResponseOfGetPathways _responseOfGetPathways { get; set; } = ResponseOfGetPathways.Empty;
     
     private CourseUnlockContentDialogBox _courseUnlockContentDialogBox;
 

@@ -74,10 +74,10 @@ namespace BrisaRix.Portal.Client.Components.Courses
             builder.OpenComponent<CardDataBoard<Course>>(5);
             // The board shows at most the first five courses. A null course list is passed through
             // as null.
-            builder.AddComponentParameter(6, "Items", _result.ExternalCourses?.Take(5));
-            builder.AddComponentParameter(7, "TextSelector", new Func<Course, string>(course => course.CourseName));
-            builder.AddComponentParameter(8, "UrlSelector", new Func<Course, string>(course => course.CoursePath));
-            builder.AddComponentParameter(9, "ViewAllUrl", "/courses");
+            builder.AddComponentParameter(6, "Data", _result.ExternalCourses?.Take(5));
+            builder.AddComponentParameter(7, "TitleProvider", new Func<Course, string>(course => course.CourseName));
+            builder.AddComponentParameter(8, "HrefProvider", new Func<Course, string>(course => course.CoursePath));
+            builder.AddComponentParameter(9, "ViewMoreLink", "/courses");
             builder.AddComponentParameter(10, "SmallTextTemplate", smallText);
             builder.CloseComponent();
         }

@@ -28,6 +28,23 @@ namespace BrisaRix.Portal.Client.Components.Courses
         {
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "class", "px-3 pt-3 pb-2 rounded primary__grey");
+            // Each course links to its tasks page: the view model's Id holds that route. Name and
+            // description may carry HTML, as on the course page.
+            foreach (var course in _coursesViewModel ?? [])
+            {
+                builder.OpenElement(2, "div");
+                builder.AddAttribute(3, "class", "mb-3");
+                builder.OpenElement(4, "a");
+                builder.AddAttribute(5, "class", "link fw-bold");
+                builder.AddAttribute(6, "href", course.Id);
+                builder.AddContent(7, new MarkupString(course.Name));
+                builder.CloseElement();
+                builder.OpenElement(8, "div");
+                builder.AddAttribute(9, "class", "text-muted");
+                builder.AddContent(10, new MarkupString(course.Description));
+                builder.CloseElement();
+                builder.CloseElement();
+            }
             builder.CloseElement();
         }
     }

@@ -17,13 +17,13 @@ namespace BrisaRix.Portal.Client.Components.Courses
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Accordion<CourseTasksViewModel.CourseTask>>(0);
-            builder.AddComponentParameter(1, "Id", "accordionTasks");
+            builder.AddComponentParameter(1, "AccordionElementId", "accordionTasks");
             builder.AddComponentParameter(2, "Items", Tasks);
-            builder.AddComponentParameter(3, "HeaderTemplate", (RenderFragment<CourseTasksViewModel.CourseTask>)(task => headerBuilder =>
+            builder.AddComponentParameter(3, "TitleTemplate", (RenderFragment<CourseTasksViewModel.CourseTask>)(task => headerBuilder =>
             {
                 headerBuilder.AddContent(4, task.Name);
             }));
-            builder.AddComponentParameter(5, "BodyTemplate", (RenderFragment<CourseTasksViewModel.CourseTask>)(task => bodyBuilder =>
+            builder.AddComponentParameter(5, "ContentTemplate", (RenderFragment<CourseTasksViewModel.CourseTask>)(task => bodyBuilder =>
             {
                 // The markup is added as text content, so Blazor encodes it and does not render it
                 // as HTML.
@@ -32,17 +32,17 @@ namespace BrisaRix.Portal.Client.Components.Courses
                 // Each nested accordion gets its id from the task's OrderNo. Two tasks with the
                 // same OrderNo would share an id, and their collapse toggles could act on each
                 // other.
-                bodyBuilder.AddComponentParameter(8, "Id", $"accordionSubTasks{task.OrderNo}");
+                bodyBuilder.AddComponentParameter(8, "AccordionElementId", $"accordionSubTasks{task.OrderNo}");
                 // A fresh list is built on every render, so the inner accordion always receives a
                 // new parameter instance.
                 bodyBuilder.AddComponentParameter(9, "Items", task.SubTasks.ToList());
-                bodyBuilder.AddComponentParameter(10, "HeaderBackgroundColor", "#323232");
-                bodyBuilder.AddComponentParameter(11, "BodyBackgroundColor", "#323232");
-                bodyBuilder.AddComponentParameter(12, "HeaderTemplate", (RenderFragment<SubTasksViewModel>)(subTask => subHeaderBuilder =>
+                bodyBuilder.AddComponentParameter(10, "CssButtonColor", "#323232");
+                bodyBuilder.AddComponentParameter(11, "CssBackgroundColor", "#323232");
+                bodyBuilder.AddComponentParameter(12, "TitleTemplate", (RenderFragment<SubTasksViewModel>)(subTask => subHeaderBuilder =>
                 {
                     subHeaderBuilder.AddContent(13, subTask.Name);
                 }));
-                bodyBuilder.AddComponentParameter(14, "BodyTemplate", (RenderFragment<SubTasksViewModel>)(subTask => subBodyBuilder =>
+                bodyBuilder.AddComponentParameter(14, "ContentTemplate", (RenderFragment<SubTasksViewModel>)(subTask => subBodyBuilder =>
                 {
                     // As with the task body, the content is added as encoded text.
                     subBodyBuilder.AddContent(15, subTask.HtmlContent);

@@ -260,9 +260,9 @@ namespace BrisaRix.Portal.Client.Pages.Administration.Course
     /// </summary>
     private RenderFragment RenderCourseCardBody(PortalCoursesViewModel course) => builder =>
     {
-        // InvitationOnly courses are labelled Paid and all others Free. The two branches use
-        // distinct sequence numbers so the diff can tell them apart.
-        if (course.InvitationOnly)
+        // Paid courses are labelled Paid and all others Free. The two branches use distinct
+        // sequence numbers so the diff can tell them apart.
+        if (course.IsPaid)
         {
             builder.OpenElement(0, "label");
             builder.AddAttribute(1, "class", "text-danger fw-bold text-start mt-1 ms-3 w-100");

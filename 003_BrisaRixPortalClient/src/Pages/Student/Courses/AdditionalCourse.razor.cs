@@ -15,6 +15,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Courses;
 
 [Authorize]
 [Layout(typeof(Shared.Layouts.StudentLayout))]
+[Route("/additionalCourses/{CourseId:int}")]
 public partial class AdditionalCourse
 {
     /// <summary>

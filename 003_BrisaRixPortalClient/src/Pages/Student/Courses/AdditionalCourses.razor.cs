@@ -9,6 +9,7 @@ namespace BrisaRix.Portal.Client.Pages.Student.Courses;
 
 [Authorize]
 [Layout(typeof(Shared.Layouts.StudentLayout))]
+[Route("/additionalCourses")]
 public partial class AdditionalCourses
 {
     /// <summary>

@@ -28,6 +28,7 @@ public partial class EnrolledCourses
     /// </summary>
     protected override void OnInitialized()
     {
+        PortalCoursesControllerRoutes.FilterEnrolledCourses("Enrolled");
         _menuItems.Clear();
         _menuItems.Add(new MenuBreadcrumbViewModel(Localizer["Enrolled Courses"], "/enrolledCourses"));
     }
