@@ -22,6 +22,7 @@ public sealed class StubUser
     public bool HasActiveSubscription { get; set; }
     public bool IsNewCompanyUser { get; set; }
     public List<DateTimeOffset> LoginRecords { get; set; } = [];
+    public byte[]? ProfileImage { get; set; }
 
     public StubUser Copy()
     {
@@ -48,5 +49,6 @@ public sealed class StubUser
         Roles = [.. Roles],
         HasActiveSubscription = HasActiveSubscription,
         IsNewCompanyUser = IsNewCompanyUser,
+        ProfileImage = ProfileImage,
     };
 }

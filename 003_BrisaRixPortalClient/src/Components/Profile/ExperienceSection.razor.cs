@@ -65,7 +65,7 @@ namespace BrisaRix.Portal.Client.Components.Profile
 
         private IEnumerable<ResponseOfQueryExperienceByUser.Experience> TechnicalExperiences => UserExperiences?.ExperienceEnumerable.Where(exp => exp.ExperienceType == ExperienceTypes.Technical) ?? Enumerable.Empty<ResponseOfQueryExperienceByUser.Experience>();
 
-        private IEnumerable<ResponseOfQueryExperienceByUser.Experience> OtherExperiences => UserExperiences?.ExperienceEnumerable.Where(exp => exp.ExperienceType == ExperienceTypes.Other) ?? Enumerable.Empty<ResponseOfQueryExperienceByUser.Experience>();
+        private IEnumerable<ResponseOfQueryExperienceByUser.Experience> OtherExperiences => UserExperiences?.ExperienceEnumerable.Where(exp => exp.ExperienceType != ExperienceTypes.Technical) ?? Enumerable.Empty<ResponseOfQueryExperienceByUser.Experience>();
 
         protected override async Task OnInitializedAsync()
         {
@@ -334,7 +334,7 @@ namespace BrisaRix.Portal.Client.Components.Profile
                     builder.CloseRegion();
                 }
 
-                if (UserContainsExperienceOfType(ExperienceTypes.Other))
+                if (OtherExperiences.Any())
                 {
                     AddSectionHeading(builder, 70, Localizer["Other Experiences"].Value);
 
