@@ -64,6 +64,7 @@ public static class PortalContext
         services.AddScoped<IPortalStripeClientService, StripeClientService>();
         services.AddScoped<IStripeClientService, StripeClientService>();
         services.AddSingleton<IImageProvider, ImageProvider>();
+        services.AddSingleton<Microsoft.AspNetCore.Components.WebAssembly.Authentication.IAccessTokenProvider>(new StubAccessTokenProvider(stub, username));
         services.AddBlazoredLocalStorage();
         services.AddLocalization();
         return context;

@@ -34,7 +34,7 @@ public class FeedbackReport : ComponentBase
 
     private bool ShouldShowAlert { get; set; } = false;
 
-    private FeedbackViewModel _feedbacktVm = FeedbackViewModel.Empty;
+    private FeedbackViewModel _feedbacktVm = new();
 
     /// <summary>
     /// Runs only after DataAnnotations validation passes on the view model.

@@ -1,0 +1,242 @@
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
+using System.Text;
+using Bunit;
+using BrisaRix.Portal.Client.Components.Profile;
+using BrisaRix.Portal.Client.Pages.Student;
+using BrisaRix.Portal.Shared.Enums;
+using BrisaRix.Portal.Shared.Request.ExperienceController;
+using BrisaRix.Portal.Shared.Responses.UserController;
+using BrisaRix.Portal.Stubs.Api;
+using BrisaRix.Portal.Tests.Support;
+using Microsoft.AspNetCore.Components;
+
+namespace BrisaRix.Portal.Tests;
+
+/// <summary>
+/// The student profile (/student-profile) and its sections against the in-process stand-in.
+/// </summary>
+public class ProfileTests : IClassFixture<StubFixture>
+{
+    internal static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private readonly StubFixture _stub;
+
+    public ProfileTests(StubFixture stub) => _stub = stub;
+
+    /// <summary>
+    /// A context signed in as the seeded user, with the user cascaded as the layouts do. Its
+    /// HttpClient sets the bearer token on every request, as the program's AuthorizationMessageHandler
+    /// does (SkillSection sends a bare "Bearer" header of its own, which that handler overwrites).
+    /// </summary>
+    internal static BunitContext Context(StubFixture stub, string username, params string[] roles)
+    {
+        var context = PortalContext.Create(stub, username, roles);
+        var token = stub.ClientFor(username).DefaultRequestHeaders.Authorization!;
+        context.Services.AddSingleton(new HttpClient(new BearerHandler(token)) { BaseAddress = new Uri(stub.BaseUrl) });
+        var user = PortalContext.CurrentUserAsync(stub, username).GetAwaiter().GetResult();
+        context.RenderTree.Add<CascadingValue<ResponseOfGetUser>>(p => p.Add(c => c.Value, user));
+        return context;
+    }
+
+    private sealed class BearerHandler(AuthenticationHeaderValue token) : DelegatingHandler(new HttpClientHandler())
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            request.Headers.Authorization = token;
+            return base.SendAsync(request, cancellationToken);
+        }
+    }
+
+    private int UserId(string username) => _stub.Users.FindByUsername(username)!.Id;
+
+    private T Profile<T>(string username, Func<ProfileStore.UserProfile, T> read) =>
+        _stub.App.Services.GetRequiredService<ProfileStore>().Use(UserId(username), read);
+
+    [Fact]
+    public void ProfileShowsTheStoredProfileAndExportsItAsPdf()
+    {
+        using var context = Context(_stub, "alex.student");
+        context.ComponentFactories.AddStub<SubscriptionInformation>(); // reads the payment area's endpoint
+
+        var cut = context.Render<Profile>();
+
+        cut.WaitForAssertion(() =>
+        {
+            Assert.Contains("Alex Rivera", cut.Markup);
+            Assert.Equal(["2/2", "3/12"], cut.FindAll(".card-title").Select(c => c.TextContent)); // rank 2 of 2 learners with points; badges
+            Assert.Contains("IT Support Technician", cut.Markup);
+            Assert.Contains("Digital Literacy Volunteer", cut.Markup);
+            Assert.Contains("CompTIA A+", cut.Markup);
+            Assert.Contains("NETWORK TROUBLESHOOTING", cut.Markup);
+            Assert.Contains("COMMUNICATION", cut.Markup);
+        }, Wait);
+        cut.FindAll("button").Single(b => b.TextContent == "Share your Resume").Click();
+
+        cut.WaitForAssertion(() => context.JSInterop.VerifyInvoke("openPdfInNewTab"), Wait);
+        var invocation = context.JSInterop.VerifyInvoke("openPdfInNewTab");
+        var pdf = Encoding.Latin1.GetString((byte[])invocation.Arguments[0]!);
+        Assert.StartsWith("%PDF-", pdf);
+        Assert.Contains("(Alex Rivera)", pdf);
+        Assert.Contains("(CompTIA A+ - No. COMP-A-448812)", pdf);
+    }
+
+    [Fact]
+    public void GeneralInformationRefusesForeignLinksAndSavesValidOnes()
+    {
+        using var context = Context(_stub, "morgan.admin");
+        var cut = context.Render<GeneralInformation>();
+
+        cut.FindAll("button").Single(b => b.TextContent == "Add now").Click();
+        cut.Find("input[placeholder='https://twitter.com/username']").Input("https://x.example/morgan");
+        cut.Find("form").Submit();
+        Assert.Contains("Please provide an URL from https://twitter.com/", cut.Markup);
+        Assert.Null(_stub.Users.FindByUsername("morgan.admin")!.Twitter);
+
+        cut.Find("input[placeholder='https://twitter.com/username']").Input("https://twitter.com/morgan");
+        cut.Find("input[placeholder='https://github.com/username']").Input("https://github.com/mpatel");
+        cut.Find("form").Submit();
+
+        cut.WaitForAssertion(() => Assert.Equal("https://github.com/mpatel", _stub.Users.FindByUsername("morgan.admin")!.GitHub), Wait);
+        Assert.Equal("https://twitter.com/morgan", _stub.Users.FindByUsername("morgan.admin")!.Twitter);
+        Assert.Equal("Morgan", _stub.Users.FindByUsername("morgan.admin")!.FirstNames);
+    }
+
+    private static void FillExperience(IRenderedComponent<ExperienceSection> cut, string job, string phone, ExperienceTypes type, string start, string? end)
+    {
+        cut.Find("input[placeholder='Junior Software Developer']").Input(job);
+        cut.Find("input[placeholder='(999) 999-9999']").Input(phone);
+        cut.Find("input[placeholder='IBM']").Input("Contoso");
+        cut.Find("select").Change(type.ToString());
+        cut.FindAll("input[type=month]")[0].Change(start);
+        if (end != null) cut.FindAll("input[type=month]")[1].Change(end);
+        cut.Find("textarea").Change("Kept the lights on.");
+    }
+
+    private static void OpenExperienceForm(IRenderedComponent<ExperienceSection> cut) =>
+        cut.FindAll("button").First(b => b.TextContent.Contains("Add now") || b.TextContent.Contains("Add Work Experience")).Click();
+
+    [Theory]
+    [InlineData(ExperienceTypes.Technical, "Technical Experiences")]
+    [InlineData(ExperienceTypes.Other, "Other Experiences")]
+    [InlineData(ExperienceTypes.Volunteer, "Other Experiences")]
+    public void ExperienceOfEachKindIsAddedAndListed(ExperienceTypes type, string heading)
+    {
+        using var context = Context(_stub, "sam.newcomer");
+        var cut = context.Render<ExperienceSection>();
+        cut.WaitForAssertion(() => Assert.True(cut.RenderCount > 1), Wait); // loaded
+
+        OpenExperienceForm(cut);
+        FillExperience(cut, $"{type} role", "+1 (555) 010-2000", type, "2021-04", "2022-08");
+        cut.Find("form").Submit();
+
+        cut.WaitForAssertion(() =>
+        {
+            var listed = cut.Markup[cut.Markup.IndexOf(heading, StringComparison.Ordinal)..];
+            Assert.Contains($"{type} role", listed);
+            Assert.Contains("Apr, 2021 - Aug, 2022", listed);
+        }, Wait);
+        Assert.Equal(type, Profile("sam.newcomer", p => p.Experience.Single(e => e.Career == $"{type} role").ExperienceType));
+    }
+
+    [Theory]
+    [InlineData("", "", "2021-04", null, "This field can't be empty")]
+    [InlineData("Analyst", "555-CALL-NOW", "2021-04", null, "Characters besides numbers, plus sign (+), parentheses and dashes are not allowed.")]
+    [InlineData("Analyst", "+1 555 0100", "2022-08", "2021-04", "The finish schedule must be greater than the starting date scheduled")]
+    [InlineData("Analyst", "+1 555 0100", "2099-01", null, "Date must be lower than current date")]
+    public void InvalidExperienceIsRefusedWithItsMessage(string job, string phone, string start, string? end, string message)
+    {
+        using var context = Context(_stub, "riley.recruiter", "Company");
+        var cut = context.Render<ExperienceSection>();
+        cut.WaitForAssertion(() => Assert.True(cut.RenderCount > 1), Wait); // loaded
+
+        OpenExperienceForm(cut);
+        FillExperience(cut, job, phone, ExperienceTypes.Technical, start, end);
+        cut.Find("form").Submit();
+
+        Assert.Contains(message, cut.Markup);
+        Assert.Empty(Profile("riley.recruiter", p => p.Experience.ToList()));
+    }
+
+    [Fact]
+    public async Task ExperienceIsEditedAndDeleted()
+    {
+        var client = _stub.ClientFor("morgan.admin");
+        (await client.PostAsJsonAsync("api/experience", new RequestOfSaveOrUpdateUserExperience
+        {
+            Career = "Help desk", Place = "Fabrikam", Description = "Tickets.", CompanyPhoneNumber = "+1 555 0199",
+            ExperienceTypeId = (int)ExperienceTypes.Technical, StartDate = new DateTime(2020, 1, 1),
+        })).EnsureSuccessStatusCode();
+        using var context = Context(_stub, "morgan.admin");
+        var cut = context.Render<ExperienceSection>();
+        cut.WaitForAssertion(() => Assert.Contains("Help desk", cut.Markup), Wait);
+
+        cut.FindAll("button").Single(b => b.TextContent.Contains("Edit")).Click();
+        cut.WaitForAssertion(() => Assert.Equal("Help desk", cut.Find("input[placeholder='Junior Software Developer']").GetAttribute("value")), Wait);
+        cut.Find("input[placeholder='Junior Software Developer']").Input("Service desk lead");
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Equal(["Service desk lead"], cut.FindAll("p > b").Select(b => b.TextContent)), Wait);
+
+        cut.FindAll("button").Single(b => b.TextContent.Contains("Delete")).Click();
+        cut.FindAll("button").Single(b => b.TextContent.Contains("Yes")).Click();
+        cut.WaitForAssertion(() => Assert.Contains("You haven't added any work experience yet.", cut.Markup), Wait);
+        Assert.Empty(Profile("morgan.admin", p => p.Experience.ToList()));
+    }
+
+    private static void Pick<T>(IRenderedComponent<T> cut, string item) where T : IComponent
+    {
+        cut.Find(".rz-dropdown").Click();
+        cut.FindAll(".rz-dropdown-item").Single(li => li.TextContent.Trim() == item).Click();
+    }
+
+    [Fact]
+    public void CertificationIsChosenFromTheCollectionAndRemoved()
+    {
+        using var context = Context(_stub, "morgan.admin");
+        var cut = context.Render<CertificationSection>();
+        cut.WaitForAssertion(() => Assert.Contains("You haven't added any Certification just yet.", cut.Markup), Wait);
+
+        cut.FindAll("button").Single(b => b.TextContent.Contains("Add Certification")).Click();
+        Pick(cut, "CompTIA Security+");
+        cut.Find("form").Submit();
+        Assert.Contains("This field can't be empty", cut.Markup);
+        cut.Find("input[placeholder='Certification Number']").Input("SEC-2231");
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains("Certification Number: SEC-2231", cut.Markup), Wait);
+
+        cut.FindAll("button").Single(b => b.TextContent.Contains("Edit")).Click();
+        cut.Find(".icon-button").Click();
+        cut.FindAll("button").Single(b => b.TextContent == "Save").Click();
+        cut.WaitForAssertion(() => Assert.Contains("You haven't added any Certification just yet.", cut.Markup), Wait);
+        Assert.Empty(Profile("morgan.admin", p => p.Certifications.ToList()));
+    }
+
+    /// <summary>The skills listed (not the pending ones of the form, which carry a remove button).</summary>
+    private static string[] Listed(IRenderedComponent<SkillSection> cut) =>
+        [.. cut.FindAll(".badge").Where(b => b.QuerySelector("button") == null).Select(b => b.TextContent.Trim())];
+
+    [Theory]
+    [InlineData(1, "SPLUNK", "CRYPTOGRAPHY")]
+    [InlineData(2, "RESEARCH", "CREATIVITY")]
+    public void SkillsAreAddedAndRemoved(int skillType, string kept, string removed)
+    {
+        using var context = Context(_stub, "morgan.admin");
+        var cut = context.Render<SkillSection>(p => p.Add(s => s.SkillType, skillType).Add(s => s.SkillTypeName, "Any"));
+        cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll(".rz-dropdown-item")), Wait);
+
+        cut.FindAll("button").Single(b => b.TextContent == "Add now").Click();
+        Pick(cut, kept);
+        Pick(cut, removed);
+        Pick(cut, kept); // picked twice, pending once
+        cut.FindAll("button").Single(b => b.TextContent == "Save").Click();
+        cut.WaitForAssertion(() => Assert.Equal([kept, removed], Listed(cut)), Wait);
+
+        cut.FindAll("button").Single(b => b.TextContent.Contains("Edit")).Click();
+        cut.FindAll(".badge button").Single(b => b.ParentElement!.TextContent.Contains(removed)).Click();
+        cut.FindAll("button").Single(b => b.TextContent == "Save").Click();
+
+        cut.WaitForAssertion(() => Assert.Equal([kept], Listed(cut)), Wait);
+        var held = Profile("morgan.admin", p => p.Skills.ToList()).Select(ProfileStore.SkillName).ToList();
+        Assert.Contains(kept, held);
+        Assert.DoesNotContain(removed, held);
+    }
+}
