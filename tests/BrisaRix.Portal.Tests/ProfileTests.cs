@@ -184,7 +184,7 @@ public class ProfileTests : IClassFixture<StubFixture>
 
     private static void Pick<T>(IRenderedComponent<T> cut, string item) where T : IComponent
     {
-        cut.Find(".rz-dropdown").Click();
+        cut.WaitForElement(".rz-dropdown").Click();
         cut.FindAll(".rz-dropdown-item").Single(li => li.TextContent.Trim() == item).Click();
     }
 

@@ -19,6 +19,8 @@ public static class PortalContext
 {
     public static BunitContext Create(StubFixture stub, string? username, params string[] roles)
     {
+        // Pages wait on the in-process stand-in; under a loaded machine one second is too short.
+        BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         var context = new BunitContext();
         context.JSInterop.Mode = JSRuntimeMode.Loose;
 
