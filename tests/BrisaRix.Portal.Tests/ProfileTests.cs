@@ -9,7 +9,9 @@ using BrisaRix.Portal.Shared.Request.ExperienceController;
 using BrisaRix.Portal.Shared.Responses.UserController;
 using BrisaRix.Portal.Stubs.Api;
 using BrisaRix.Portal.Tests.Support;
+using AngleSharp.Dom;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
 
 namespace BrisaRix.Portal.Tests;
 
@@ -47,6 +49,17 @@ public class ProfileTests : IClassFixture<StubFixture>
         }
     }
 
+    /// <summary>
+    /// Waits for the element, then clicks it on the renderer's dispatcher and waits for its handler,
+    /// so no render slips in between and the handler's requests are done when this returns.
+    /// </summary>
+    internal static void Press<T>(IRenderedComponent<T> cut, string selector, Func<IElement, bool>? match = null) where T : IComponent
+    {
+        match ??= _ => true;
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll(selector), e => match(e)), Wait);
+        cut.InvokeAsync(() => cut.FindAll(selector).First(match).ClickAsync(new MouseEventArgs())).GetAwaiter().GetResult();
+    }
+
     private int UserId(string username) => _stub.Users.FindByUsername(username)!.Id;
 
     private T Profile<T>(string username, Func<ProfileStore.UserProfile, T> read) =>
@@ -70,7 +83,7 @@ public class ProfileTests : IClassFixture<StubFixture>
             Assert.Contains("NETWORK TROUBLESHOOTING", cut.Markup);
             Assert.Contains("COMMUNICATION", cut.Markup);
         }, Wait);
-        cut.FindAll("button").Single(b => b.TextContent == "Share your Resume").Click();
+        Press(cut, "button", b => b.TextContent == "Share your Resume");
 
         cut.WaitForAssertion(() => context.JSInterop.VerifyInvoke("openPdfInNewTab"), Wait);
         var invocation = context.JSInterop.VerifyInvoke("openPdfInNewTab");
@@ -86,7 +99,7 @@ public class ProfileTests : IClassFixture<StubFixture>
         using var context = Context(_stub, "morgan.admin");
         var cut = context.Render<GeneralInformation>();
 
-        cut.FindAll("button").Single(b => b.TextContent == "Add now").Click();
+        Press(cut, "button", b => b.TextContent == "Add now");
         cut.Find("input[placeholder='https://twitter.com/username']").Input("https://x.example/morgan");
         cut.Find("form").Submit();
         Assert.Contains("Please provide an URL from https://twitter.com/", cut.Markup);
@@ -113,7 +126,7 @@ public class ProfileTests : IClassFixture<StubFixture>
     }
 
     private static void OpenExperienceForm(IRenderedComponent<ExperienceSection> cut) =>
-        cut.FindAll("button").First(b => b.TextContent.Contains("Add now") || b.TextContent.Contains("Add Work Experience")).Click();
+        Press(cut, "button", b => b.TextContent.Contains("Add now") || b.TextContent.Contains("Add Work Experience"));
 
     [Theory]
     [InlineData(ExperienceTypes.Technical, "Technical Experiences")]
@@ -170,22 +183,22 @@ public class ProfileTests : IClassFixture<StubFixture>
         var cut = context.Render<ExperienceSection>();
         cut.WaitForAssertion(() => Assert.Contains("Help desk", cut.Markup), Wait);
 
-        cut.FindAll("button").Single(b => b.TextContent.Contains("Edit")).Click();
+        Press(cut, "button", b => b.TextContent.Contains("Edit"));
         cut.WaitForAssertion(() => Assert.Equal("Help desk", cut.Find("input[placeholder='Junior Software Developer']").GetAttribute("value")), Wait);
         cut.Find("input[placeholder='Junior Software Developer']").Input("Service desk lead");
         cut.Find("form").Submit();
         cut.WaitForAssertion(() => Assert.Equal(["Service desk lead"], cut.FindAll("p > b").Select(b => b.TextContent)), Wait);
 
-        cut.FindAll("button").Single(b => b.TextContent.Contains("Delete")).Click();
-        cut.FindAll("button").Single(b => b.TextContent.Contains("Yes")).Click();
+        Press(cut, "button", b => b.TextContent.Contains("Delete"));
+        Press(cut, "button", b => b.TextContent.Contains("Yes"));
         cut.WaitForAssertion(() => Assert.Contains("You haven't added any work experience yet.", cut.Markup), Wait);
         Assert.Empty(Profile("morgan.admin", p => p.Experience.ToList()));
     }
 
     private static void Pick<T>(IRenderedComponent<T> cut, string item) where T : IComponent
     {
-        cut.Find(".rz-dropdown").Click();
-        cut.FindAll(".rz-dropdown-item").Single(li => li.TextContent.Trim() == item).Click();
+        Press(cut, ".rz-dropdown");
+        Press(cut, ".rz-dropdown-item", li => li.TextContent.Trim() == item);
     }
 
     [Fact]
@@ -195,7 +208,7 @@ public class ProfileTests : IClassFixture<StubFixture>
         var cut = context.Render<CertificationSection>();
         cut.WaitForAssertion(() => Assert.Contains("You haven't added any Certification just yet.", cut.Markup), Wait);
 
-        cut.FindAll("button").Single(b => b.TextContent.Contains("Add Certification")).Click();
+        Press(cut, "button", b => b.TextContent.Contains("Add Certification"));
         Pick(cut, "CompTIA Security+");
         cut.Find("form").Submit();
         Assert.Contains("This field can't be empty", cut.Markup);
@@ -203,9 +216,9 @@ public class ProfileTests : IClassFixture<StubFixture>
         cut.Find("form").Submit();
         cut.WaitForAssertion(() => Assert.Contains("Certification Number: SEC-2231", cut.Markup), Wait);
 
-        cut.FindAll("button").Single(b => b.TextContent.Contains("Edit")).Click();
-        cut.Find(".icon-button").Click();
-        cut.FindAll("button").Single(b => b.TextContent == "Save").Click();
+        Press(cut, "button", b => b.TextContent.Contains("Edit"));
+        Press(cut, ".icon-button");
+        Press(cut, "button", b => b.TextContent == "Save");
         cut.WaitForAssertion(() => Assert.Contains("You haven't added any Certification just yet.", cut.Markup), Wait);
         Assert.Empty(Profile("morgan.admin", p => p.Certifications.ToList()));
     }
@@ -223,16 +236,16 @@ public class ProfileTests : IClassFixture<StubFixture>
         var cut = context.Render<SkillSection>(p => p.Add(s => s.SkillType, skillType).Add(s => s.SkillTypeName, "Any"));
         cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll(".rz-dropdown-item")), Wait);
 
-        cut.FindAll("button").Single(b => b.TextContent == "Add now").Click();
+        Press(cut, "button", b => b.TextContent == "Add now");
         Pick(cut, kept);
         Pick(cut, removed);
         Pick(cut, kept); // picked twice, pending once
-        cut.FindAll("button").Single(b => b.TextContent == "Save").Click();
+        Press(cut, "button", b => b.TextContent == "Save");
         cut.WaitForAssertion(() => Assert.Equal([kept, removed], Listed(cut)), Wait);
 
-        cut.FindAll("button").Single(b => b.TextContent.Contains("Edit")).Click();
-        cut.FindAll(".badge button").Single(b => b.ParentElement!.TextContent.Contains(removed)).Click();
-        cut.FindAll("button").Single(b => b.TextContent == "Save").Click();
+        Press(cut, "button", b => b.TextContent.Contains("Edit"));
+        Press(cut, ".badge button", b => b.ParentElement!.TextContent.Contains(removed));
+        Press(cut, "button", b => b.TextContent == "Save");
 
         cut.WaitForAssertion(() => Assert.Equal([kept], Listed(cut)), Wait);
         var held = Profile("morgan.admin", p => p.Skills.ToList()).Select(ProfileStore.SkillName).ToList();

@@ -80,7 +80,7 @@ public class SupportChatTests : IClassFixture<StubFixture>
 
         context.JSInterop.Setup<string>("Radzen.getInputValue", _ => true).SetResult(NextMonday.ToString("MM/dd/yyyy"));
         cut.Find("input#DatePickerDateOnlyType").Change(NextMonday.ToString("MM/dd/yyyy"));
-        cut.FindAll("div.rounded").Single(d => d.TextContent.Trim() == "09:30:00").Click();
+        Press(cut, "div.rounded", d => d.TextContent.Trim() == "09:30:00");
         cut.Find("form").Submit();
 
         var bookings = Service<UserSupportArea.SupportBookings>().Bookings;
@@ -113,7 +113,7 @@ public class SupportChatTests : IClassFixture<StubFixture>
     private static IRenderedComponent<ChatList> OpenChatWith(BunitContext context, string partner)
     {
         var cut = context.Render<ChatList>(p => p.Add(c => c.Body, (RenderFragment)(_ => { })));
-        cut.Find(".chat-list-dropdown").Click();
+        Press(cut, ".chat-list-dropdown");
         cut.WaitForAssertion(() => Assert.Contains(cut.FindAll(".chat-info"), c => c.TextContent.Contains(partner)), Wait);
         cut.FindAll(".chat-info").Single(c => c.TextContent.Contains(partner)).MouseDown();
         cut.WaitForAssertion(() => Assert.False(cut.Find("input.message-send").HasAttribute("disabled")), Wait); // hub connected
@@ -136,7 +136,7 @@ public class SupportChatTests : IClassFixture<StubFixture>
         cut.WaitForAssertion(() => Assert.Contains("I'm free most afternoons.", cut.Find("#chat-messages").TextContent), Wait);
 
         cut.Find("textarea.chat-input").Input("Can we talk on Monday?");
-        cut.Find("input.message-send").Click();
+        Press(cut, "input.message-send");
 
         Assert.Equal(("riley.recruiter", "Can we talk on Monday?", 1), await received.Task.WaitAsync(Wait));
         Assert.Equal("Can we talk on Monday?", Service<ChatArea.ChatStore>().Chats.Single(c => c.Id == 1).Messages[^1].Text);

@@ -1,6 +1,7 @@
 // Stand-in for the portal API's report writer: lays text lines out on A4 pages of a plain PDF 1.4
 // file. It uses the standard Helvetica fonts (nothing embedded) with WinAnsi text, so characters
-// outside Latin-1 print as '?'; long lines wrap at word boundaries.
+// outside Latin-1 print as '?' (dashes and curly quotes as their plain forms); long lines wrap at
+// word boundaries.
 using System.Globalization;
 using System.Text;
 
@@ -76,6 +77,8 @@ public static class PdfWriter
         yield return line.ToString();
     }
 
-    private static string Escape(string text) => new(text.Select(c => c > 255 || char.IsControl(c) ? '?' : c)
+    private static string Escape(string text) => new(text
+        .Select(c => c switch { '\u2013' or '\u2014' => '-', '\u2018' or '\u2019' => '\'', '\u201C' or '\u201D' => '"', _ => c })
+        .Select(c => c > 255 || char.IsControl(c) ? '?' : c)
         .SelectMany(c => c is '\\' or '(' or ')' ? new[] { '\\', c } : [c]).ToArray());
 }
