@@ -39,9 +39,12 @@ public sealed class SignInStore
         return token;
     }
 
-    /// <summary>Removes the refresh token (rotated on every use) and returns it if it has not expired.</summary>
+    /// <summary>
+    /// Returns the refresh token's grant if it has not expired. It stays usable until then: the
+    /// portal's sign-in library may send a stored refresh token again after a page reload.
+    /// </summary>
     public RefreshGrant? TakeRefreshToken(string? token) =>
-        token != null && _refreshTokens.TryRemove(token, out var grant) && grant.Expires > DateTimeOffset.UtcNow ? grant : null;
+        token != null && _refreshTokens.TryGetValue(token, out var grant) && grant.Expires > DateTimeOffset.UtcNow ? grant : null;
 
     public string StartSession(string sub)
     {
