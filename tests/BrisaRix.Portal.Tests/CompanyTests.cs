@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using BrisaRix.Portal.Client;
 using BrisaRix.Portal.Client.Components.Job.CompanyJobs;
@@ -8,7 +7,6 @@ using BrisaRix.Portal.Client.Pages.Company;
 using BrisaRix.Portal.Client.Pages.Company.Jobs;
 using BrisaRix.Portal.Client.Pages.Company.Students;
 using BrisaRix.Portal.Client.ViewModels.Jobs.CompanyJobs;
-using BrisaRix.Portal.Shared.Responses.BadgesController;
 using BrisaRix.Portal.Shared.Responses.CompanyController;
 using BrisaRix.Portal.Shared.Responses.JobsController;
 using BrisaRix.Portal.Tests.Support;
@@ -56,7 +54,7 @@ public class CompanyTests : IClassFixture<StubFixture>
         cut.WaitForAssertion(() => Assert.Equal(8, cut.FindAll(".job_card").Count), Wait);
         var own = await Api<ResponseOfGetJobs>(OwnJobs);
 
-        cut.Find(".rz-paginator-next").Click();
+        cut.Find(".rz-pager-next").Click();
 
         cut.WaitForAssertion(() => Assert.Equal(own.Count - 8, cut.FindAll(".job_card").Count), Wait);
         Assert.DoesNotContain(cut.FindAll(".job_card h6"), h => h.TextContent == "Help Desk Technician");
@@ -165,7 +163,7 @@ public class CompanyTests : IClassFixture<StubFixture>
         var cut = context.Render<HireNow>();
         cut.WaitForAssertion(() => Assert.Equal(8, Names(cut).Length), Wait);
 
-        cut.Find(".rz-paginator-next").Click();
+        cut.Find(".rz-pager-next").Click();
         cut.WaitForAssertion(() => Assert.Equal(["Noah Schmidt", "Amara Diallo", "Ethan Brooks"], Names(cut)), Wait);
 
         cut.Find("input[placeholder='Search by Job Title or Name']").Input("analyst");
@@ -173,7 +171,7 @@ public class CompanyTests : IClassFixture<StubFixture>
         cut.WaitForAssertion(() => Assert.Equal(["Alex Rivera", "Mateo Garcia", "Hana Kim", "Sofia Rossi"], Names(cut)), Wait);
     }
 
-    [Theory(Skip = "Radzen.Blazor 4.32.7 needs System.Linq.Dynamic.Core 1.3-1.5; the served 1.6.2 throws MissingMethodException when a multi-select dropdown gets a value")]
+    [Theory]
     [InlineData("Interesting", new[] { "Alex Rivera", "Jordan Okafor", "Liam Walsh", "Sofia Rossi", "Noah Schmidt" })]
     [InlineData("Matching", new[] { "Alex Rivera" })]
     public async Task HireNowFiltersBySkillsAndBadgesWithTheMatchingChoice(string matching, string[] expected)
@@ -185,7 +183,7 @@ public class CompanyTests : IClassFixture<StubFixture>
 
         await listing.InvokeAsync(() => listing.Instance.ChangeMatchingFilterAsync(new ChangeEventArgs { Value = matching }));
         await Choose(cut, new List<int> { 1 }); // technical skill 1, SCRIPTING
-        await Choose(cut, new List<string> { "badge-network-defender" });
+        await Choose(cut, new List<string> { "b-net-basics" }); // Network Basics
 
         cut.WaitForAssertion(() => Assert.Equal(expected, Names(cut)), Wait);
     }
@@ -258,33 +256,7 @@ public class CompanyTests : IClassFixture<StubFixture>
         return context.Render<T>();
     }
 
-    private BunitContext Company()
-    {
-        var context = PortalContext.Create(_stub, Recruiter, "Company");
-        var client = new HttpClient(new BadgesOfAnotherArea()) { BaseAddress = new Uri(_stub.BaseUrl) };
-        client.DefaultRequestHeaders.Authorization = _stub.ClientFor(Recruiter).DefaultRequestHeaders.Authorization;
-        context.Services.AddSingleton(client);
-        return context;
-    }
+    private BunitContext Company() => PortalContext.Create(_stub, Recruiter, "Company");
 
     private async Task<T> Api<T>(string path) => (await _stub.ClientFor(Recruiter).GetFromJsonAsync<T>(path))!;
-
-    /// <summary>
-    /// StudentListing reads GET api/badges, which the badges area serves; until it is there, this
-    /// answers it with the badge ids of the candidate seed.
-    /// </summary>
-    private sealed class BadgesOfAnotherArea() : DelegatingHandler(new HttpClientHandler())
-    {
-        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-        {
-            var response = await base.SendAsync(request, cancellationToken);
-            if (response.StatusCode != HttpStatusCode.NotFound || request.RequestUri!.AbsolutePath != "/api/badges") return response;
-            var badges = new ResponseOfGetBadges
-            {
-                Badges = new[] { "badge-network-defender", "badge-threat-hunter", "badge-cloud-guardian", "badge-first-flag" }
-                    .Select(id => new ResponseOfGetBadges.Badge { EntityId = id, Name = id, Image = string.Empty }).ToList(),
-            };
-            return new HttpResponseMessage(HttpStatusCode.OK) { Content = JsonContent.Create(badges) };
-        }
-    }
 }

@@ -105,10 +105,10 @@ public class JobsTests : IClassFixture<StubFixture>
         Canned.Settle(cut);
         Assert.Equal("Junior SOC Analyst", cut.FindComponents<JobsCard>()[0].Instance.Job.Title.Value);
         // 10 seeded jobs at 4 a page: the pager offers 3 pages.
-        Assert.Equal(3, cut.FindAll(".rz-paginator-page").Count);
+        Assert.Equal(3, cut.FindAll(".rz-pager-page").Count);
         Assert.Contains("3 days ago", cut.FindComponents<JobsCard>()[2].Find("span:last-of-type").TextContent);
 
-        cut.FindAll(".rz-paginator-page")[2].Click();
+        cut.FindAll(".rz-pager-page")[2].Click();
         cut.WaitForAssertion(() => Assert.Equal(2, cut.FindComponents<JobsCard>().Count), Canned.Wait);
         // Older than 30 days: the card says "+30" instead of the count.
         Assert.Contains("+30", cut.FindComponents<JobsCard>()[1].Find("span:last-of-type").TextContent);

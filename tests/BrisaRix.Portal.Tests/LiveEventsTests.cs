@@ -270,13 +270,13 @@ public class LiveEventsTests : IClassFixture<StubFixture>
         _stub.Users.SetRoles(Sam, "Premium");
         using var context = Context(Sam, ["Premium"]);
         var cut = RenderRecordings(context, "courseId=live-open-101");
-        cut.WaitForAssertion(() => Assert.Equal("1", cut.Find(".rz-paginator-page.rz-state-active").TextContent), Wait);
+        cut.WaitForAssertion(() => Assert.Equal("1", cut.Find(".rz-pager-page.rz-state-active").TextContent), Wait);
 
-        Click(cut, ".rz-paginator-page", 1);
+        Click(cut, ".rz-pager-page", 1);
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "CF101 Session 2 - Operating Systems", "CF101 Session 1 - Inside the Computer" },
             cut.FindAll(".card-title").Select(t => t.TextContent)), Wait);
-        Assert.Equal("2", cut.Find(".rz-paginator-page.rz-state-active").TextContent);
+        Assert.Equal("2", cut.Find(".rz-pager-page.rz-state-active").TextContent);
     }
 
     [Fact]

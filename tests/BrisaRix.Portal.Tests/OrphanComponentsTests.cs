@@ -62,13 +62,14 @@ public class OrphanComponentsTests : IClassFixture<StubFixture>
         Assert.Equal(5, list.FindAll(".secondary__grey").Count);
         Assert.Contains("player_alpha", list.FindAll(".secondary__grey")[0].TextContent);
 
-        context.ComponentFactories.Add(new SeriesProbe.Factory());
         context.JSInterop.Setup<Radzen.Blazor.Rendering.Rect>("Radzen.createChart", _ => true).SetResult(new() { Width = 600, Height = 300 });
         var chart = context.Render<LineChart>();
-        var points = chart.FindAll("li.point").Select(li => li.TextContent).ToArray();
-        Assert.Equal(12, points.Length);
-        Assert.Equal(["Jan 334000", "Feb 369000"], points[..2]);
-        Assert.Equal("Dec 394000", points[^1]);
+        // The line's path "M x y L x y ...": one point a month; y grows downwards, so May (314000) is the lowest and Dec (394000) the highest.
+        var ys = chart.Find(".rz-line-series path").GetAttribute("d")!.Split(' ', StringSplitOptions.RemoveEmptyEntries)
+            .Where(t => t is not ("M" or "L")).Where((_, i) => i % 2 == 1).Select(t => double.Parse(t, CultureInfo.InvariantCulture)).ToArray();
+        Assert.Equal(12, ys.Length);
+        Assert.Equal([4, 11], new[] { Array.IndexOf(ys, ys.Max()), Array.IndexOf(ys, ys.Min()) });
+        Assert.Equal("Jan", chart.Find(".rz-tick-text").TextContent);
 
         var progress = context.Render<ProgramProgress>(p => p.Add(c => c.Value, 40));
         Assert.Equal("width: 40%", progress.Find(".progress-bar").GetAttribute("style"));
@@ -236,33 +237,5 @@ public class OrphanComponentsTests : IClassFixture<StubFixture>
 
         var fresh = context.Render<ChangePassword>();
         Assert.All(fresh.FindAll("input[type=password]"), input => Assert.Equal("", input.GetAttribute("value") ?? ""));
-    }
-
-    /// <summary>
-    /// Stands in for RadzenLineSeries: Radzen.Blazor 4.32.7's series need System.Linq.Dynamic.Core
-    /// 1.3.x, and the registry serves 1.6.2, whose ParsingConfig no longer has the member Radzen
-    /// calls. It lists the points the chart would draw, by CategoryProperty and ValueProperty.
-    /// </summary>
-    private sealed class SeriesProbe : ComponentBase
-    {
-        public sealed class Factory : Bunit.IComponentFactory
-        {
-            public bool CanCreate(Type type) => type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Radzen.Blazor.RadzenLineSeries<>);
-            public IComponent Create(Type type) => new SeriesProbe();
-        }
-
-        [Parameter(CaptureUnmatchedValues = true)] public Dictionary<string, object> Values { get; set; } = [];
-
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
-        {
-            object? Read(object item, string key) => item.GetType().GetProperty((string)Values[key])!.GetValue(item);
-            foreach (var item in (System.Collections.IEnumerable)Values["Data"])
-            {
-                builder.OpenElement(0, "li");
-                builder.AddAttribute(1, "class", "point");
-                builder.AddContent(2, $"{Read(item, "CategoryProperty"):MMM} {Read(item, "ValueProperty")}");
-                builder.CloseElement();
-            }
-        }
     }
 }

@@ -86,7 +86,7 @@ public class ProgramsTests : IClassFixture<StubFixture>
         var badges = page.FindAll(".card.secondary__grey img");
         Assert.Equal(["", "", "not-awarded", "not-awarded"],
             badges.Select(b => b.ClassList.Contains("not-awarded") ? "not-awarded" : ""));
-        Assert.Equal(2, page.FindAll(".rz-paginator-page").Count);
+        Assert.Equal(2, page.FindAll(".rz-pager-page").Count);
     }
 
     /// <summary>
@@ -100,10 +100,10 @@ public class ProgramsTests : IClassFixture<StubFixture>
         IRenderedComponent<IComponent> page = context.Render<Pathway>(p => p.Add(x => x.ProgramUuid, AnalystPathway));
         WaitSettled(page, http, () => Assert.Equal(6, page.FindAll("h2.fw-bold").Count));
 
-        page.Find("a[title='Page 2']").Click();
+        page.Find("[title='Page 2']").Click();
         WaitSettled(page, http, () => Assert.Equal(["Incident Response", "Threat Intelligence"], Texts(page, "h2.fw-bold")));
 
-        page.Find("a.rz-paginator-first").Click();
+        page.Find(".rz-pager-first").Click();
         WaitSettled(page, http, () => Assert.Equal("Networking Fundamentals", Texts(page, "h2.fw-bold")[0]));
         Assert.Equal(6, page.FindAll("h2.fw-bold").Count);
     }
