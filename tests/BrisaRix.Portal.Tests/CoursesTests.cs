@@ -59,7 +59,7 @@ public class CoursesTests : IClassFixture<StubFixture>
         Assert.DoesNotContain(CardNames(cut), name => name.Contains("Introducción"));
         Assert.Contains(cut.FindAll(".filter-checks label"), label => label.TextContent == "Penetration Testing");
 
-        cut.Find(".rz-paginator-next").Click();
+        cut.Find(".rz-pager-next").Click();
         cut.WaitForAssertion(() => Assert.Equal(["Networking Fundamentals", "Introduction to Cybersecurity"], CardNames(cut)), Wait);
     }
 
