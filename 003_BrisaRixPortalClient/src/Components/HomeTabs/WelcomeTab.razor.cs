@@ -131,7 +131,7 @@ public class WelcomeTab : ComponentBase
         _loadingClass = "loading-mouse";
         
         // Only these paid roles get the support dialog; everyone else is sent to the upgrade tab.
-        if (UserAuthHelper.HasValidRole(UserRoles.PREMIUM_USER_CLIENT | UserRoles.ELITE_USER_CLIENT | UserRoles.PRO_USER_CLIENT))
+        if (UserAuthHelper.HasValidRole(UserRoles.PREMIUM_USER_CLIENT, UserRoles.ELITE_USER_CLIENT, UserRoles.PRO_USER_CLIENT))
         {
             await ShowSessionDialogAsync();
         }
@@ -147,7 +147,7 @@ public class WelcomeTab : ComponentBase
     {
         // Same role check as the session card. Paying users get the AI job search page in a new
         // browser tab through window.open.
-        if (UserAuthHelper.HasValidRole(UserRoles.PREMIUM_USER_CLIENT | UserRoles.ELITE_USER_CLIENT | UserRoles.PRO_USER_CLIENT))
+        if (UserAuthHelper.HasValidRole(UserRoles.PREMIUM_USER_CLIENT, UserRoles.ELITE_USER_CLIENT, UserRoles.PRO_USER_CLIENT))
         {
             await JsRuntime.InvokeVoidAsync("open", SettingsProvider.AIJobSearch, "_blank");
         }
@@ -425,10 +425,10 @@ public class WelcomeTab : ComponentBase
 
         builder.OpenElement(2, "div");
         builder.AddAttribute(3, "class", "p-0");
-        // Click on the wrapper goes to the free course page; the card also gets the same ID for
-        // its own enrolment button.
+        // Click on the wrapper goes to the free live course's page; the card also gets the same ID
+        // for its own enrolment button.
         builder.AddAttribute(4, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this,
-            () => NavManager.NavigateTo(ClientRouting.CourseById(SettingsProvider.FirstComputerFundamentalsLiveCourseId))));
+            () => NavManager.NavigateTo(ClientRouting.LiveCourseById(SettingsProvider.FirstComputerFundamentalsLiveCourseId))));
         builder.OpenComponent<HorizontalHomeCard>(5);
         builder.AddComponentParameter(6, "Title", (string)Localizer["Computer Fundamentals Course"]);
         builder.AddComponentParameter(7, "Description", (string)Localizer["Start your cybersecurity journey with our free course. Gain essential skills and knowledge to build a strong foundation without any cost."]);

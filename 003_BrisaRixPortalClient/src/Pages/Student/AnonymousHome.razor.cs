@@ -16,6 +16,8 @@ using Microsoft.Extensions.Localization;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Net.Http.Json;
+using System.Globalization;
 using System.Text.Json;
 using BrisaRix.Portal.Client.Components.Home;
 using BrisaRix.Portal.Shared.Responses.UserController;
@@ -25,6 +27,7 @@ using Radzen;
 namespace BrisaRix.Portal.Client.Pages.Student;
 
 [Layout(typeof(StudentLayout))]
+[Route(ClientRouting.AnonymousHomeRoute)]
 public partial class AnonymousHome
 {
     private readonly List<MenuBreadcrumbViewModel> _menuItems = [];
@@ -81,6 +84,16 @@ public partial class AnonymousHome
         }
         catch (Exception)
         {
+        }
+    }
+
+    protected override async Task OnParametersSetAsync()
+    {
+        // Only a signed-in user has stats (the announcement among them); a visitor keeps the empty ones.
+        if (UserProperties != null && ViewModel == StatsViewModel.Empty)
+        {
+            var data = await HttpClient.GetFromJsonAsync<ResponseOfGetUserStatsData>(ApiRouting.UserControllerRoutes.GetUserInfo(CultureInfo.CurrentCulture.Name));
+            if (data is not null) ViewModel = new StatsViewModel(data);
         }
     }
 
