@@ -55,7 +55,7 @@ public class JobsTests : IClassFixture<StubFixture>
         cut.Find($"input[placeholder='{placeholder}']").Input($" {value} ");
         cut.Find($"input[placeholder='{placeholder}']").Change(value);
 
-        Assert.Equal(2, applied);
+        cut.WaitForAssertion(() => Assert.Equal(2, applied), Canned.Wait);
         Assert.Equal($"api/legacy/jobs/listing?Match=Interesting&{key}={value}&PageNumber=1&PageSize=4",
             routes.GetJobListingRoute(1, 4));
 
