@@ -13,6 +13,7 @@ using BrisaRix.Portal.Tests.Support;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
+using Microsoft.AspNetCore.Components.Web;
 
 namespace BrisaRix.Portal.Tests;
 
@@ -57,9 +58,10 @@ public class CoursesTests : IClassFixture<StubFixture>
         cut.WaitForAssertion(() => Assert.Equal(12, CardNames(cut).Length), Wait);
         Assert.Contains("Malware Analysis Introduction", CardNames(cut));
         Assert.DoesNotContain(CardNames(cut), name => name.Contains("Introducción"));
-        Assert.Contains(cut.FindAll(".filter-checks label"), label => label.TextContent == "Penetration Testing");
+        // The pathways of the filter come by a request of their own.
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll(".filter-checks label"), label => label.TextContent == "Penetration Testing"), Wait);
 
-        cut.Find(".rz-pager-next").Click();
+        Canned.Raise(cut, () => cut.Find(".rz-pager-next").ClickAsync(new MouseEventArgs()));
         cut.WaitForAssertion(() => Assert.Equal(["Networking Fundamentals", "Introduction to Cybersecurity"], CardNames(cut)), Wait);
     }
 

@@ -8,6 +8,7 @@ using BrisaRix.Portal.Client.Pages.Student.Jobs;
 using BrisaRix.Portal.Shared.Routing.ApiRouting;
 using BrisaRix.Portal.Tests.Support;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
 
 namespace BrisaRix.Portal.Tests;
 
@@ -25,14 +26,14 @@ public class JobsTests : IClassFixture<StubFixture>
         cut.WaitForAssertion(() => Assert.Equal(4, cut.FindComponents<JobsCard>().Count), Canned.Wait);
         Canned.Settle(cut);
 
-        cut.Find("input[placeholder='Search title']").Input("intern");
-        cut.Find("input[placeholder='Search title']").Change("intern");
+        Canned.Raise(cut, () => cut.Find("input[placeholder='Search title']").InputAsync("intern"));
+        Canned.Raise(cut, () => cut.Find("input[placeholder='Search title']").ChangeAsync("intern"));
         cut.WaitForAssertion(() => Assert.Equal(
             ["Threat Intelligence Intern", "Penetration Testing Intern"],
             cut.FindComponents<JobsCard>().Select(card => card.Instance.Job.Title.Value)), Canned.Wait);
 
         // sam lists no skills, so no job matches him.
-        cut.FindAll("select")[0].Change("Matching");
+        Canned.Raise(cut, () => cut.FindAll("select")[0].ChangeAsync("Matching"));
         cut.WaitForAssertion(() => Assert.Equal("/profile", cut.Find("a[href='/profile']").GetAttribute("href")), Canned.Wait);
         Assert.Empty(cut.FindComponents<JobsCard>());
     }
@@ -52,15 +53,15 @@ public class JobsTests : IClassFixture<StubFixture>
         cut.WaitForAssertion(() => Assert.Equal(1, applied), Canned.Wait);
         Canned.Settle(cut);
 
-        cut.Find($"input[placeholder='{placeholder}']").Input($" {value} ");
-        cut.Find($"input[placeholder='{placeholder}']").Change(value);
+        Canned.Raise(cut, () => cut.Find($"input[placeholder='{placeholder}']").InputAsync($" {value} "));
+        Canned.Raise(cut, () => cut.Find($"input[placeholder='{placeholder}']").ChangeAsync(value));
 
         cut.WaitForAssertion(() => Assert.Equal(2, applied), Canned.Wait);
         Assert.Equal($"api/legacy/jobs/listing?Match=Interesting&{key}={value}&PageNumber=1&PageSize=4",
             routes.GetJobListingRoute(1, 4));
 
-        cut.Find($"input[placeholder='{placeholder}']").Input("");
-        cut.Find($"input[placeholder='{placeholder}']").Change("");
+        Canned.Raise(cut, () => cut.Find($"input[placeholder='{placeholder}']").InputAsync(""));
+        Canned.Raise(cut, () => cut.Find($"input[placeholder='{placeholder}']").ChangeAsync(""));
 
         Assert.Null(routes.QueryParameters[key]);
     }
@@ -75,15 +76,14 @@ public class JobsTests : IClassFixture<StubFixture>
         Canned.Settle(cut);
         Assert.Equal("Interesting", routes.QueryParameters["Match"]);
 
-        var typeSelect = cut.FindAll("select")[1];
-        Assert.Equal("Internship", typeSelect.QuerySelectorAll("option")[3].TextContent);
-        typeSelect.Input("43");
-        cut.FindAll("select")[1].Change("43");
+        Assert.Equal("Internship", cut.FindAll("select")[1].QuerySelectorAll("option")[3].TextContent);
+        Canned.Raise(cut, () => cut.FindAll("select")[1].InputAsync("43"));
+        Canned.Raise(cut, () => cut.FindAll("select")[1].ChangeAsync("43"));
         var dateOption = cut.FindAll("select")[2].QuerySelectorAll("option")[2];
         Assert.Equal("Last 7 days", dateOption.TextContent);
-        cut.FindAll("select")[2].Input(dateOption.GetAttribute("value"));
-        cut.FindAll("select")[2].Change(dateOption.GetAttribute("value"));
-        cut.FindAll("select")[0].Change("Matching");
+        Canned.Raise(cut, () => cut.FindAll("select")[2].InputAsync(dateOption.GetAttribute("value")));
+        Canned.Raise(cut, () => cut.FindAll("select")[2].ChangeAsync(dateOption.GetAttribute("value")));
+        Canned.Raise(cut, () => cut.FindAll("select")[0].ChangeAsync("Matching"));
 
         Assert.Equal("43", routes.QueryParameters["Type"]);
         Assert.Equal("Matching", routes.QueryParameters["Match"]);
@@ -91,8 +91,8 @@ public class JobsTests : IClassFixture<StubFixture>
         Assert.InRange(DateTime.UtcNow.AddDays(-7) - since, TimeSpan.Zero, TimeSpan.FromMinutes(1));
 
         // Back to "Choose...": the empty value removes the type filter.
-        cut.FindAll("select")[1].Input("");
-        cut.FindAll("select")[1].Change("");
+        Canned.Raise(cut, () => cut.FindAll("select")[1].InputAsync(""));
+        Canned.Raise(cut, () => cut.FindAll("select")[1].ChangeAsync(""));
         Assert.Null(routes.QueryParameters["Type"]);
     }
 
@@ -108,12 +108,12 @@ public class JobsTests : IClassFixture<StubFixture>
         Assert.Equal(3, cut.FindAll(".rz-pager-page").Count);
         Assert.Contains("3 days ago", cut.FindComponents<JobsCard>()[2].Find("span:last-of-type").TextContent);
 
-        cut.FindAll(".rz-pager-page")[2].Click();
+        Canned.Raise(cut, () => cut.FindAll(".rz-pager-page")[2].ClickAsync(new MouseEventArgs()));
         cut.WaitForAssertion(() => Assert.Equal(2, cut.FindComponents<JobsCard>().Count), Canned.Wait);
         // Older than 30 days: the card says "+30" instead of the count.
         Assert.Contains("+30", cut.FindComponents<JobsCard>()[1].Find("span:last-of-type").TextContent);
 
-        cut.FindComponents<JobsCard>()[1].Find("button").Click();
+        Canned.Raise(cut, () => cut.FindComponents<JobsCard>()[1].Find("button").ClickAsync(new MouseEventArgs()));
 
         Assert.EndsWith("/jobs/details/110", context.Services.GetRequiredService<NavigationManager>().Uri);
     }
@@ -128,7 +128,7 @@ public class JobsTests : IClassFixture<StubFixture>
         cut.WaitForAssertion(() => Assert.Contains("Junior SOC Analyst", cut.Find("h5").TextContent), Canned.Wait);
         Assert.Equal("Rotating shifts", cut.Find("li").TextContent);
         Assert.Equal("recruiter_info_hidden", cut.Find("[class^=recruiter_info]").ClassName);
-        cut.Find("button").Click();
+        Canned.Raise(cut, () => cut.Find("button").ClickAsync(new MouseEventArgs()));
         Assert.Equal("mailto:talent@northwind-security.example", cut.Find(".recruiter_info_anchor").GetAttribute("href"));
         Assert.Equal("recruiter_info slideDown", cut.Find("[class^=recruiter_info]").ClassName);
 
@@ -172,6 +172,14 @@ internal static class Canned
     /// OnInitializedAsync), so the next event goes to handlers that are current.
     /// </summary>
     public static void Settle<T>(IRenderedComponent<T> cut) where T : IComponent => cut.InvokeAsync(() => { }).GetAwaiter().GetResult();
+
+    /// <summary>
+    /// Finds the element and raises the event on the renderer's dispatcher, then waits for the
+    /// handler. The sync Click/Input/Change/Submit only queue the event while the dispatcher is busy
+    /// (a page still loading), so it can land after the next assert, or on an element a render has
+    /// replaced since it was found, whose handler is gone.
+    /// </summary>
+    public static void Raise<T>(IRenderedComponent<T> cut, Func<Task> raise) where T : IComponent => cut.InvokeAsync(raise).GetAwaiter().GetResult();
 
     public static HttpClient Client(StubFixture stub, string? username)
     {

@@ -186,8 +186,9 @@ public class OrphanComponentsTests : IClassFixture<StubFixture>
     }
 
     /// <summary>
-    /// Its URL is fixed (api/externalCourses/enrolled/5, the courses area's endpoint), so only the
-    /// board it builds before the answer is checked here.
+    /// Its URL is fixed (api/externalCourses/enrolled/5, the courses area's endpoint), so only what
+    /// the board shows before and after the answer is checked here: its title and its View More
+    /// link (the entries' Open links, once in, have the same class but open in a new tab).
     /// </summary>
     [Fact]
     public void EnrolledCoursesCardDataBoardBuildsItsBoard()
@@ -196,14 +197,19 @@ public class OrphanComponentsTests : IClassFixture<StubFixture>
         var board = context.Render<EnrolledCoursesCardDataBoard>();
 
         Assert.Equal("Enrolled Courses", board.Find("p.column__titles").TextContent);
-        Assert.Equal("/courses", board.Find("a.portal-btn").GetAttribute("href"));
+        Assert.Equal("/courses", board.Find("a.portal-btn:not([target])").GetAttribute("href"));
     }
 
     private static void Fill(IRenderedComponent<ChangePassword> form, string old, string @new, string confirm)
     {
         string[] values = [old, @new, confirm];
-        for (var i = 0; i < 3; i++) form.FindAll("input[type=password]")[i].Change(values[i]);
-        form.Find("form").Submit();
+        for (var i = 0; i < 3; i++)
+        {
+            var index = i;
+            Canned.Raise(form, () => form.FindAll("input[type=password]")[index].ChangeAsync(values[index]));
+        }
+        // Not waited for: on success the handler goes on for two seconds before signing out.
+        form.InvokeAsync(() => form.Find("form").Submit()).GetAwaiter().GetResult();
     }
 
     [Fact]

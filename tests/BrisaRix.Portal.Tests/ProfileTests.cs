@@ -28,13 +28,14 @@ public class ProfileTests : IClassFixture<StubFixture>
     /// <summary>
     /// A context signed in as the seeded user, with the user cascaded as the layouts do. Its
     /// HttpClient sets the bearer token on every request, as the program's AuthorizationMessageHandler
-    /// does (SkillSection sends a bare "Bearer" header of its own, which that handler overwrites).
+    /// does (SkillSection sends a bare "Bearer" header of its own, which that handler overwrites),
+    /// and answers after the render batch that asked, as PortalContext's does.
     /// </summary>
     internal static BunitContext Context(StubFixture stub, string username, params string[] roles)
     {
         var context = PortalContext.Create(stub, username, roles);
         var token = stub.ClientFor(username).DefaultRequestHeaders.Authorization!;
-        context.Services.AddSingleton(new HttpClient(new BearerHandler(token)) { BaseAddress = new Uri(stub.BaseUrl) });
+        context.Services.AddSingleton(new HttpClient(new FetchLikeHandler(context, new BearerHandler(token))) { BaseAddress = new Uri(stub.BaseUrl) });
         var user = PortalContext.CurrentUserAsync(stub, username).GetAwaiter().GetResult();
         context.RenderTree.Add<CascadingValue<ResponseOfGetUser>>(p => p.Add(c => c.Value, user));
         return context;
@@ -100,14 +101,14 @@ public class ProfileTests : IClassFixture<StubFixture>
         var cut = context.Render<GeneralInformation>();
 
         Press(cut, "button", b => b.TextContent == "Add now");
-        cut.Find("input[placeholder='https://twitter.com/username']").Input("https://x.example/morgan");
-        cut.Find("form").Submit();
+        Canned.Raise(cut, () => cut.Find("input[placeholder='https://twitter.com/username']").InputAsync("https://x.example/morgan"));
+        Canned.Raise(cut, () => cut.Find("form").SubmitAsync());
         Assert.Contains("Please provide an URL from https://twitter.com/", cut.Markup);
         Assert.Null(_stub.Users.FindByUsername("morgan.admin")!.Twitter);
 
-        cut.Find("input[placeholder='https://twitter.com/username']").Input("https://twitter.com/morgan");
-        cut.Find("input[placeholder='https://github.com/username']").Input("https://github.com/mpatel");
-        cut.Find("form").Submit();
+        Canned.Raise(cut, () => cut.Find("input[placeholder='https://twitter.com/username']").InputAsync("https://twitter.com/morgan"));
+        Canned.Raise(cut, () => cut.Find("input[placeholder='https://github.com/username']").InputAsync("https://github.com/mpatel"));
+        Canned.Raise(cut, () => cut.Find("form").SubmitAsync());
 
         cut.WaitForAssertion(() => Assert.Equal("https://github.com/mpatel", _stub.Users.FindByUsername("morgan.admin")!.GitHub), Wait);
         Assert.Equal("https://twitter.com/morgan", _stub.Users.FindByUsername("morgan.admin")!.Twitter);
@@ -116,13 +117,13 @@ public class ProfileTests : IClassFixture<StubFixture>
 
     private static void FillExperience(IRenderedComponent<ExperienceSection> cut, string job, string phone, ExperienceTypes type, string start, string? end)
     {
-        cut.Find("input[placeholder='Junior Software Developer']").Input(job);
-        cut.Find("input[placeholder='(999) 999-9999']").Input(phone);
-        cut.Find("input[placeholder='IBM']").Input("Contoso");
-        cut.Find("select").Change(type.ToString());
-        cut.FindAll("input[type=month]")[0].Change(start);
-        if (end != null) cut.FindAll("input[type=month]")[1].Change(end);
-        cut.Find("textarea").Change("Kept the lights on.");
+        Canned.Raise(cut, () => cut.Find("input[placeholder='Junior Software Developer']").InputAsync(job));
+        Canned.Raise(cut, () => cut.Find("input[placeholder='(999) 999-9999']").InputAsync(phone));
+        Canned.Raise(cut, () => cut.Find("input[placeholder='IBM']").InputAsync("Contoso"));
+        Canned.Raise(cut, () => cut.Find("select").ChangeAsync(type.ToString()));
+        Canned.Raise(cut, () => cut.FindAll("input[type=month]")[0].ChangeAsync(start));
+        if (end != null) Canned.Raise(cut, () => cut.FindAll("input[type=month]")[1].ChangeAsync(end));
+        Canned.Raise(cut, () => cut.Find("textarea").ChangeAsync("Kept the lights on."));
     }
 
     private static void OpenExperienceForm(IRenderedComponent<ExperienceSection> cut) =>
@@ -140,7 +141,7 @@ public class ProfileTests : IClassFixture<StubFixture>
 
         OpenExperienceForm(cut);
         FillExperience(cut, $"{type} role", "+1 (555) 010-2000", type, "2021-04", "2022-08");
-        cut.Find("form").Submit();
+        Canned.Raise(cut, () => cut.Find("form").SubmitAsync());
 
         cut.WaitForAssertion(() =>
         {
@@ -164,7 +165,7 @@ public class ProfileTests : IClassFixture<StubFixture>
 
         OpenExperienceForm(cut);
         FillExperience(cut, job, phone, ExperienceTypes.Technical, start, end);
-        cut.Find("form").Submit();
+        Canned.Raise(cut, () => cut.Find("form").SubmitAsync());
 
         Assert.Contains(message, cut.Markup);
         Assert.Empty(Profile("riley.recruiter", p => p.Experience.ToList()));
@@ -185,8 +186,8 @@ public class ProfileTests : IClassFixture<StubFixture>
 
         Press(cut, "button", b => b.TextContent.Contains("Edit"));
         cut.WaitForAssertion(() => Assert.Equal("Help desk", cut.Find("input[placeholder='Junior Software Developer']").GetAttribute("value")), Wait);
-        cut.Find("input[placeholder='Junior Software Developer']").Input("Service desk lead");
-        cut.Find("form").Submit();
+        Canned.Raise(cut, () => cut.Find("input[placeholder='Junior Software Developer']").InputAsync("Service desk lead"));
+        Canned.Raise(cut, () => cut.Find("form").SubmitAsync());
         cut.WaitForAssertion(() => Assert.Equal(["Service desk lead"], cut.FindAll("p > b").Select(b => b.TextContent)), Wait);
 
         Press(cut, "button", b => b.TextContent.Contains("Delete"));
@@ -210,10 +211,10 @@ public class ProfileTests : IClassFixture<StubFixture>
 
         Press(cut, "button", b => b.TextContent.Contains("Add Certification"));
         Pick(cut, "CompTIA Security+");
-        cut.Find("form").Submit();
+        Canned.Raise(cut, () => cut.Find("form").SubmitAsync());
         Assert.Contains("This field can't be empty", cut.Markup);
-        cut.Find("input[placeholder='Certification Number']").Input("SEC-2231");
-        cut.Find("form").Submit();
+        Canned.Raise(cut, () => cut.Find("input[placeholder='Certification Number']").InputAsync("SEC-2231"));
+        Canned.Raise(cut, () => cut.Find("form").SubmitAsync());
         cut.WaitForAssertion(() => Assert.Contains("Certification Number: SEC-2231", cut.Markup), Wait);
 
         Press(cut, "button", b => b.TextContent.Contains("Edit"));

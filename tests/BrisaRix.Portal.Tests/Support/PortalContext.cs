@@ -47,7 +47,10 @@ public static class PortalContext
         var services = context.Services;
         services.AddSingleton<IConfiguration>(configuration);
         services.AddSingleton<IConfigurationSettingsProvider>(settings);
-        services.AddSingleton(stub.ClientFor(username));
+        // The pages' API client: the stand-in, answering after the render batch that asked, as fetch does.
+        var api = new HttpClient(new FetchLikeHandler(context)) { BaseAddress = new Uri(stub.BaseUrl) };
+        api.DefaultRequestHeaders.Authorization = stub.ClientFor(username).DefaultRequestHeaders.Authorization;
+        services.AddSingleton(api);
         services.AddHttpClient("AuthorizedPortalHttpClient", client => client.BaseAddress = new Uri(stub.BaseUrl))
             .ConfigureHttpClient(client =>
             {
