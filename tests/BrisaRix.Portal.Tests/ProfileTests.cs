@@ -1,4 +1,3 @@
-using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
 using Bunit;
@@ -26,28 +25,14 @@ public class ProfileTests : IClassFixture<StubFixture>
     public ProfileTests(StubFixture stub) => _stub = stub;
 
     /// <summary>
-    /// A context signed in as the seeded user, with the user cascaded as the layouts do. Its
-    /// HttpClient sets the bearer token on every request, as the program's AuthorizationMessageHandler
-    /// does (SkillSection sends a bare "Bearer" header of its own, which that handler overwrites),
-    /// and answers after the render batch that asked, as PortalContext's does.
+    /// A context signed in as the seeded user, with the user cascaded as the layouts do.
     /// </summary>
     internal static BunitContext Context(StubFixture stub, string username, params string[] roles)
     {
         var context = PortalContext.Create(stub, username, roles);
-        var token = stub.ClientFor(username).DefaultRequestHeaders.Authorization!;
-        context.Services.AddSingleton(new HttpClient(new FetchLikeHandler(context, new BearerHandler(token))) { BaseAddress = new Uri(stub.BaseUrl) });
         var user = PortalContext.CurrentUserAsync(stub, username).GetAwaiter().GetResult();
         context.RenderTree.Add<CascadingValue<ResponseOfGetUser>>(p => p.Add(c => c.Value, user));
         return context;
-    }
-
-    private sealed class BearerHandler(AuthenticationHeaderValue token) : DelegatingHandler(new HttpClientHandler())
-    {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-        {
-            request.Headers.Authorization = token;
-            return base.SendAsync(request, cancellationToken);
-        }
     }
 
     /// <summary>

@@ -47,18 +47,12 @@ public static class PortalContext
         var services = context.Services;
         services.AddSingleton<IConfiguration>(configuration);
         services.AddSingleton<IConfigurationSettingsProvider>(settings);
-        // The pages' API client: the stand-in, answering after the render batch that asked, as fetch does.
-        var api = new HttpClient(new FetchLikeHandler(context)) { BaseAddress = new Uri(stub.BaseUrl) };
-        api.DefaultRequestHeaders.Authorization = stub.ClientFor(username).DefaultRequestHeaders.Authorization;
-        services.AddSingleton(api);
+        // The pages' API client: the stand-in, with the user's token on every request, answering
+        // after the render batch that asked, as fetch does.
+        var token = stub.ClientFor(username).DefaultRequestHeaders.Authorization;
+        services.AddSingleton(new HttpClient(new FetchLikeHandler(context, new BearerHandler(token))) { BaseAddress = new Uri(stub.BaseUrl) });
         services.AddHttpClient("AuthorizedPortalHttpClient", client => client.BaseAddress = new Uri(stub.BaseUrl))
-            .ConfigureHttpClient(client =>
-            {
-                if (username is not null)
-                {
-                    client.DefaultRequestHeaders.Authorization = stub.ClientFor(username).DefaultRequestHeaders.Authorization;
-                }
-            });
+            .ConfigureHttpClient(client => client.DefaultRequestHeaders.Authorization = token);
         services.AddHttpClient("UnauthorizedPortalHttpClient", client => client.BaseAddress = new Uri(stub.BaseUrl));
         services.AddScoped<IUserAuthHelper>(_ => new UserAuthHelper(new AuthenticationState(principal)));
         services.AddScoped<TooltipService>();
