@@ -172,8 +172,8 @@ public class CompanyTests : IClassFixture<StubFixture>
     }
 
     [Theory]
-    [InlineData("Interesting", new[] { "Alex Rivera", "Jordan Okafor", "Liam Walsh", "Sofia Rossi", "Noah Schmidt" })]
-    [InlineData("Matching", new[] { "Alex Rivera" })]
+    [InlineData("Interesting", new[] { "Alex Rivera", "Liam Walsh", "Sofia Rossi" })]
+    [InlineData("Matching", new[] { "Alex Rivera", "Liam Walsh" })]
     public async Task HireNowFiltersBySkillsAndBadgesWithTheMatchingChoice(string matching, string[] expected)
     {
         using var context = Company();
@@ -182,10 +182,14 @@ public class CompanyTests : IClassFixture<StubFixture>
         var listing = cut.FindComponent<StudentListing>();
 
         await listing.InvokeAsync(() => listing.Instance.ChangeMatchingFilterAsync(new ChangeEventArgs { Value = matching }));
-        await Choose(cut, new List<int> { 1 }); // technical skill 1, SCRIPTING
+        await Choose(cut, new List<int> { 3 }); // technical skill 3, NETWORK TROUBLESHOOTING
         await Choose(cut, new List<string> { "b-net-basics" }); // Network Basics
 
         cut.WaitForAssertion(() => Assert.Equal(expected, Names(cut)), Wait);
+        // The cards show the profile skills the filter matched on.
+        cut.WaitForAssertion(() => Assert.Equal(["Alex Rivera", "Liam Walsh"], cut.FindComponents<UserCard>()
+            .Where(c => c.FindAll("label").Any(l => l.TextContent == "NETWORK TROUBLESHOOTING"))
+            .Select(c => c.Find("h6.text-truncate").TextContent)), Wait);
     }
 
     [Fact]

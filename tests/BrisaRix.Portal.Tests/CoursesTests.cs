@@ -49,7 +49,7 @@ public class CoursesTests : IClassFixture<StubFixture>
     }
 
     [Fact]
-    public async Task CoursesPageListsThePageOfEnglishCoursesAndPagesOn()
+    public async Task CoursesPageListsThePageOfEnglishCoursesPagesOnAndFiltersFromTheFirstPage()
     {
         var (context, user) = await SignInAsync("alex.student");
         using var _ = context;
@@ -63,6 +63,10 @@ public class CoursesTests : IClassFixture<StubFixture>
 
         Canned.Raise(cut, () => cut.Find(".rz-pager-next").ClickAsync(new MouseEventArgs()));
         cut.WaitForAssertion(() => Assert.Equal(["Networking Fundamentals", "Introduction to Cybersecurity"], CardNames(cut)), Wait);
+
+        // A filter applied on page 2 lists its courses from the first page.
+        Canned.Raise(cut, () => cut.Find("#btn-checkfree").ChangeAsync(true));
+        cut.WaitForAssertion(() => Assert.Equal(6, CardNames(cut).Length), Wait);
     }
 
     [Theory]

@@ -1,10 +1,12 @@
 using System.Globalization;
 using System.Net;
+using System.Net.Http.Json;
 using System.Text;
 using Bunit;
 using BrisaRix.Portal.Client.Components.Courses;
 using BrisaRix.Portal.Client.Components.Job;
 using BrisaRix.Portal.Client.Pages.Student.Jobs;
+using BrisaRix.Portal.Shared.Request.SkillsController;
 using BrisaRix.Portal.Shared.Routing.ApiRouting;
 using BrisaRix.Portal.Tests.Support;
 using Microsoft.AspNetCore.Components;
@@ -19,7 +21,7 @@ public class JobsTests : IClassFixture<StubFixture>
     public JobsTests(StubFixture stub) => _stub = stub;
 
     [Fact]
-    public void JobListingFiltersAndShowsTheSkillsHintWhenNothingMatches()
+    public async Task JobListingFiltersAndShowsTheSkillsHintUntilTheProfileHoldsAMatchingSkill()
     {
         using var context = PortalContext.Create(_stub, "sam.newcomer");
         var cut = context.Render<JobListing>();
@@ -36,6 +38,13 @@ public class JobsTests : IClassFixture<StubFixture>
         Canned.Raise(cut, () => cut.FindAll("select")[0].ChangeAsync("Matching"));
         cut.WaitForAssertion(() => Assert.Equal("/profile", cut.Find("a[href='/profile']").GetAttribute("href")), Canned.Wait);
         Assert.Empty(cut.FindComponents<JobsCard>());
+
+        // He adds THREAT KNOWLEDGE to his profile, which the threat intelligence internship asks for.
+        var added = await _stub.ClientFor("sam.newcomer").PostAsJsonAsync(SkillControllerRoutes.SetSkills(), new[] { new RequestOfSkills { Id = 7 } });
+        added.EnsureSuccessStatusCode();
+        Canned.Raise(cut, () => cut.FindAll("select")[0].ChangeAsync("Matching"));
+        cut.WaitForAssertion(() => Assert.Equal(["Threat Intelligence Intern"],
+            cut.FindComponents<JobsCard>().Select(card => card.Instance.Job.Title.Value)), Canned.Wait);
     }
 
     [Theory]

@@ -62,7 +62,7 @@ public class ProfileTests : IClassFixture<StubFixture>
         cut.WaitForAssertion(() =>
         {
             Assert.Contains("Alex Rivera", cut.Markup);
-            Assert.Equal(["2/2", "3/12"], cut.FindAll(".card-title").Select(c => c.TextContent)); // rank 2 of 2 learners with points; badges
+            Assert.Equal(["2/2", "3/10"], cut.FindAll(".card-title").Select(c => c.TextContent)); // rank 2 of 2 learners with points; badges awarded of all
             Assert.Contains("IT Support Technician", cut.Markup);
             Assert.Contains("Digital Literacy Volunteer", cut.Markup);
             Assert.Contains("CompTIA A+", cut.Markup);

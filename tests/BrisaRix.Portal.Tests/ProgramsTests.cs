@@ -2,6 +2,7 @@ using AngleSharp.Dom;
 using Bunit;
 using BrisaRix.Portal.Client.Pages.Student.Bootcamps;
 using BrisaRix.Portal.Client.Pages.Student.Certifications;
+using BrisaRix.Portal.Client.Pages.Student.Courses;
 using BrisaRix.Portal.Client.Pages.Student.Pathways;
 using BrisaRix.Portal.Tests.Support;
 using Microsoft.AspNetCore.Components;
@@ -101,11 +102,27 @@ public class ProgramsTests : IClassFixture<StubFixture>
         WaitSettled(page, http, () => Assert.Equal(6, page.FindAll("h2.fw-bold").Count));
 
         page.Find("[title='Page 2']").Click();
-        WaitSettled(page, http, () => Assert.Equal(["Incident Response", "Threat Intelligence"], Texts(page, "h2.fw-bold")));
+        WaitSettled(page, http, () => Assert.Equal(["Applied Cryptography Basics", "Governance, Risk and Compliance"], Texts(page, "h2.fw-bold")));
 
         page.Find(".rz-pager-first").Click();
-        WaitSettled(page, http, () => Assert.Equal("Networking Fundamentals", Texts(page, "h2.fw-bold")[0]));
+        WaitSettled(page, http, () => Assert.Equal("Introduction to Cybersecurity", Texts(page, "h2.fw-bold")[0]));
         Assert.Equal(6, page.FindAll("h2.fw-bold").Count);
+    }
+
+    /// <summary>A program's courses are the portal's courses: "See Detail" opens one that the course page finds.</summary>
+    [Fact]
+    public async Task PathwayCourseOpensItsCoursePage()
+    {
+        using var context = Context(out var http);
+        var user = await PortalContext.CurrentUserAsync(_stub, "alex.student");
+        IRenderedComponent<IComponent> page = context.Render<Pathway>(p => p.Add(x => x.ProgramUuid, AnalystPathway).AddCascadingValue(user));
+        WaitSettled(page, http, () => Assert.Equal(6, page.FindAll("h2.fw-bold").Count));
+
+        await page.FindAll("button").First(b => b.TextContent == "See Detail").ClickAsync(new MouseEventArgs());
+        var courseId = context.Services.GetRequiredService<NavigationManager>().Uri.Split('/')[^1];
+        var course = context.Render<SingleCourse>(p => p.Add(c => c.CourseId, courseId).AddCascadingValue(user));
+
+        course.WaitForAssertion(() => Assert.Equal("Introduction to Cybersecurity", course.Find(".hero h1").TextContent), TimeSpan.FromSeconds(10));
     }
 
     [Fact]

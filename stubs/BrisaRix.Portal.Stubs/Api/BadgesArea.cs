@@ -35,6 +35,12 @@ public sealed class BadgeCatalog(IReadOnlyList<SeedBadge> badges)
 {
     public SeedBadge? Find(string id) => badges.FirstOrDefault(b => b.EntityId == id);
 
+    public int Count => badges.Count;
+
+    /// <summary>The entity ids of the badges awarded to the user.</summary>
+    public IEnumerable<string> AwardedTo(string username) =>
+        badges.Where(b => b.AwardedTo.Contains(username, StringComparer.OrdinalIgnoreCase)).Select(b => b.EntityId);
+
     /// <summary>All badges, or only those of the given ids in that order, as the given user holds them.</summary>
     public List<ResponseOfGetBadges.Badge> For(HttpContext ctx, string username, IEnumerable<string>? ids = null) =>
         (ids?.Select(Find).OfType<SeedBadge>() ?? badges).Select(b => new ResponseOfGetBadges.Badge

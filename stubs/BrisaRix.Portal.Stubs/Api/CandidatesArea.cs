@@ -1,8 +1,10 @@
 // Stand-in for the portal REST API's user controller, candidate listings for companies: GET api/user/list?json=
 // (every student) and GET api/user/contacted?json= (the students the company has a chat with), filtered and
-// paged by the UsersFiltersPaginationParameters JSON. The students' job titles, skills (names), badges (entity
-// ids) and courses come from Data/candidates.json, which also adds students to the UserStore.
+// paged by the UsersFiltersPaginationParameters JSON. The students' job titles and courses come from
+// Data/candidates.json, which also adds students to the UserStore and seeds their skills (names) into the
+// ProfileStore; the filters read the skills there and the badges awarded in the BadgeCatalog.
 using System.Text.Json;
+using BrisaRix.Portal.Shared.Constants;
 using BrisaRix.Portal.Shared.Enums;
 using BrisaRix.Portal.Shared.Pagination;
 using BrisaRix.Portal.Shared.Responses.UserController;
@@ -21,25 +23,32 @@ public sealed class CandidatesArea : IApiArea
     public void MapEndpoints(IEndpointRouteBuilder app)
     {
         var store = app.ServiceProvider.GetRequiredService<UserStore>();
-        foreach (var candidate in app.ServiceProvider.GetRequiredService<Candidate[]>().Where(c => c.Account != null))
+        var profiles = app.ServiceProvider.GetRequiredService<ProfileStore>();
+        foreach (var candidate in app.ServiceProvider.GetRequiredService<Candidate[]>())
         {
-            candidate.Account!.Sub = candidate.Sub;
-            store.Add(candidate.Account);
+            if (candidate.Account != null)
+            {
+                candidate.Account.Sub = candidate.Sub;
+                store.Add(candidate.Account);
+            }
+            var ids = candidate.HardSkills.Select(n => SkillCollection.HardSkills.Single(s => s.Value == n).Key)
+                .Concat(candidate.SoftSkills.Select(n => SkillCollection.SoftSkills.Single(s => s.Value == n).Key));
+            profiles.Use(store.FindBySub(candidate.Sub)!.Id, p => { p.Skills.AddRange(ids.Except(p.Skills)); return 0; });
         }
 
-        app.MapGet("/" + UserControllerRoutes.GetUserListingRoute("").Split('?')[0], (string? json, UserStore users, Candidate[] candidates) =>
-            List(json, users.All(), candidates))
+        app.MapGet("/" + UserControllerRoutes.GetUserListingRoute("").Split('?')[0], (string? json, UserStore users, Candidate[] candidates, ProfileStore profiles, BadgeCatalog badges) =>
+            List(json, users.All(), candidates, profiles, badges))
             .RequireAuthorization(CompanyArea.CompanyOnly);
 
         app.MapGet("/" + UserControllerRoutes.GetContactedStudentsListingRoute("").Split('?')[0],
-            (HttpContext ctx, string? json, UserStore users, Candidate[] candidates, CompanyStore companies) =>
+            (HttpContext ctx, string? json, UserStore users, Candidate[] candidates, CompanyStore companies, ProfileStore profiles, BadgeCatalog badges) =>
             companies.Use(ctx.CurrentSub(), c => c.ContactedSubs.ToHashSet()) is { } contacted
-                ? List(json, users.All().Where(u => contacted.Contains(u.Sub)), candidates)
+                ? List(json, users.All().Where(u => contacted.Contains(u.Sub)), candidates, profiles, badges)
                 : Results.NotFound())
             .RequireAuthorization(CompanyArea.CompanyOnly);
     }
 
-    private static IResult List(string? json, IEnumerable<StubUser> users, Candidate[] candidates)
+    private static IResult List(string? json, IEnumerable<StubUser> users, Candidate[] candidates, ProfileStore profiles, BadgeCatalog badges)
     {
         UsersFiltersPaginationParameters filters;
         try
@@ -53,7 +62,7 @@ public sealed class CandidatesArea : IApiArea
 
         var found = users
             .Where(u => !u.Roles.Any(r => r is "Company" or "Configurator"))
-            .Where(u => Matches(u, candidates.FirstOrDefault(c => c.Sub == u.Sub) ?? new Candidate(), filters))
+            .Where(u => Matches(u, candidates.FirstOrDefault(c => c.Sub == u.Sub) ?? new Candidate(), filters, profiles, badges))
             .OrderBy(u => u.Id)
             .ToList();
         var page = found.Skip((filters.PageNumber - 1) * filters.PageSize).Take(filters.PageSize);
@@ -65,7 +74,7 @@ public sealed class CandidatesArea : IApiArea
     /// The chosen skills and badges are pooled: "Matching" wants a student who holds all of them, any other
     /// value (the portal's default "Interesting") one who holds at least one.
     /// </summary>
-    private static bool Matches(StubUser user, Candidate candidate, UsersFiltersPaginationParameters filters)
+    private static bool Matches(StubUser user, Candidate candidate, UsersFiltersPaginationParameters filters, ProfileStore profiles, BadgeCatalog badges)
     {
         static bool Has(string? text, string part) => text?.Contains(part.Trim(), StringComparison.OrdinalIgnoreCase) == true;
 
@@ -78,20 +87,20 @@ public sealed class CandidatesArea : IApiArea
 
         var wanted = (filters.HardSkillValues ?? []).Concat(filters.SoftSkillValues ?? []).Concat(filters.BadgeValues ?? []).ToList();
         if (wanted.Count == 0) return true;
-        var held = candidate.HardSkills.Concat(candidate.SoftSkills).Concat(candidate.Badges).ToHashSet(StringComparer.OrdinalIgnoreCase);
+        var held = profiles.Use(user.Id, p => p.Skills.Select(ProfileStore.SkillName).OfType<string>().ToList())
+            .Concat(badges.AwardedTo(user.Username)).ToHashSet(StringComparer.OrdinalIgnoreCase);
         return filters.MatchingFilterValue == nameof(FilteringCriteria.Matching) ? wanted.All(held.Contains) : wanted.Any(held.Contains);
     }
 }
 
-/// <summary>What the candidate filters read about one student, keyed by the student's sub.</summary>
+/// <summary>What the candidate seed says of one student, keyed by the student's sub.</summary>
 public sealed class Candidate
 {
     public string Sub { get; set; } = string.Empty;
     public string? Title { get; set; }
+    /// <summary>Skill names (SkillCollection) seeded into the student's profile.</summary>
     public string[] HardSkills { get; set; } = [];
     public string[] SoftSkills { get; set; } = [];
-    /// <summary>Badge entity ids, as the portal's badge filter sends them.</summary>
-    public string[] Badges { get; set; } = [];
     public string[] Courses { get; set; } = [];
     /// <summary>A student account this seed adds to the UserStore; null for a student of users.json.</summary>
     public StubUser? Account { get; set; }

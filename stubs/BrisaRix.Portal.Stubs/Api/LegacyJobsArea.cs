@@ -14,7 +14,7 @@ namespace BrisaRix.Portal.Stubs.Api;
 
 public sealed class LegacyJobsArea : IApiArea
 {
-    public void AddServices(IServiceCollection services) => services.AddSingleton(_ => LegacyJobBoard.LoadSeed());
+    public void AddServices(IServiceCollection services) => services.AddSingleton(sp => LegacyJobBoard.LoadSeed(sp.GetRequiredService<ProfileStore>()));
 
     public void MapEndpoints(IEndpointRouteBuilder app)
     {
@@ -38,7 +38,7 @@ public sealed class LegacyJobsArea : IApiArea
                     return Results.BadRequest($"Date '{date}' is not a date.");
                 filter.Date = since;
             }
-            return Results.Ok(board.Listing(filter, ctx.CurrentUser()?.Username));
+            return Results.Ok(board.Listing(filter, ctx.CurrentUser()?.Id));
         }).RequireAuthorization();
 
         app.MapGet("/api/legacy/jobs/{id:int}", (int id, LegacyJobBoard board) =>
@@ -47,12 +47,12 @@ public sealed class LegacyJobsArea : IApiArea
     }
 }
 
-/// <summary>The job board's data: types, jobs (newest first) and the skills each job seeker listed.</summary>
-public sealed class LegacyJobBoard(List<JobType> types, List<Job> jobs, Dictionary<string, string[]> seekerSkills)
+/// <summary>The job board's data: types and jobs (newest first); the seekers' skills are those of their profiles.</summary>
+public sealed class LegacyJobBoard(List<JobType> types, List<Job> jobs, ProfileStore profiles)
 {
     public IReadOnlyList<JobType> Types => types;
 
-    public static LegacyJobBoard LoadSeed()
+    public static LegacyJobBoard LoadSeed(ProfileStore profiles)
     {
         var seed = SeedData.Load<Seed>("legacy-jobs");
         var now = DateTime.UtcNow;
@@ -64,20 +64,19 @@ public sealed class LegacyJobBoard(List<JobType> types, List<Job> jobs, Dictiona
             TimeSincePublished = now.AddDays(-j.DaysAgo),
             HardSkills = j.HardSkills, SoftSkills = j.SoftSkills,
         }).OrderByDescending(j => j.TimeSincePublished).ToList();
-        return new LegacyJobBoard(seed.JobTypes, jobs,
-            new Dictionary<string, string[]>(seed.SeekerSkills, StringComparer.OrdinalIgnoreCase));
+        return new LegacyJobBoard(seed.JobTypes, jobs, profiles);
     }
 
     public Job? Find(int id) => jobs.FirstOrDefault(j => j.Id == id);
 
     /// <summary>
     /// Text filters match a part of the field, ignoring case; Date keeps jobs published since then.
-    /// Matching keeps the jobs that ask for a skill the seeker listed; Interesting keeps them all.
+    /// Matching keeps the jobs that ask for a skill (by name) the seeker's profile holds; Interesting keeps them all.
     /// </summary>
-    public ResponseOfGetJobListing Listing(GalrizoApiFilterPaginationParameters filter, string? username)
+    public ResponseOfGetJobListing Listing(GalrizoApiFilterPaginationParameters filter, int? userId)
     {
         var criteria = Enum.TryParse<FilteringCriteria>(filter.Match, true, out var parsed) ? parsed : default;
-        var skills = username != null && seekerSkills.TryGetValue(username, out var listed) ? listed : [];
+        var skills = userId is { } id ? profiles.Use(id, p => p.Skills.Select(ProfileStore.SkillName).OfType<string>().ToList()) : [];
         var found = jobs.Where(j =>
             Contains(j.Title, filter.Title) && Contains(j.Company, filter.Company) && Contains(j.Location, filter.Location)
             && (filter.Type == null || j.JobType.Id == filter.Type)
@@ -98,7 +97,6 @@ public sealed class LegacyJobBoard(List<JobType> types, List<Job> jobs, Dictiona
     private sealed class Seed
     {
         public List<JobType> JobTypes { get; set; } = [];
-        public Dictionary<string, string[]> SeekerSkills { get; set; } = [];
         public List<SeedJob> Jobs { get; set; } = [];
     }
 

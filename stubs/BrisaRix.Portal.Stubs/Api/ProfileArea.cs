@@ -12,7 +12,10 @@ namespace BrisaRix.Portal.Stubs.Api;
 
 public sealed class ProfileArea : IApiArea
 {
-    /// <summary>Data/user-stats.json: announcements per language and each user's learning record.</summary>
+    /// <summary>
+    /// Data/user-stats.json: announcements per language and each user's learning record. Badges come from
+    /// the BadgeCatalog, the course in progress from the PortalCourseStore.
+    /// </summary>
     public sealed class StatsSeed
     {
         public sealed class Announcement
@@ -25,17 +28,12 @@ public sealed class ProfileArea : IApiArea
         {
             public int UserId { get; set; }
             public int Points { get; set; }
-            public int BadgesAcquired { get; set; }
             public int LabsDone { get; set; }
             public float CareerPathPercentage { get; set; }
-            public string? CourseId { get; set; }
-            public string? CourseName { get; set; }
-            public string? CoursePath { get; set; }
         }
 
         public string DefaultLanguage { get; set; } = "en-US";
         public Dictionary<string, Announcement> Announcements { get; set; } = [];
-        public int BadgesCount { get; set; }
         public int LabsCount { get; set; }
         public List<Learner> Learners { get; set; } = [];
     }
@@ -71,8 +69,8 @@ public sealed class ProfileArea : IApiArea
             return updated == null ? Results.Unauthorized() : Results.Ok();
         }).RequireAuthorization();
 
-        app.MapGet("/" + UserControllerRoutes.GetUserInfo(), (string? language, HttpContext ctx, UserStore users, StatsSeed stats, TokenIssuer tokens) =>
-            ctx.CurrentUser() is { } user ? Results.Ok(Stats(user, language, users, stats, tokens)) : Results.Unauthorized())
+        app.MapGet("/" + UserControllerRoutes.GetUserInfo(), (string? language, HttpContext ctx, UserStore users, StatsSeed stats, TokenIssuer tokens, BadgeCatalog badges, PortalCourseStore courses) =>
+            ctx.CurrentUser() is { } user ? Results.Ok(Stats(user, language, users, stats, tokens, badges, courses)) : Results.Unauthorized())
             .RequireAuthorization();
 
         app.MapGet("/api/user/student", (string sub, UserStore users) =>
@@ -88,8 +86,11 @@ public sealed class ProfileArea : IApiArea
     /// Rank by points among the learners who have any (0/0 for none, which the portal shows as N/A);
     /// online users are those who signed in within one access-token lifetime.
     /// </summary>
-    private static ResponseOfGetUserStatsData Stats(StubUser user, string? language, UserStore users, StatsSeed stats, TokenIssuer tokens)
+    private static ResponseOfGetUserStatsData Stats(StubUser user, string? language, UserStore users, StatsSeed stats, TokenIssuer tokens,
+        BadgeCatalog badges, PortalCourseStore courses)
     {
+        StoredCourse? inProgress;
+        lock (courses) inProgress = courses.EnrolledCourses(user.Sub).FirstOrDefault(pair => pair.Enrolment.CompletionPercent < 100).Course;
         var all = users.All();
         var learner = stats.Learners.FirstOrDefault(l => l.UserId == user.Id) ?? new StatsSeed.Learner { UserId = user.Id };
         var ranked = stats.Learners.Where(l => l.Points > 0 && all.Any(u => u.Id == l.UserId)).ToList();
@@ -104,12 +105,12 @@ public sealed class ProfileArea : IApiArea
             CareerPathPercentage = learner.CareerPathPercentage,
             LabsDone = learner.LabsDone,
             LabsCount = stats.LabsCount,
-            BadgesAcquired = learner.BadgesAcquired,
-            BadgesCount = stats.BadgesCount,
+            BadgesAcquired = badges.AwardedTo(user.Username).Count(),
+            BadgesCount = badges.Count,
             OnlineUsersCount = all.Count(u => u.LoginRecords.Any(t => t >= onlineSince)),
-            CourseId = learner.CourseId,
-            CourseName = learner.CourseName,
-            CoursePath = learner.CoursePath,
+            CourseId = inProgress?.EdxCourseId,
+            CourseName = inProgress?.CourseName,
+            CoursePath = inProgress?.CoursePath,
             Announcement = announcement?.Text,
             LastAnnouncementDate = announcement?.Date,
         };

@@ -5,9 +5,11 @@
 //   SearchString, IsFree/IsPaid and Enrolled=Enrolled (only the programs the user has started);
 // - programsInProcess/{pathways|certifications|bootcamps}: the programs the current user has started;
 // - programs/{uuid}: one program with its required badges as the current user holds them;
-// - program-courses/{uuid}?PageNumber=n: a program's courses, 6 a page, pages counted from 1.
+// - program-courses/{uuid}?PageNumber=n: a program's courses, 6 a page, pages counted from 1. They are
+//   the portal's courses (PortalCourseStore): those of the portal pathway with the program's uuid, in
+//   the program's language, or else those its CourseIds name; each with the user's progress.
 // GET media/programs/{uuid}.svg stands in for the programs' card and banner images.
-// Seed: Data/programs.json (StartedBy: user names) and Data/program-courses.json.
+// Seed: Data/programs.json (StartedBy: user names).
 using BrisaRix.Portal.Shared.Pagination;
 using BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using BrisaRix.Portal.Shared.Routing.ApiRouting;
@@ -18,8 +20,8 @@ namespace BrisaRix.Portal.Stubs.Api;
 
 public sealed class ProgramsArea : IApiArea
 {
-    public void AddServices(IServiceCollection services) => services.AddSingleton(_ =>
-        new ProgramCatalog(SeedData.Load<List<SeedProgram>>("programs"), SeedData.Load<List<Course>>("program-courses")));
+    public void AddServices(IServiceCollection services) => services.AddSingleton(sp =>
+        new ProgramCatalog(SeedData.Load<List<SeedProgram>>("programs"), sp.GetRequiredService<PortalCourseStore>()));
 
     public void MapEndpoints(IEndpointRouteBuilder app)
     {
@@ -43,11 +45,11 @@ public sealed class ProgramsArea : IApiArea
                 })).RequireAuthorization();
 
         app.MapGet(PathOf(new ExternalCourseControllerRoutes().GetSingleProgramCourses("{uuid}", 1)),
-            (ProgramCatalog catalog, string uuid, int? pageNumber) =>
+            (HttpContext ctx, ProgramCatalog catalog, string uuid, int? pageNumber) =>
             {
                 if (catalog.Find(uuid) is not { } p) return Results.NotFound();
                 var paging = new ProgramCoursesPaginationParameters { PageNumber = pageNumber ?? 1 };
-                var all = p.CourseIds.Select(catalog.Course).OfType<Course>().ToList();
+                var all = catalog.Courses(p, ctx.CurrentSub());
                 var page = all.Skip((paging.PageNumber - 1) * paging.PageSize).Take(paging.PageSize).ToList();
                 return Results.Ok(new ResponseOfGetProgramCourses(p.Uuid, page)
                 {
@@ -107,11 +109,26 @@ public sealed record SeedProgram(string Uuid, string Type, string Language, bool
     public bool IsStartedBy(string username) => StartedBy.Contains(username, StringComparer.OrdinalIgnoreCase);
 }
 
-public sealed class ProgramCatalog(IReadOnlyList<SeedProgram> programs, IReadOnlyList<Course> courses)
+public sealed class ProgramCatalog(IReadOnlyList<SeedProgram> programs, PortalCourseStore courses)
 {
     public SeedProgram? Find(string uuid) => programs.FirstOrDefault(p => string.Equals(p.Uuid, uuid, StringComparison.OrdinalIgnoreCase));
 
     public IEnumerable<SeedProgram> OfType(string type) => programs.Where(p => p.Type == type);
 
-    public Course? Course(string id) => courses.FirstOrDefault(c => c.Id == id);
+    public List<Course> Courses(SeedProgram program, string? sub)
+    {
+        lock (courses)
+        {
+            var pathway = courses.Pathways.FirstOrDefault(w => string.Equals(w.Uuid, program.Uuid, StringComparison.OrdinalIgnoreCase));
+            var found = pathway == null
+                ? program.CourseIds.Select(courses.FindCourse).OfType<StoredCourse>()
+                : courses.Courses.Where(c => c.PathwayIds.Contains(pathway.Id) && c.Language == program.Language);
+            return found.Select(c => courses.ToResponse(c, sub)).Select(c => new Course
+            {
+                Id = c.EdxCourseId, CourseName = c.CourseName, Description = c.Description, StartDate = c.StartDate,
+                StartDateDisplay = c.StartDateDisplay, EndDate = c.EndDate, Organization = "BrisaRix", ImagePath = c.ImagePath,
+                CoursePath = c.CoursePath, CompletionPercent = c.CompletionPercent, IsEnrolled = c.IsEnrolled,
+            }).ToList();
+        }
+    }
 }

@@ -51,11 +51,12 @@ public class CourseListing :ComponentBase
             Quantity = 12;
         }
 
-        // With filtering on, courses reload on every parameter set, so changed filters trigger a
-        // new fetch. Without it, the one load in OnInitializedAsync covers the first render, and
-        // the two load paths never both run.
+        // With filtering on, courses reload from the first page on every parameter set, so changed
+        // filters trigger a new fetch. Without it, the one load in OnInitializedAsync covers the
+        // first render, and the two load paths never both run.
         if (HasFiltering)
         {
+            QueryFilters.AddSkip(string.Empty);
             await GetExternalCoursesAsync();
         }
     }
