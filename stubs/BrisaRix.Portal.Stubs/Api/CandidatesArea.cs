@@ -4,7 +4,6 @@
 // Data/candidates.json, which also adds students to the UserStore and seeds their skills (names) into the
 // ProfileStore; the filters read the skills there and the badges awarded in the BadgeCatalog.
 using System.Text.Json;
-using BrisaRix.Portal.Shared.Constants;
 using BrisaRix.Portal.Shared.Enums;
 using BrisaRix.Portal.Shared.Pagination;
 using BrisaRix.Portal.Shared.Responses.UserController;
@@ -31,8 +30,7 @@ public sealed class CandidatesArea : IApiArea
                 candidate.Account.Sub = candidate.Sub;
                 store.Add(candidate.Account);
             }
-            var ids = candidate.HardSkills.Select(n => SkillCollection.HardSkills.Single(s => s.Value == n).Key)
-                .Concat(candidate.SoftSkills.Select(n => SkillCollection.SoftSkills.Single(s => s.Value == n).Key));
+            var ids = candidate.HardSkills.Concat(candidate.SoftSkills).Select(ProfileStore.SkillId);
             profiles.Use(store.FindBySub(candidate.Sub)!.Id, p => { p.Skills.AddRange(ids.Except(p.Skills)); return 0; });
         }
 
@@ -87,8 +85,7 @@ public sealed class CandidatesArea : IApiArea
 
         var wanted = (filters.HardSkillValues ?? []).Concat(filters.SoftSkillValues ?? []).Concat(filters.BadgeValues ?? []).ToList();
         if (wanted.Count == 0) return true;
-        var held = profiles.Use(user.Id, p => p.Skills.Select(ProfileStore.SkillName).OfType<string>().ToList())
-            .Concat(badges.AwardedTo(user.Username)).ToHashSet(StringComparer.OrdinalIgnoreCase);
+        var held = profiles.SkillNames(user.Id).Concat(badges.AwardedTo(user.Username)).ToHashSet(StringComparer.OrdinalIgnoreCase);
         return filters.MatchingFilterValue == nameof(FilteringCriteria.Matching) ? wanted.All(held.Contains) : wanted.Any(held.Contains);
     }
 }

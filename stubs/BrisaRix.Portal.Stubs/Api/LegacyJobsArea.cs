@@ -76,7 +76,7 @@ public sealed class LegacyJobBoard(List<JobType> types, List<Job> jobs, ProfileS
     public ResponseOfGetJobListing Listing(GalrizoApiFilterPaginationParameters filter, int? userId)
     {
         var criteria = Enum.TryParse<FilteringCriteria>(filter.Match, true, out var parsed) ? parsed : default;
-        var skills = userId is { } id ? profiles.Use(id, p => p.Skills.Select(ProfileStore.SkillName).OfType<string>().ToList()) : [];
+        var skills = userId is { } id ? profiles.SkillNames(id) : [];
         var found = jobs.Where(j =>
             Contains(j.Title, filter.Title) && Contains(j.Company, filter.Company) && Contains(j.Location, filter.Location)
             && (filter.Type == null || j.JobType.Id == filter.Type)

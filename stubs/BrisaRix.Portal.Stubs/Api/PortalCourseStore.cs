@@ -68,6 +68,10 @@ public sealed class PortalCourseStore
             .Select(pair => (pair.e, pair.Item2!))
             .ToList();
 
+    /// <summary>The user's most recent enrolment not yet completed, or null.</summary>
+    public StoredCourse? CourseInProgress(string? sub) =>
+        EnrolledCourses(sub).FirstOrDefault(pair => pair.Enrolment.CompletionPercent < 100).Course;
+
     /// <summary>The next id for a learning goal or a content overview (each kind numbered across all courses).</summary>
     public int NextGoalId() => Courses.SelectMany(c => c.LearningGoals).Select(g => g.Id).DefaultIfEmpty().Max() + 1;
 

@@ -39,8 +39,8 @@ public sealed class PortalCoursesArea : IApiArea
         {
             lock (store)
             {
-                var inProgress = store.EnrolledCourses(ctx.CurrentSub()).FirstOrDefault(pair => pair.Enrolment.CompletionPercent < 100);
-                return inProgress.Course == null ? Results.NotFound() : Results.Ok(store.ToResponse(inProgress.Course, ctx.CurrentSub()));
+                var inProgress = store.CourseInProgress(ctx.CurrentSub());
+                return inProgress == null ? Results.NotFound() : Results.Ok(store.ToResponse(inProgress, ctx.CurrentSub()));
             }
         }).RequireAuthorization();
         // Read anonymously too (a signed-out visitor may open a course page).

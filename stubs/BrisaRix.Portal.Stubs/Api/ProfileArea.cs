@@ -90,7 +90,7 @@ public sealed class ProfileArea : IApiArea
         BadgeCatalog badges, PortalCourseStore courses)
     {
         StoredCourse? inProgress;
-        lock (courses) inProgress = courses.EnrolledCourses(user.Sub).FirstOrDefault(pair => pair.Enrolment.CompletionPercent < 100).Course;
+        lock (courses) inProgress = courses.CourseInProgress(user.Sub);
         var all = users.All();
         var learner = stats.Learners.FirstOrDefault(l => l.UserId == user.Id) ?? new StatsSeed.Learner { UserId = user.Id };
         var ranked = stats.Learners.Where(l => l.Points > 0 && all.Any(u => u.Id == l.UserId)).ToList();

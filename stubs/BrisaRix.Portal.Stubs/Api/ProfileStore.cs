@@ -45,6 +45,9 @@ public sealed class ProfileStore
         }
     }
 
+    /// <summary>The names of the skills the user's profile holds.</summary>
+    public List<string> SkillNames(int userId) => Use(userId, p => p.Skills.Select(SkillName).OfType<string>().ToList());
+
     public int NextExperienceId() => Interlocked.Increment(ref _lastExperienceId);
 
     public static Experience Copy(Experience e) => new()
@@ -57,6 +60,9 @@ public sealed class ProfileStore
     public static string? SkillName(int id) =>
         SkillCollection.HardSkills.TryGetValue(id, out var hard) ? hard
         : SkillCollection.SoftSkills.TryGetValue(id, out var soft) ? soft : null;
+
+    /// <summary>The id of the skill of that name in either collection.</summary>
+    public static int SkillId(string name) => SkillCollection.HardSkills.Concat(SkillCollection.SoftSkills).Single(s => s.Value == name).Key;
 
     public static IDictionary<int, string>? SkillsOfType(int type) =>
         type == SkillTypes.HardSkillId ? SkillCollection.HardSkills
