@@ -26,10 +26,10 @@ public class ResponseOfGetChatList
         public string Email { get; set; }
         public string Subject { get; set; }
         /// <summary>
-        /// Only code in this assembly can set this time, so other callers see the value they are
-        /// given.
+        /// Any code, including a deserializer, can set this time, so callers see the value they
+        /// are given.
         /// </summary>
-        public DateTime LastMessageTime { get; internal set; }
+        public DateTime LastMessageTime { get; set; }
         public byte[] ProfileImage { get; set; }
     }
     public static readonly ResponseOfGetChatList Empty = new ResponseOfGetChatList();
