@@ -294,11 +294,11 @@ public class LiveEventsTests : IClassFixture<StubFixture>
     {
         using var context = Context(Sam, ["Student"]);
         var cut = context.Render<LiveCourses>();
-        cut.WaitForAssertion(() => Assert.Equal(4, cut.FindAll(".reco-event-title").Count), Wait);
+        cut.WaitForAssertion(() => Assert.Equal(7, cut.FindAll(".reco-event-title").Count), Wait);
 
         Click(cut, ".reco-event-title + button", 0);
 
-        Assert.Contains("/recordings?recordingId=vc-net-2501&courseId=live-networking&title=Networking%20Night%20January%202025",
+        Assert.Contains("/recordings?recordingId=vc-net-2510&courseId=live-networking&title=Networking%20Night%20October%202025",
             context.Services.GetRequiredService<NavigationManager>().Uri);
     }
 }

@@ -52,8 +52,8 @@ namespace BrisaRix.Portal.Shared.Routing.ApiRouting
         
         public string GetRecordings()
         {
-            // The page number is fixed at "8" regardless of the caller.
-            HandleQueryValue(nameof(PaginationParameters.PageNumber), "8");
+            // The page size is fixed at "8" regardless of the caller.
+            HandleQueryValue(nameof(PaginationParameters.PageSize), "8");
             return $"{Root}/{EventsRecordings}?{QueryParameters}";
         }
         
