@@ -36,6 +36,7 @@ namespace BrisaRix.Portal.Client.Components.Chat
         private string? _messageInput;
         private IList<MessageResponse> _messages = new List<MessageResponse>();
         private bool IsHidden = false;
+        private bool _scrollPending;
 
         private HubConnection? _hubConnection;
 
@@ -103,9 +104,9 @@ namespace BrisaRix.Portal.Client.Components.Chat
                 _messages = response?.Messages.Select(msj => new MessageResponse(msj.FullName, msj.TextMessage))
                     .ToList() ?? new List<MessageResponse>();
 
-                // Awaited after building the list but before the re-render, so the scroll can run
-                // before the new messages are drawn.
-                await ChatAutoScroll();
+                // The scroll is deferred until after the re-render, so it runs once the new
+                // messages are drawn.
+                _scrollPending = true;
 
                 _messageInput = string.Empty;
 
@@ -114,6 +115,15 @@ namespace BrisaRix.Portal.Client.Components.Chat
             {
                 // Log the error
                 Console.WriteLine(ex.Message);
+            }
+        }
+
+        protected override async Task OnAfterRenderAsync(bool firstRender)
+        {
+            if (_scrollPending)
+            {
+                _scrollPending = false;
+                await ChatAutoScroll();
             }
         }
 
@@ -154,6 +164,11 @@ namespace BrisaRix.Portal.Client.Components.Chat
 
                 var httpResponse =
                     await HttpClient.PostAsJsonAsync(ApiRouting.ChatControllerRoutes.PostMessage, request);
+                if (!httpResponse.IsSuccessStatusCode)
+                {
+                    ShowErrorAlert?.Invoke();
+                    return;
+                }
                 var response = await httpResponse.Content
                     .ReadFromJsonAsync<BrisaRix.Portal.Shared.Request.ChatController
                         .RequestOfSendMessage>();
