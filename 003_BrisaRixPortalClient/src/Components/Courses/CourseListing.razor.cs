@@ -75,7 +75,7 @@ public class CourseListing :ComponentBase
         // placeholders while the request runs.
         _coursesViewModel = Enumerable.Empty<PortalCoursesViewModel>();
         _responseOfGetPortalExternalCourses = await LoadCoursesAsync(pageIndex);
-        _coursesViewModel = _responseOfGetPortalExternalCourses.ExternalCourses?.Select(course => new PortalCoursesViewModel(course)) ?? Enumerable.Empty<PortalCoursesViewModel>();
+        _coursesViewModel = _responseOfGetPortalExternalCourses.ExternalCourses?.Select(course => new PortalCoursesViewModel(course)) ?? new List<PortalCoursesViewModel>();
 
         //In this case the PathwayCourses contain all courses, it's from the LoadCoursesAsync
         if (_responseOfGetPortalExternalCourses.ArePathwayCourses)
