@@ -13,7 +13,7 @@ namespace BrisaRix.Portal.Client.Components.Home
     /// Banner slideshow for the home page. Shows a loading placeholder until the fetch finishes,
     /// renders nothing when there are no banners, and rotates only when there are two or more.
     /// </summary>
-    public class BannerCarousel : ComponentBase
+    public class BannerCarousel : ComponentBase, IDisposable
     {
         private HttpClient _unauthenticatedHttpClient = new HttpClient();
 
@@ -152,12 +152,12 @@ namespace BrisaRix.Portal.Client.Components.Home
         /// </summary>
         public async Task StartBannerTransition()
         {
-            if (_bannerListViewModel.Banners.Count <= 1) return;
+            if (_bannerListViewModel.Banners.Count <= 1 || SlideDurationInSeconds == 0) return;
 
             while (!_AutomaticAnimationCancellationToken.IsCancellationRequested)
             {
-                // With the default of 0 seconds this delays 0 ms, which makes the loop cycle
-                // without pause. Negative values other than -1000 make Task.Delay throw.
+                // A duration of 0 seconds never reaches this loop, so there is no automatic
+                // rotation then. Negative values other than -1000 make Task.Delay throw.
                 await Task.Delay(SlideDurationInSeconds * 1000, _AutomaticAnimationCancellationToken);
                 // Wrap-around: with 3 banners the position goes 0, 1, 2, 0.
                 if (_currentPosition < _bannerListViewModel.Banners.Count - 1)
@@ -176,6 +176,11 @@ namespace BrisaRix.Portal.Client.Components.Home
                 // InvokeAsync.
                 await InvokeAsync(() => StateHasChanged());
             }
+        }
+
+        public void Dispose()
+        {
+            _CancellationTokenSource?.Cancel();
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
