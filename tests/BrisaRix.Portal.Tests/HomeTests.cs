@@ -78,6 +78,17 @@ public class HomeTests : IClassFixture<StubFixture>
     }
 
     [Fact]
+    public async Task WelcomeTabOffersTheConfiguredLiveClassThatHasStartedAndNotEnded()
+    {
+        using var context = Context(Alex, [], new() { ["LiveCoursesIds:0"] = "live-networking" });
+        var cut = await HomeAsync(context, Alex);
+
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll(".home-card-button"), b => b.TextContent.Contains("Register Now")), Wait);
+        Click(cut, ".home-card-button", "Register Now");
+        Assert.Contains("Cybersecurity Networking Night", cut.FindComponent<CourseRegisterDialogBox>().Find(".modal").TextContent);
+    }
+
+    [Fact]
     public async Task HomeSendsACompanyUserToHireNow()
     {
         using var context = Context("riley.recruiter", ["Company"]);

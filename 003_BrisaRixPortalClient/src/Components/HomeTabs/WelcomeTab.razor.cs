@@ -291,10 +291,10 @@ public class WelcomeTab : ComponentBase
         
         var currentDate = DateTime.Now;
         
-        // Only courses starting now or later count, earliest first. A null StartDate compares
-        // false and is dropped. The comparison uses local time on both sides.
+        // Courses starting now or later, or already started and not yet ended, count, earliest
+        // first. A null StartDate is dropped. The comparison uses local time on both sides.
         return liveCourses
-            .Where(c => c.StartDate >= currentDate)
+            .Where(c => c.StartDate >= currentDate || (c.StartDate != null && c.HasEnded == false))
             .OrderBy(c => c.StartDate)
             .FirstOrDefault() ?? new ResponseOfGetSingleLiveCourse();
     }
@@ -311,7 +311,16 @@ public class WelcomeTab : ComponentBase
     
         // The server check and the local flag are both read, and either one marks the user as
         // registered. The local flag covers a registration that the server does not report yet.
-        var hasRegistered = await HttpClient.GetFromJsonAsync<bool>(ApiRouting.ZohoControllerRoutes.IsUserRegisteredRoute(LiveCourse.Name));
+        bool hasRegistered;
+        try
+        {
+            hasRegistered = await HttpClient.GetFromJsonAsync<bool>(ApiRouting.ZohoControllerRoutes.IsUserRegisteredRoute(LiveCourse.Name));
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine($"Failed to check live course registration: {ex.Message}");
+            hasRegistered = false;
+        }
         var isRegisteredOnLocalStorage = await RegisteredLiveEventLocalStorage();
     
         if (hasRegistered || isRegisteredOnLocalStorage)
