@@ -90,9 +90,9 @@ public class JobFilters : ComponentBase
 
         now = now.Subtract((TimeSpan.FromDays(sinceDays)));
         
-        // In a custom format, '/' and ':' take the current culture's separators, so the string the
-        // server parses can vary with culture.
-        return now.ToString("MM/dd/yyyy HH:mm:ss");
+        // In a custom format, '/' and ':' take the culture's separators, so the invariant culture
+        // keeps the string the server parses the same everywhere.
+        return now.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>
