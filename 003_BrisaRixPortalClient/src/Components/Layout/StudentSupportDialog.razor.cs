@@ -62,8 +62,8 @@ namespace BrisaRix.Portal.Client.Components.Layout
 
 			var staff = response.Staffs.Select(staffs => new StaffMemberViewModel(staffs)).ToList();
             _staffMemberViewModels = staff;
-            // First throws if the staff list is empty.
-            _selectedStaff = _staffMemberViewModels.First();
+            // Falls back to an empty staff member if the staff list is empty.
+            _selectedStaff = _staffMemberViewModels.FirstOrDefault() ?? new();
             var supportResponse = await HttpClient.GetFromJsonAsync<ResponseOfGetUserSupport>(ApiRouting.UserSupportControllerRoutes.GetUserSupportCount());
 			
             // Slots are computed for the booking's current start date before the dialog opens.
@@ -91,7 +91,7 @@ namespace BrisaRix.Portal.Client.Components.Layout
         {
             // Matches the English weekday name, such as "Monday", against the staff member's
             // working-day labels.
-            _availHours = _selectedStaff.WorkingHours.FirstOrDefault(x => x.Day == BookingViewModel.StartDate.DayOfWeek.ToString());
+            _availHours = _selectedStaff.WorkingHours?.FirstOrDefault(x => x.Day == BookingViewModel.StartDate.DayOfWeek.ToString());
             if (_availHours != null && _availHours.HourStamps.Any())
             {
                 var availHours = new List<TimeSpan>();
@@ -122,15 +122,17 @@ namespace BrisaRix.Portal.Client.Components.Layout
 
         private async Task HandleSubmitAsync()
 		{
-			// The dialog closes before the booking request is sent.
-			await _dialogBoxRef.CloseAsync();
-
+			// The dialog closes only after the booking request succeeds.
 			var requestUserSupport = new RequestOfUserSupportBooking()
 			{
 				StaffMemberID = _selectedStaff.Id,
 				StartDate = BookingViewModel.StartDate
 			};
-			await HttpClient.PostAsJsonAsync(ApiRouting.UserSupportControllerRoutes.SetSupportSessions(), requestUserSupport);
+			var result = await HttpClient.PostAsJsonAsync(ApiRouting.UserSupportControllerRoutes.SetSupportSessions(), requestUserSupport);
+			if (result.IsSuccessStatusCode)
+			{
+				await _dialogBoxRef.CloseAsync();
+			}
 		}
 	}
 }
