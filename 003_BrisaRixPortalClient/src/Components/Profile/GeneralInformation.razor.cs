@@ -70,8 +70,9 @@ public partial class GeneralInformation : ComponentBase
                 if (!response.IsSuccessStatusCode)
                 {
                     Console.WriteLine(response.StatusCode.ToString());
-                    // On a failed status the previous view model stays, so an earlier member's
-                    // links can remain visible.
+                    // On a failed status the view model is cleared so no earlier member's
+                    // information remains visible.
+                    _viewModel = new();
                     return;
                 }
 
@@ -137,15 +138,24 @@ public partial class GeneralInformation : ComponentBase
             Username = _formModel.Username
         };
 
-        await HttpClient.PutAsJsonAsync(ApiRouting.UserControllerRoutes.PutProfileProperties(), requestBody);
-        // Asks the parent to reload the user; the put result is not checked, so this runs even
-        // when the server rejects the update.
+        var response = await HttpClient.PutAsJsonAsync(ApiRouting.UserControllerRoutes.PutProfileProperties(), requestBody);
+        response.EnsureSuccessStatusCode();
+        // Asks the parent to reload the user once the server has accepted the update.
         RequestUserAction?.Invoke();
     }
 
     private async Task SaveSectionAsync()
     {
-        await OnProfileUpdateAsync();
+        try
+        {
+            await OnProfileUpdateAsync();
+        }
+        catch (Exception e)
+        {
+            // A rejected update keeps the form open with the user's edits.
+            Console.WriteLine(e.Message);
+            return;
+        }
         // The view is rebuilt from UserProperties, which may still hold the old links if the
         // reload has not yet cascaded back.
         HideForm();
