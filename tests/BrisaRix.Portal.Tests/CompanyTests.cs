@@ -2,10 +2,12 @@ using System.Net;
 using System.Net.Http.Json;
 using BrisaRix.Portal.Client;
 using BrisaRix.Portal.Client.Components.Job.CompanyJobs;
+using BrisaRix.Portal.Client.Components.Profile;
 using BrisaRix.Portal.Client.Components.Students;
 using BrisaRix.Portal.Client.Pages.Company;
 using BrisaRix.Portal.Client.Pages.Company.Jobs;
 using BrisaRix.Portal.Client.Pages.Company.Students;
+using BrisaRix.Portal.Client.Shared;
 using BrisaRix.Portal.Client.ViewModels.Jobs.CompanyJobs;
 using BrisaRix.Portal.Shared.Responses.CompanyController;
 using BrisaRix.Portal.Shared.Responses.JobsController;
@@ -199,6 +201,24 @@ public class CompanyTests : IClassFixture<StubFixture>
         var cut = context.Render<Contacted>();
 
         cut.WaitForAssertion(() => Assert.Equal(["Alex Rivera", "Mateo Garcia", "Sofia Rossi"], Names(cut)), Wait);
+    }
+
+    [Fact]
+    public void StudentProfileCardShowsOnlyTheStudentLastGivenWithThatStudentsChat()
+    {
+        using var context = Company();
+        var cut = context.Render<ProfileInformation>(p => p
+            .Add(c => c.UserSubject, _stub.Users.FindByUsername("alex.student")!.Sub)
+            .AddCascadingValue<Action<CommonLayoutSection.OpenChatParams>>(_ => { }));
+        cut.WaitForAssertion(() => Assert.Equal("Open Chat", cut.Find(".contact-btn-container button").TextContent), Wait);
+
+        cut.Render(p => p.Add(c => c.UserSubject, _stub.Users.FindByUsername("priya.nair")!.Sub));
+        cut.WaitForAssertion(() => Assert.Contains("Priya Nair", cut.Markup), Wait);
+        Assert.Equal("Contact Candidate", cut.Find(".contact-btn-container button").TextContent);
+
+        // A subject the API does not know leaves no earlier student on the card.
+        cut.Render(p => p.Add(c => c.UserSubject, "no-such-student"));
+        cut.WaitForAssertion(() => Assert.DoesNotContain("Priya Nair", cut.Markup), Wait);
     }
 
     [Theory]

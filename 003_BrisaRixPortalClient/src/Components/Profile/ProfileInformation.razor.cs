@@ -63,8 +63,8 @@ public class ProfileInformation : ComponentBase
     private string _message = "Contact Candidate";
     /// <summary>
     /// With an empty UserSubject this shows the signed-in user from the cascaded UserProperties;
-    /// otherwise it fetches the named student. Failures are only written to the console and the
-    /// previous view model stays.
+    /// otherwise it fetches the named student. A failed status clears the view model; other
+    /// failures are only written to the console and the previous view model stays.
     /// </summary>
     protected override async Task OnParametersSetAsync()
     {
@@ -91,6 +91,8 @@ public class ProfileInformation : ComponentBase
             if (!response.IsSuccessStatusCode)
             {
                 Console.WriteLine(response.StatusCode.ToString());
+                // The view model is cleared so no earlier student's information remains visible.
+                _profileInformationViewModel = new UserInfoViewModel();
                 return;
             }
             ResponseOfGetUser? student = JsonConvert.DeserializeObject
@@ -105,6 +107,8 @@ public class ProfileInformation : ComponentBase
             if (OpenChat is not null)
             {
                 _firstMessage = true;
+                _chatId = null;
+                _message = "Contact Candidate";
                 
                 await CheckChatExists();
             }
