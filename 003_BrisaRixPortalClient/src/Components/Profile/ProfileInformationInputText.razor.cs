@@ -23,10 +23,10 @@ namespace BrisaRix.Portal.Client.Components.Profile
         private string? _model = string.Empty;
 
         /// <summary>
-        /// Model is copied only at initialization, so if the parent later changes Model without
-        /// typing here, the input does not pick it up.
+        /// Model is copied whenever the parent passes parameters, so later changes to Model are
+        /// picked up by the input.
         /// </summary>
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             _model = Model ?? string.Empty;
         }
