@@ -76,7 +76,7 @@ public class CoursesTests : IClassFixture<StubFixture>
     [InlineData("enrolled", "Language=en&Enrolled=Enrolled")]
     [InlineData("enrolled,enrolled", "Language=en")]
     [InlineData("2", "Language=en&PortalPathwayId=2")]
-    [InlineData("1,2,2", "Language=en&PortalPathwayId=0")]
+    [InlineData("1,2,2", "Language=en&PortalPathwayId=1")]
     public void LearningFiltersBuildTheCourseQuery(string toggles, string expectedQuery)
     {
         using var context = PortalContext.Create(_stub, "alex.student");

@@ -49,6 +49,7 @@ namespace BrisaRix.Portal.Client.Components.Programs
         private ProgramFiltersViewModel ViewModel { get; set; } = new();
         private ResponseOfGetPrograms _responseOfGetPrograms { get; set; } = ResponseOfGetPrograms.Empty;
         private string Enrolled = "Enrolled";
+        private readonly List<int> _checkedPathways = new();
 
 
         Dictionary<string, string> ProgramLanguage() => new Dictionary<string, string>
@@ -133,12 +134,14 @@ namespace BrisaRix.Portal.Client.Components.Programs
                 // which is the same value sent when the toggle is cleared, so the two cases look
                 // alike to the filter.
                 ViewModel.Pathway = args.output.GetValueOrDefault();
+                _checkedPathways.Add(ViewModel.Pathway);
             }
             else
             {
-                // Clearing any pathway toggle resets the filter to 0, even when a different
-                // pathway was the last one selected. Only one pathway id is held at a time.
-                ViewModel.Pathway = 0;
+                // Clearing a pathway toggle falls back to the last pathway still checked, or to 0
+                // when none is left. Only one pathway id is held at a time.
+                _checkedPathways.Remove(args.output.GetValueOrDefault());
+                ViewModel.Pathway = _checkedPathways.Count > 0 ? _checkedPathways[^1] : 0;
             }
             // The pathway id goes to the filter as text. For example, pathway 7 is sent as "7",
             // and a cleared toggle is sent as "0".
