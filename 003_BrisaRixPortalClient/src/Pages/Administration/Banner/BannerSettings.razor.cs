@@ -73,6 +73,7 @@ public class BannerSettings : ComponentBase
             {
                 // An Id of 0 marks a banner that the server has not stored yet. Any other Id is
                 // sent as an update to that banner.
+                fileUploadError = null;
                 if (newBanner.Id == 0)
                 {
                     await CreateBanner();
@@ -80,6 +81,11 @@ public class BannerSettings : ComponentBase
                 else
                 {
                     await UpdateBanner();
+                }
+
+                if (fileUploadError != null)
+                {
+                    return;
                 }
 
                 // The form is reset before the list is fetched again, so a failed fetch still
