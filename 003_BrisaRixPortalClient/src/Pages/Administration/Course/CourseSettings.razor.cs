@@ -83,11 +83,11 @@ namespace BrisaRix.Portal.Client.Pages.Administration.Course
         // response.
         _responseOfGetExternalCourses = await LoadCoursesAsync(1);
 
-        // Select is lazy, so view models are built again on each enumeration. That happens in both
-        // ShouldShowDataList and the render loop.
-        _portalCoursesViewModel = _responseOfGetExternalCourses
+        // The view models are materialized into a new list, so the loaded value is never the
+        // shared empty instance that marks the loading state.
+        _portalCoursesViewModel = (_responseOfGetExternalCourses
             .ExternalCourses?.Select(course => new PortalCoursesViewModel(course))
-            ?? Enumerable.Empty<PortalCoursesViewModel>();
+            ?? Enumerable.Empty<PortalCoursesViewModel>()).ToList();
     }
 
 
