@@ -28,10 +28,10 @@ public class Authentication : ComponentBase
 
     protected override void OnInitialized()
     {
-        // After a successful sign-in, the user lands on /home instead of the default login path.
+        // Sign-in uses the default login path.
         _options = new()
         {
-            LogInPath = "/home",
+            LogInPath = RemoteAuthenticationDefaults.LoginPath,
         };
     }
 
