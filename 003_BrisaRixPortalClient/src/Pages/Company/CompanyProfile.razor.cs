@@ -140,7 +140,17 @@ public partial class CompanyProfile
         _formModel.ProfileImage = new byte[resizedImageFile.Size];
         // The stream refuses more than 512000 bytes; a resized PNG larger than that throws instead
         // of being truncated.
-        await resizedImageFile.OpenReadStream(512000).ReadAsync(_formModel.ProfileImage);
+        await using Stream imageStream = resizedImageFile.OpenReadStream(512000);
+        int totalRead = 0;
+        while (totalRead < _formModel.ProfileImage.Length)
+        {
+            int bytesRead = await imageStream.ReadAsync(_formModel.ProfileImage.AsMemory(totalRead));
+            if (bytesRead == 0)
+            {
+                break;
+            }
+            totalRead += bytesRead;
+        }
         // The image is sent as soon as it is picked, independent of Save; Cancel does not undo it.
         await OnProfileImageUpdateAsync();
         await InvokeAsync(StateHasChanged);
