@@ -54,6 +54,8 @@ public class JobPosts : ComponentBase
 
     private int Count { get; set; }
 
+    private bool _loadFailed;
+
     protected override void OnInitialized()
     {
         // The list is cleared before adding so the breadcrumb holds exactly one entry even if
@@ -71,6 +73,7 @@ public class JobPosts : ComponentBase
             // Resetting to null before the request makes the render show skeleton cards again
             // while a new page loads, including after a pager click.
             ViewModel = null;
+            _loadFailed = false;
             var response = ResponseOfGetJobs.Empty;
 
             // A null body falls back to the empty response, so the page shows the no-jobs message
@@ -84,6 +87,7 @@ public class JobPosts : ComponentBase
         catch (Exception ex)
         {
             Console.WriteLine(ex.Message);
+            _loadFailed = true;
         }
     }
 
@@ -114,9 +118,16 @@ public class JobPosts : ComponentBase
         builder.OpenElement(9, "div");
         builder.AddAttribute(10, "class", "row");
 
-        // Null means loading, an empty sequence means the company has no jobs, and anything else
-        // is rendered as cards.
-        if (ViewModel == null)
+        // A failed request shows an error message, null means loading, an empty sequence means the
+        // company has no jobs, and anything else is rendered as cards.
+        if (_loadFailed)
+        {
+            builder.OpenElement(28, "div");
+            builder.AddAttribute(29, "class", "text-white p-3");
+            builder.AddContent(30, Localizer["The jobs could not be loaded. Please try again."].Value);
+            builder.CloseElement();
+        }
+        else if (ViewModel == null)
         {
             builder.OpenElement(11, "div");
             builder.AddAttribute(12, "class", JobsGridCss);
