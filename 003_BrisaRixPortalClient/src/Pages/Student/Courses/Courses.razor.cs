@@ -38,13 +38,20 @@ public partial class Courses
         // the current language.
         PortalCoursesControllerRoutes.FilterLanguage(ExternalCourseControllerRoutes.GetCurrentLanguage());
         
-        _responseOfGetPathways = await HttpClient
-            .GetFromJsonAsync<ResponseOfGetPathways>
-            (
-                PortalCoursesControllerRoutes
-                    .GetPathways()
-            )
-         ?? ResponseOfGetPathways.Empty;
+        try
+        {
+            _responseOfGetPathways = await HttpClient
+                .GetFromJsonAsync<ResponseOfGetPathways>
+                (
+                    PortalCoursesControllerRoutes
+                        .GetPathways()
+                )
+             ?? ResponseOfGetPathways.Empty;
+        }
+        catch (Exception)
+        {
+            _responseOfGetPathways = ResponseOfGetPathways.Empty;
+        }
 
         // This forces a re-render once pathways arrive, because nothing else triggers one after
         // the await.
