@@ -96,11 +96,18 @@ public class LiveCourses : ComponentBase
         // requests run one after another, not in parallel. A null response skips that course.
         foreach (var courseId in ConfigurationSettings.LiveCoursesIds.ToHashSet())
         {
-            var liveCourses = await HttpClient.GetHttpClient(UserAuthHelper, HttpClientFactory).GetFromJsonAsync<ResponseOfGetSingleLiveCourse>(
-                ApiRouting.ExternalCourseControllerRoutes.GetLiveCourse(courseId));
-            if (liveCourses is not null)
+            try
             {
-                _liveOnlineCourses.Add(liveCourses);
+                var liveCourses = await HttpClient.GetHttpClient(UserAuthHelper, HttpClientFactory).GetFromJsonAsync<ResponseOfGetSingleLiveCourse>(
+                    ApiRouting.ExternalCourseControllerRoutes.GetLiveCourse(courseId));
+                if (liveCourses is not null)
+                {
+                    _liveOnlineCourses.Add(liveCourses);
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
             }
         }
 
