@@ -67,6 +67,7 @@ public class News : ComponentBase
         }
         catch (Exception)
         {
+            NewsViewModel = Enumerable.Empty<NewsViewModel>();
         }
     }
 
