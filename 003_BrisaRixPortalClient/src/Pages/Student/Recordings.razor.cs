@@ -29,7 +29,7 @@ namespace BrisaRix.Portal.Client.Pages.Student;
 /// </summary>
 [Layout(typeof(StudentLayout))]
 [Route("/recordings")]
-public class Recordings : ComponentBase
+public class Recordings : ComponentBase, IDisposable
 {
         #region Fields
 
@@ -83,10 +83,10 @@ public class Recordings : ComponentBase
                 BreadcrumbService.PageName = Localizer["Recordings"];
 
                 BreadcrumbService.PageUrl = "/recordings";
-                // The handler is attached each time the page initialises and is never removed in
-                // the shown code, so each navigation triggers LoadDataAsync through this
+                // The handler is attached each time the page initialises and removed in Dispose,
+                // so each navigation triggers LoadDataAsync through this
                 // subscription as well as through OnParametersSetAsync.
-                NavManager.LocationChanged += async (sender, args) => await OnLocationChanged(sender, args);
+                NavManager.LocationChanged += HandleLocationChanged;
 
                 base.OnInitialized();
         }
@@ -208,6 +208,10 @@ public class Recordings : ComponentBase
         {
                 await LoadDataAsync();
         }
+
+        private async void HandleLocationChanged(object? sender, LocationChangedEventArgs args) => await OnLocationChanged(sender!, args);
+
+        public void Dispose() => NavManager.LocationChanged -= HandleLocationChanged;
 
         #endregion Location Management
 
@@ -334,9 +338,9 @@ public class Recordings : ComponentBase
                 builder.AddComponentParameter(34, "PageNumbersCount", 5);
                 builder.AddComponentParameter(35, "PageChanged", EventCallback.Factory.Create<PagerEventArgs>(this, OnPageChanged));
                 // _currentPage is 1-based while Radzen expects a zero-based PageIndex, so the
-                // highlighted page can be one step ahead of the loaded one.
-                builder.AddComponentParameter(36, "PageIndex", _currentPage);
-                builder.AddComponentParameter(37, "PageIndexChanged", EventCallback.Factory.Create<int>(this, value => _currentPage = value));
+                // value is shifted by one in both directions.
+                builder.AddComponentParameter(36, "PageIndex", _currentPage - 1);
+                builder.AddComponentParameter(37, "PageIndexChanged", EventCallback.Factory.Create<int>(this, value => _currentPage = value + 1));
                 builder.CloseComponent();
                 builder.CloseElement();
                 builder.CloseElement();
