@@ -64,6 +64,7 @@ public partial class CommonLayoutSection : ComponentBase, IDisposable
     private string _errorMessageClass = "d-none";
     private string _errorMessage = string.Empty;
     private string _promoCode = string.Empty;
+    private Timer? _pollingTimer;
 
 
     protected override async Task OnInitializedAsync()
@@ -78,6 +79,7 @@ public partial class CommonLayoutSection : ComponentBase, IDisposable
         // goes unnoticed.
         pollingTimer.Elapsed += async (sender, e) => await HttpClient.GetAsync($"/maintain-session");
         pollingTimer.Start();
+        _pollingTimer = pollingTimer;
         
         // Runs after the timer starts, so the keep-alive begins even if the course requests are
         // slow.
@@ -90,6 +92,7 @@ public partial class CommonLayoutSection : ComponentBase, IDisposable
     public void Dispose()
     {
         BreadcrumbService.OnBreadcrumbChanged -= OnBreadcrumbChanged;
+        _pollingTimer?.Dispose();
     }
 
     void OnSidebarStateChanged()
