@@ -22,8 +22,8 @@ public partial class PortalTooltip : ComponentBase
     /// </summary>
     private int _position = 1;
     /// <summary>
-    /// Filled once in OnInitialized, in the order of _toolTipDisplayIndexes; FindIndex adds -1 for
-    /// an id with no matching item.
+    /// Filled once in OnInitialized, in the order of _toolTipDisplayIndexes; an id with no
+    /// matching item is skipped.
     /// </summary>
     private List<int> _tooltipIndexes = new();
 
@@ -50,7 +50,11 @@ public partial class PortalTooltip : ComponentBase
             // the methods below.
             foreach (string displayIndex in _toolTipDisplayIndexes)
             {
-                _tooltipIndexes.Add(NavMenuItems.FindIndex(item => item.ElementId == displayIndex)); //Find the index of the menu item whose ElementId matches the display index
+                int menuIndex = NavMenuItems.FindIndex(item => item.ElementId == displayIndex); //Find the index of the menu item whose ElementId matches the display index
+                if (menuIndex >= 0)
+                {
+                    _tooltipIndexes.Add(menuIndex);
+                }
             }
         }
     }
