@@ -69,7 +69,7 @@ public class BadgeSection : ComponentBase
             builder.OpenComponent<BadgeList>(6);
             // Sequence numbers must stay fixed per call site so the diff can match frames between
             // renders.
-            builder.AddComponentParameter(7, "Badges", (IEnumerable<ResponseOfGetBadges.Badge>)_filteredBadges);
+            builder.AddComponentParameter(7, "Badges", _filteredBadges);
             builder.CloseComponent();
         }
         else if (_filteredBadges == null)

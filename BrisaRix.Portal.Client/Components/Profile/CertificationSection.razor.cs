@@ -137,8 +137,7 @@ public partial class CertificationSection : ComponentBase
     {
         // Returns the pending entry with this id, or null when none is queued; callers use null to
         // mean "not yet pending".
-        RequestOfCertifications itemToRemove = _certificationsToBeSetted.Find(certification => certification.Id == certificationId) ?? null;
-        return itemToRemove;
+        return _certificationsToBeSetted.Find(certification => certification.Id == certificationId);
     }
 
     private void OnCancel()

@@ -82,7 +82,7 @@ public class ProfileInformation : ComponentBase
                 ResponseOfGetUserStatsData? list = await HttpClient.GetFromJsonAsync<ResponseOfGetUserStatsData>(ApiRouting.UserControllerRoutes.GetUserInfo());
                 if (list is not null)
                 {
-                    StatViewModel = new StatsViewModel((IStatsModel)list);
+                    StatViewModel = new StatsViewModel(list);
                 }
                 return;
             }

@@ -147,7 +147,7 @@ namespace BrisaRix.Portal.Client.Components.Programs
             content.AddComponentParameter(62, "Title", "In Progress");
             // The cast to int? selects the overload that takes a nullable argument, and null is
             // passed to it.
-            content.AddComponentParameter(63, "RemoteDataUrl", ExternalCourseControllerRoutes.GetEnrolledCourses((int?)null));
+            content.AddComponentParameter(63, "RemoteDataUrl", ExternalCourseControllerRoutes.GetEnrolledCourses(null));
             content.CloseComponent();
 
             content.AddMarkupContent(64, "\n                ");

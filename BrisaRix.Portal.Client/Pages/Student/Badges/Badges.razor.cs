@@ -104,7 +104,7 @@ public class Badges : ComponentBase
         if (_filteredBadges?.Any() == true)
         {
             builder.OpenComponent<BadgeList>(18);
-            builder.AddComponentParameter(19, "Badges", (IEnumerable<ResponseOfGetBadges.Badge>)_filteredBadges);
+            builder.AddComponentParameter(19, "Badges", _filteredBadges);
             builder.CloseComponent();
         }
         else if (_filteredBadges == null)
