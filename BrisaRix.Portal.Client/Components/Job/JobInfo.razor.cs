@@ -125,8 +125,8 @@ public partial class JobInfo : ComponentBase
         builder.AddMarkupContent(73, " ");
         builder.OpenElement(74, "p");
         builder.AddAttribute(75, "class", "main__text__color job_description");
-        // AddContent encodes its text, so any markup in HtmlContent shows as literal text rather
-        // than rendered HTML.
+        // HtmlContent is a MarkupString, so AddContent adds it as markup and its formatting is
+        // rendered as HTML.
         builder.AddContent(77, JobViewModel.HtmlContent);
         builder.CloseElement();
         builder.CloseElement();
