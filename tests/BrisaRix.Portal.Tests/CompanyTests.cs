@@ -221,6 +221,19 @@ public class CompanyTests : IClassFixture<StubFixture>
         cut.WaitForAssertion(() => Assert.DoesNotContain("Priya Nair", cut.Markup), Wait);
     }
 
+    [Fact]
+    public void StudentProfileListsTheCoursesThatStudentCompleted()
+    {
+        using var context = Company();
+        context.Services.GetRequiredService<NavigationManager>()
+            .NavigateTo("/hire-now/details?id=1&sub=" + _stub.Users.FindByUsername("alex.student")!.Sub);
+        var cut = context.Render<StudentProfile>();
+
+        // Alex finished Introduction to Cybersecurity; Networking Fundamentals is at 40%.
+        cut.WaitForAssertion(() => Assert.Equal(["Introduction to Cybersecurity"],
+            cut.FindAll(".courses .row .card-container h2").Select(h => h.TextContent)), Wait);
+    }
+
     [Theory]
     [InlineData("/hire-now/details?id=1")]
     [InlineData("/hire-now/details?sub=c36b2b27-4c7f-44d7-a4df-32f188280afa")]

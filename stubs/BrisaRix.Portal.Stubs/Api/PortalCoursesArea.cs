@@ -1,8 +1,9 @@
 // Stand-in for the portal REST API's portal-courses controller (api/portalCourses…: the filtered,
 // paged course listing, pathways, a single course, the course in progress, the Configurator's
 // course edits, learning goals, content overviews and the three LMS synchronisations) and for the
-// enrolment part of its external-courses controller (POST api/externalCourses and
-// GET api/externalCourses/enrolled/{n?}). Data lives in PortalCourseStore.
+// enrolment part of its external-courses controller (POST api/externalCourses,
+// GET api/externalCourses/enrolled/{n?} and a student's completed courses,
+// GET api/externalCourses/student?sub=). Data lives in PortalCourseStore.
 using BrisaRix.Portal.Shared.Request.ExternalCourseController;
 using BrisaRix.Portal.Shared.Responses.ExternalCourseController;
 using BrisaRix.Portal.Shared.Routing.ApiRouting;
@@ -163,6 +164,15 @@ public sealed class PortalCoursesArea : IApiArea
                         IsEnrolled = true,
                     }).ToList();
                 return Results.Ok(new ResponseOfGetExternalCourses { ExternalCourses = courses, TotalCourses = courses.Count, NumberOfPages = 1, NextPage = 1, PreviousPage = 1 });
+            }
+        }).RequireAuthorization();
+        app.MapGet("/" + ExternalCourseControllerRoutes.GetCompletedCoursesByUserSubject("").Split('?')[0], (string sub, PortalCourseStore store) =>
+        {
+            lock (store)
+            {
+                var completed = store.EnrolledCourses(sub).Where(pair => pair.Enrolment.CompletionPercent >= 100)
+                    .Select(pair => store.ToResponse(pair.Course, sub)).ToList();
+                return Results.Ok(new PortalCourse { ExternalCourses = completed, TotalCourses = completed.Count, NumberOfPages = 1, NextPage = 1, PreviousPage = 1 });
             }
         }).RequireAuthorization();
     }

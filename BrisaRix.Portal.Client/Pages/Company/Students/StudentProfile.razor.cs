@@ -140,7 +140,7 @@ public class StudentProfile : ComponentBase
             if (!string.IsNullOrEmpty(Sub))
             {
 
-                var result = await HttpClient.GetAsync(PortalCoursesControllerRoutes.GetPortalCourses());
+                var result = await HttpClient.GetAsync(ExternalCourseControllerRoutes.GetCompletedCoursesByUserSubject(Sub));
 
                 if (!result.IsSuccessStatusCode)
                 {
