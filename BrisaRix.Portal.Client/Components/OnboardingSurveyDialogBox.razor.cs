@@ -91,7 +91,7 @@ public partial class OnboardingSurveyDialogBox
         StateHasChanged();
     }
 
-    private void NextStep()
+    private async Task NextStep()
     {
         if (SelectedOption != null)
         {
@@ -110,10 +110,18 @@ public partial class OnboardingSurveyDialogBox
             else
             {
                 // The spinner replaces the question card before the submit request starts. It
-                // stays up until a recommended program is loaded.
+                // stays up until a recommended program is loaded, or the requests fail.
                 _isLoading = true;
                 StateHasChanged();
-                SubmitAnswer();
+                try
+                {
+                    await SubmitAnswer();
+                }
+                finally
+                {
+                    _isLoading = false;
+                    StateHasChanged();
+                }
             }
 
             StateHasChanged();
@@ -153,7 +161,7 @@ public partial class OnboardingSurveyDialogBox
             SurveyName = "onboarding",
             Answers = _userSubmission.Select(kv => new RequestOfSubmitAnswers.Answer
             {
-                QuestionId = kv.Key,
+                QuestionId = _responseOfGetQuestions.Questions.First(question => question.Order == kv.Key).Id,
                 OptionId = kv.Value
             }).ToList()
         };
@@ -205,7 +213,7 @@ public partial class OnboardingSurveyDialogBox
     {
         return step switch
         {
-            1 => (MarkupString)($"{Localizer["It takes less than a minute. With only"]}<br>{TotalSteps}" +
+            1 => (MarkupString)($"{Localizer["It takes less than a minute. With only"]}<br>" +
                                 $"{Localizer["5 questions, help us tailor your experience."]}"),
             2 => (MarkupString)($"{Localizer["There you go!"]}<br>" +
                                 $"{Localizer["Keep answering and get closer to your"]}" +

@@ -132,7 +132,7 @@ public class HomeTests : IClassFixture<StubFixture>
         var answers = new RequestOfSubmitAnswers
         {
             SurveyName = "onboarding",
-            Answers = new[] { 14, 23, 33, 43, 53 }.Select((option, i) => new RequestOfSubmitAnswers.Answer { QuestionId = i + 1, OptionId = option }).ToList(),
+            Answers = new[] { 14, 23, 33, 43, 53 }.Select((option, i) => new RequestOfSubmitAnswers.Answer { QuestionId = 101 + i, OptionId = option }).ToList(),
         };
         (await _stub.ClientFor(sam).PostAsJsonAsync("api/survey/surveys", answers)).EnsureSuccessStatusCode();
 
@@ -217,6 +217,7 @@ public class HomeTests : IClassFixture<StubFixture>
         var cut = context.Render<OnboardingSurveyDialogBox>();
         cut.WaitForAssertion(() => Assert.Equal("What describes you best right now?", cut.Find(".question").TextContent), Wait);
         Assert.True(cut.FindAll("button.survey-button").Last().HasAttribute("disabled"));
+        Assert.Contains("<br>5 questions,", cut.Find(".cheer-text").InnerHtml);
 
         // Second options lean to penetration testing; the time question names no pathway.
         foreach (var option in new[] { 1, 1, 0, 1, 1 })
@@ -235,6 +236,38 @@ public class HomeTests : IClassFixture<StubFixture>
         var again = context.Render<OnboardingSurveyDialogBox>();
         await Task.Delay(500);
         Assert.Empty(again.FindAll(".onboarding-modal"));
+    }
+
+    [Fact]
+    public async Task OnboardingQuizGoesBackToTheLastQuestionWhenTheAnswersCannotBeSent()
+    {
+        using var context = Context(Alex, []);
+        var client = new HttpClient(new AnswersFail()) { BaseAddress = new Uri(_stub.BaseUrl) };
+        client.DefaultRequestHeaders.Authorization = _stub.ClientFor(Alex).DefaultRequestHeaders.Authorization;
+        context.Services.AddSingleton(client);
+        var cut = context.Render<OnboardingSurveyDialogBox>();
+        cut.WaitForAssertion(() => Assert.Single(cut.FindAll(".quizz-option"), o => o.TextContent == "I am new to IT"), Wait);
+
+        for (var step = 1; step <= 5; step++)
+        {
+            await cut.InvokeAsync(() => cut.FindAll(".quizz-option")[0].Click());
+            Task Next() => cut.InvokeAsync(() => cut.FindAll("button.survey-button").Last().Click());
+            // The failed post reaches the renderer instead of being dropped.
+            if (step < 5) await Next();
+            else await Assert.ThrowsAnyAsync<System.Text.Json.JsonException>(Next);
+        }
+
+        Assert.Equal("What is your main goal?", cut.Find(".question").TextContent);
+        Assert.Empty(cut.FindAll(".spinner-border"));
+    }
+
+    /// <summary>The stand-in, but every post fails as a server error would.</summary>
+    private sealed class AnswersFail() : DelegatingHandler(new HttpClientHandler())
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
+            request.Method == HttpMethod.Post
+                ? Task.FromResult(new HttpResponseMessage(System.Net.HttpStatusCode.InternalServerError))
+                : base.SendAsync(request, cancellationToken);
     }
 
     [Theory]

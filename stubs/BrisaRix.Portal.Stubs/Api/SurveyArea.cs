@@ -4,8 +4,9 @@
 //   frequency allows it: no survey sent within FrequencyInDays); POST api/survey (body: the survey URL
 //   as a JSON string) records that the user sent it. The URL is this server's /external/{Site} page.
 // - named surveys with questions (the onboarding quiz): GET surveys?surveyName= (questions and options),
-//   GET surveys/status?surveyName= (completed by the user?), POST surveys (the answers; answers the
-//   pathway they point to) and GET pathway-suggestion (the user's last onboarding suggestion).
+//   GET surveys/status?surveyName= (completed by the user?), POST surveys (the answers, each to the
+//   question it names; answers the pathway they point to) and GET pathway-suggestion (the user's
+//   last onboarding suggestion).
 //   Each option may name a pathway of Data/programs.json; the pathway most answers name wins, ties and
 //   no votes going to the pathway listed first there.
 using BrisaRix.Portal.Shared.Constants;
@@ -120,9 +121,9 @@ public sealed class SurveyArea : IApiArea
         app.MapPost("/" + SurveyControllerRoutes.SubmitAnswers(), (HttpContext ctx, RequestOfSubmitAnswers body, SurveyStore store, ProgramCatalog programs) => ForUser(ctx, user =>
         {
             if (store.Find(body.SurveyName) is not { } survey) return Results.NotFound();
-            var chosen = body.Answers.Select(a => survey.Questions.SelectMany(q => q.Options.Select(o => (Question: q, Option: o)))
+            var chosen = body.Answers.Select(a => survey.Questions.Where(q => q.Id == a.QuestionId).SelectMany(q => q.Options.Select(o => (Question: q, Option: o)))
                 .FirstOrDefault(p => p.Option.Id == a.OptionId)).ToList();
-            if (chosen.Any(c => c.Option == null)) return Results.BadRequest("An answer names an option the survey does not have.");
+            if (chosen.Any(c => c.Option == null)) return Results.BadRequest("An answer names a question, or an option of it, that the survey does not have.");
             if (chosen.Select(c => c.Question.Id).Distinct().Count() != survey.Questions.Count || chosen.Count != survey.Questions.Count)
                 return Results.BadRequest("Every question needs exactly one answer.");
 
