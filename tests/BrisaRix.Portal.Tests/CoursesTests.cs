@@ -55,11 +55,15 @@ public class CoursesTests : IClassFixture<StubFixture>
         using var _ = context;
         var cut = context.Render<Client.Pages.Student.Courses.Courses>(p => p.AddCascadingValue(user));
 
-        cut.WaitForAssertion(() => Assert.Equal(12, CardNames(cut).Length), Wait);
-        Assert.Contains("Malware Analysis Introduction", CardNames(cut));
-        Assert.DoesNotContain(CardNames(cut), name => name.Contains("Introducción"));
-        // The pathways of the filter come by a request of their own.
+        // The pathways of the filter come by a request of their own, and their arrival reloads the listing.
         cut.WaitForAssertion(() => Assert.Contains(cut.FindAll(".filter-checks label"), label => label.TextContent == "Penetration Testing"), Wait);
+        cut.WaitForAssertion(() =>
+        {
+            var names = CardNames(cut);
+            Assert.Equal(12, names.Length);
+            Assert.Contains("Malware Analysis Introduction", names);
+            Assert.DoesNotContain(names, name => name.Contains("Introducción"));
+        }, Wait);
 
         Canned.Raise(cut, () => cut.Find(".rz-pager-next").ClickAsync(new MouseEventArgs()));
         cut.WaitForAssertion(() => Assert.Equal(["Networking Fundamentals", "Introduction to Cybersecurity"], CardNames(cut)), Wait);
